@@ -1,0 +1,63 @@
+using UnityEngine;
+using System.Collections;
+
+public class CoreTargetMovementDelay : MonoBehaviour {
+
+	private GameObject coreObj;
+	private bool playerSide;
+	private Bullet bb;
+	private bool canTarget;
+	private Vector2 originalVelocityX;
+	public float targetDelay = 1f;
+
+	void Start () {
+		bb = transform.GetComponent<Bullet> ();
+
+		playerSide = bb.playerSide;
+
+		// Side is read only once here, so a later setPlayerSide does not change the target.
+		string carTag = playerSide ? "Car Container p2" : "Car Container p1";
+		
+		coreObj = GameObject.Find (carTag).transform.Find ("core(Clone)").gameObject;
+
+
+		StartCoroutine (setCatTarget ());
+
+		// Drift velocity before homing starts: one third of the spawn x-speed, sign negated for
+		// right-side shots, with the spawn y-speed kept.
+		originalVelocityX = rigidbody2D.velocity;
+		originalVelocityX.x = originalVelocityX.x / 3f;
+		if (!playerSide) { 
+			originalVelocityX.x *= -1;
+		}
+	}
+
+	void FixedUpdate () {
+		if (canTarget) {
+			if (coreObj != null) {
+				
+				Vector3 testVector = coreObj.transform.position - transform.position;
+
+				float angle = Vector3.Angle (Vector3.right, testVector);
+ 
+				if (testVector.y < 0) { // if not angle it should rotate into the negetives 
+					angle = -Mathf.Abs (angle);
+				} else {
+					angle = Mathf.Abs (angle);
+				}
+
+				bb.setQuaternionZ (angle);
+			}
+		} else {
+			// Re-applied every physics step until targetDelay passes, overriding bounces and
+			// pushes. After that it steers like CoreTargetMovement.
+			rigidbody2D.velocity = originalVelocityX;
+		}
+	}
+
+	private IEnumerator setCatTarget() {
+		yield return new WaitForSeconds (targetDelay);
+		canTarget = true;
+	}
+
+}

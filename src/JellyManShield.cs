@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.Collections;
+
+public class JellyManShield : MonoBehaviour {
+
+	[HideInInspector]
+	public float activeDuration;
+	[HideInInspector]
+	public CharacterBasic linkedChar;
+
+	private float healAmtUnitTime;
+	private float healUnitTime = 0.5f;
+
+	void Start () {
+		StartCoroutine (action ());
+		// Heals a quarter of fullHp over activeDuration in 0.5 s ticks; e.g. fullHp 100 over 5 s
+		// gives 10 ticks of 2.5. The first tick waits 0.5 s, so this is set before use.
+		healAmtUnitTime = linkedChar.fullHp * 0.25f / (activeDuration / healUnitTime);
+	}
+	
+	private IEnumerator action() {
+		StartCoroutine(healPerUnitTime());
+
+		yield return new WaitForSeconds (activeDuration);
+
+		Destroy(gameObject);
+	}
+
+	private IEnumerator healPerUnitTime() {
+		yield return new WaitForSeconds (healUnitTime);
+		// Truncation to int drops the fraction on every tick.
+		linkedChar.hp = (int) Mathf.Min(linkedChar.hp + healAmtUnitTime, linkedChar.fullHp);
+		
+		// Restarts itself each tick; the chain ends only when Destroy stops the object.
+		StartCoroutine(healPerUnitTime());
+	}
+
+}
