@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.Screen: the screen size in pixels (set by the host) and the sleep setting.
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static int width = 960;
+		public static int height = 640;
+		public static float dpi = 160f;
+		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+}
