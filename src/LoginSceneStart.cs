@@ -1,0 +1,152 @@
+using UnityEngine;
+using com.shephertz.app42.paas.sdk.csharp;
+using com.shephertz.app42.paas.sdk.csharp.storage;
+
+/// <summary>
+/// The opening scene's script. It loads the player's account; a device with no account is asked for a
+/// name, which must be free, and gets a new account. Then the island scene is asked for.
+/// </summary>
+public class LoginSceneStart : MonoBehaviour, ResultCallBack {
+
+	private const int INTERNAL_SERVER_ERROR = 0;
+	private const int NOT_FOUND = 2601;
+	private const int TABLE_NUMBER = 4;
+
+	private GetStorageData getStorageData;
+	private bool askName = false;
+	private bool checkingName = false;
+	private string userName = "";
+	private string message = "";
+
+	void Start () {
+		getStorageData = new GetStorageData ();
+		getStorageData.setKeys ();
+		Singleton<BasicInfo>.Instance.SyncDataFromDb (this);
+	}
+
+	/// <summary>
+	/// BasicInfo's answer: a found account loads the other three documents, a missing one asks for a name.
+	/// </summary>
+	public void onResult (bool success, System.Exception ex, int appErrorCode) {
+		if (success) {
+			LoadCallBack loadCallBack = new LoadCallBack ();
+			Singleton<GeneralInfo>.Instance.SyncDataFromDb (loadCallBack.forTable (0));
+			OwnedMoney.getInstance ().SyncDataFromDb (loadCallBack.forTable (1));
+			Singleton<OwnedItem>.Instance.SyncDataFromDb (loadCallBack.forTable (2));
+		} else if (appErrorCode == NOT_FOUND) {
+			askName = true;
+		} else if (appErrorCode == INTERNAL_SERVER_ERROR) {
+			Singleton<BasicInfo>.Instance.SyncDataFromDb (this);
+		} else {
+			message = ex.Message;
+		}
+	}
+
+	void OnGUI () {
+		if (!askName) {
+			return;
+		}
+		float w = Screen.width;
+		float h = Screen.height;
+		GUI.Label (new Rect (w * 0.3f, h * 0.3f, w * 0.4f, h * 0.08f), "Enter your name");
+		userName = GUI.TextField (new Rect (w * 0.3f, h * 0.4f, w * 0.4f, h * 0.08f), userName, 16);
+		if (GUI.Button (new Rect (w * 0.4f, h * 0.52f, w * 0.2f, h * 0.1f), "OK") && !checkingName) {
+			userName = userName.Trim ();
+			if (userName.Length == 0) {
+				message = "Please enter a name.";
+			} else {
+				checkingName = true;
+				message = "";
+				getStorageData.GetCountOfName (userName, new CountOfNameCallBack (this));
+			}
+		}
+		GUI.Label (new Rect (w * 0.2f, h * 0.66f, w * 0.6f, h * 0.08f), message);
+	}
+
+	private void openNewAcct () {
+		getStorageData.openNewAcct (Singleton<BasicInfo>.Instance.acctId, userName, new OpenAcctCallBack (this));
+	}
+
+	private void toIslandScene () {
+		askName = false;
+		Application.LoadLevel ("IslandScene");
+	}
+
+	/// <summary>
+	/// A name is free when no account holds it.
+	/// </summary>
+	class CountOfNameCallBack : App42CallBack {
+		LoginSceneStart caller;
+		public CountOfNameCallBack (LoginSceneStart caller) {
+			this.caller = caller;
+		}
+		public void OnSuccess (object response) {
+			caller.checkingName = false;
+			if (((Storage)response).GetRecordCount () == 0) {
+				caller.openNewAcct ();
+			} else {
+				caller.message = "This name is taken.";
+			}
+		}
+		public void OnException (System.Exception ex) {
+			caller.checkingName = false;
+			caller.message = ex.Message;
+		}
+	}
+
+	/// <summary>
+	/// openNewAcct inserts the four documents with this one callback; the island comes after the last.
+	/// </summary>
+	class OpenAcctCallBack : App42CallBack {
+		LoginSceneStart caller;
+		int inserted = 0;
+		public OpenAcctCallBack (LoginSceneStart caller) {
+			this.caller = caller;
+		}
+		public void OnSuccess (object response) {
+			inserted++;
+			if (inserted == TABLE_NUMBER) {
+				caller.toIslandScene ();
+			}
+		}
+		public void OnException (System.Exception ex) {
+			caller.message = ex.Message;
+		}
+	}
+
+	/// <summary>
+	/// Counts the three loads of a returning player; one that fails for no connection is asked again.
+	/// </summary>
+	class LoadCallBack {
+		int loaded = 0;
+
+		public ResultCallBack forTable (int table) {
+			return new TableCallBack (this, table);
+		}
+
+		class TableCallBack : ResultCallBack {
+			LoadCallBack counter;
+			int table;
+			public TableCallBack (LoadCallBack counter, int table) {
+				this.counter = counter;
+				this.table = table;
+			}
+			public void onResult (bool success, System.Exception ex, int appErrorCode) {
+				if (success) {
+					counter.loaded++;
+					if (counter.loaded == TABLE_NUMBER - 1) {
+						Application.LoadLevel ("IslandScene");
+					}
+				} else if (appErrorCode == INTERNAL_SERVER_ERROR) {
+					if (table == 0) {
+						Singleton<GeneralInfo>.Instance.SyncDataFromDb (this);
+					} else if (table == 1) {
+						OwnedMoney.getInstance ().SyncDataFromDb (this);
+					} else {
+						Singleton<OwnedItem>.Instance.SyncDataFromDb (this);
+					}
+				}
+			}
+		}
+	}
+}
