@@ -6,6 +6,11 @@ public class FightPoint : MonoBehaviour
 	public const int ACTIVE = 1;
 	public const int ACTIVE_TAKEN = 2;
 	public const int ACTIVE_TAKEN_BY_OTHER = 3;
+	// The same four states under the names IslandState uses.
+	public const int STATE_LOCKED = INACTIVE;
+	public const int STATE_ACTIVATED = ACTIVE;
+	public const int STATE_DONE = ACTIVE_TAKEN;
+	public const int STATE_CONTINUOUS_FIGHT = ACTIVE_TAKEN_BY_OTHER;
 
 
 	public Sprite sInactive;
