@@ -1,0 +1,4 @@
+/// <summary>
+/// Close button of FightHistoryRevengeOrReplayPanel.
+/// </summary>
+public delegate void BtnQuitDelegate();

@@ -1,0 +1,4 @@
+/// <summary>
+/// Replay button of FightHistoryRevengeOrReplayPanel.
+/// </summary>
+public delegate void BtnReplayDelegate();

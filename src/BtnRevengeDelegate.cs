@@ -1,0 +1,4 @@
+/// <summary>
+/// Revenge button of FightHistoryRevengeOrReplayPanel.
+/// </summary>
+public delegate void BtnRevengeDelegate();
