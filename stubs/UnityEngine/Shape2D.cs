@@ -90,8 +90,10 @@ namespace UnityEngine
 				a.Project(axis, out amin, out amax);
 				b.Project(axis, out bmin, out bmax);
 				float o = Math.Min(amax, bmax) - Math.Max(amin, bmin);
-				if (o <= 0) return false;
-				if (o < best)
+				// A segment has no width on its own normal: touching counts there.
+				bool flat = amax - amin < 1e-6f || bmax - bmin < 1e-6f;
+				if (o < 0 || (o == 0 && !flat)) return false;
+				if (!flat && o < best)
 				{
 					best = o;
 					mtv = ((bmin + bmax) >= (amin + amax) ? axis : -axis) * o;
