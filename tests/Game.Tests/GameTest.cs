@@ -19,6 +19,10 @@ public abstract class GameTest
 	{
 		Host.Reset();
 		App42Server.Reset();
+		Facebook.FacebookHost.Reset();
+		Soomla.Store.SoomlaHost.Reset();
+		GAHost.Reset();
+		Android.App42PushService.Reset();
 		RestoreStatics();
 	}
 
