@@ -145,6 +145,15 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>A tap (touch) on the middle of the GUI button (or field) drawn last with this text.</summary>
+		public static bool TapGuiText(string text)
+		{
+			Rect? r = GUI.FindDrawn(text);
+			if (!r.HasValue) return false;
+			Tap(new Vector2(r.Value.center.x, Screen.height - r.Value.center.y));
+			return true;
+		}
+
 		/// <summary>Text typed into the next text field that OnGUI draws.</summary>
 		public static void Type(string text) { typedText = text; }
 

@@ -80,7 +80,10 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
 			}
-			return found.ToArray();
+			// As in Unity, the array's runtime type is the type asked for, so "as T[]" works.
+			Object[] r = (Object[])Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < r.Length; i++) r[i] = found[i];
+			return r;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
