@@ -67,8 +67,14 @@ public class LoginSceneStart : MonoBehaviour, ResultCallBack {
 		getStorageData.openNewAcct (Singleton<BasicInfo>.Instance.acctId, userName, new OpenAcctCallBack (this));
 	}
 
-	private void toIslandScene () {
-		askName = false;
+	/// <summary>
+	/// With the account loaded, the objects kept across scenes are set going (entering marks the account
+	/// online, so it must not come before the load), then the island is asked for.
+	/// </summary>
+	private static void toIslandScene () {
+		new GameObject ("GameEnterAndQuit").AddComponent<GameEnterAndQuit> ();
+		new GameObject ("EnergyRefill").AddComponent<EnergyFiller> ();
+		new GameObject ("PushNotification").AddComponent<PushNotification> ();
 		Application.LoadLevel ("IslandScene");
 	}
 
@@ -106,7 +112,8 @@ public class LoginSceneStart : MonoBehaviour, ResultCallBack {
 		public void OnSuccess (object response) {
 			inserted++;
 			if (inserted == TABLE_NUMBER) {
-				caller.toIslandScene ();
+				caller.askName = false;
+				toIslandScene ();
 			}
 		}
 		public void OnException (System.Exception ex) {
@@ -135,7 +142,7 @@ public class LoginSceneStart : MonoBehaviour, ResultCallBack {
 				if (success) {
 					counter.loaded++;
 					if (counter.loaded == TABLE_NUMBER - 1) {
-						Application.LoadLevel ("IslandScene");
+						toIslandScene ();
 					}
 				} else if (appErrorCode == INTERNAL_SERVER_ERROR) {
 					if (table == 0) {

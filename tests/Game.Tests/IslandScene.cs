@@ -13,18 +13,28 @@ public static partial class IslandScene
 		BUTTON_RANK = 6, BUTTON_ACHIEVEMENT = 7, BUTTON_SETTING = 8, BUTTON_FACEBOOK = 9, BUTTON_PVP_ATTACK = 10,
 		BUTTON_PLAYER_DETAIL_PANEL = 11, BUTTON_HATCH_EGG = 12;
 
-	static partial void AddPanels(IslandGM gm);
+	// Each screen's objects and prefabs, filled in by that screen's file.
+	static partial void AddMapPanels(IslandGM gm);
 	static partial void AddTroopPanels(IslandGM gm);
 	static partial void AddPvpPanels(IslandGM gm);
 	static partial void AddShopPanels(IslandGM gm);
-	static partial void AddPrefabs();
+	static partial void AddTutorialPanels(IslandGM gm);
+	static partial void MapPrefabs();
+	static partial void TroopPrefabs();
+	static partial void PvpPrefabs();
+	static partial void ShopPrefabs();
+	static partial void TutorialPrefabs();
 
 	/// <summary>Registers the island scene and its prefabs for this run; the scene is built whenever the game asks for it.</summary>
 	public static void Register()
 	{
 		World.CommonPrefabs();
 		IslandPrefabs();
-		AddPrefabs();
+		MapPrefabs();
+		TroopPrefabs();
+		PvpPrefabs();
+		ShopPrefabs();
+		TutorialPrefabs();
 		Host.RegisterScene("IslandScene", () => Build());
 	}
 
@@ -77,10 +87,11 @@ public static partial class IslandScene
 		gmObject.SetActive(false);
 		IslandGM gm = gmObject.AddComponent<IslandGM>();
 		gm.gemIcon = Resources.Load<Texture2D>("GUI/gem icon");
-		AddPanels(gm);
+		AddMapPanels(gm);
 		AddTroopPanels(gm);
 		AddPvpPanels(gm);
 		AddShopPanels(gm);
+		AddTutorialPanels(gm);
 		gmObject.SetActive(true);
 		return gm;
 	}
