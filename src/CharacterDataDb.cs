@@ -53,17 +53,16 @@ public class CharacterDataDb
 	}
 
 	/// <summary>
-	/// A placed piece with its stats. With useOwnedLevel (the player's own troop) the level is the
-	/// one the player owns the type at now, which may be newer than the level stored in the
-	/// construction, never above playerLevel; otherwise it is the stored level. The result keeps
-	/// the piece's position and rotation.
+	/// A placed piece with its stats, at the level stored in its construction. A player's troop
+	/// (the own one, or a PvP opponent's) is asked for with that player's level, which its pieces
+	/// don't go above. The result keeps the piece's position and rotation.
 	/// </summary>
-	public CharacterData getCharacterData(CharacterSimpleData simpleData, bool useOwnedLevel, int playerLevel)
+	public CharacterData getCharacterData(CharacterSimpleData simpleData, bool limitToPlayerLevel, int playerLevel)
 	{
 		int level = simpleData.level;
-		if (useOwnedLevel)
+		if (limitToPlayerLevel)
 		{
-			level = Mathf.Min(Singleton<OwnedItem>.Instance.getLevelOfOwnedCharacter(simpleData.id), playerLevel);
+			level = Mathf.Min(level, playerLevel);
 		}
 		level = Mathf.Clamp(level, 1, MAX_LEVEL);
 
