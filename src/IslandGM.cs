@@ -500,7 +500,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 				GameObject basicDialogObject1 = Instantiate(dialogPrefab1) as GameObject;
 				BasicDialog dialogScript = basicDialogObject1.GetComponent<BasicDialog>();
 				dialogScript.dialogId = DIALOG_ID_CLOSE_ENERGY_FILL_DIALOG;
-				dialogScript.startSingleButtonDialogWithText(LocalizationText.GetText("not enough gold"), this, null);
+				dialogScript.startSingleButtonDialogWithText(LocalizationText.GetText("not enough gem"), this, null);
 			}
 			else
 			{
@@ -510,17 +510,18 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 				restoredEnergy = ownedMoney.energy;
 				ownedMoney.gem -= cost;
 				ownedMoney.energy = 20;
+				
+				// The loading toast and hasDialog block input until onResult runs, so they come
+				// before the save, whose answer may come at once.
+				makeLoadingDialog();
+				
+				//dim around
+				hasDialog = true;
 			
 				// The change is applied locally first and then synced. On success the top bar is
 				// refreshed; on failure the old values are restored.
 				ownedMoney.updateToDb(
 					new UpdateOwnedMoneyCallBack(this.setTopBarValues, this.refillEnergyFailCallBack, this));
-				
-				// The loading toast and hasDialog block input until onResult runs.
-				makeLoadingDialog();
-				
-				//dim around
-				hasDialog = true;
 			}
 			// The counting box is removed whether or not the player had enough gems.
 			Destroy(energyRefillCountingBox);
