@@ -38,8 +38,8 @@ public class EnergyFiller : MonoBehaviour {
 		getLastUpdateTime ();
 	}
 
-	void OnApplicationFocus(bool paused) {
-		if (!paused) {
+	void OnApplicationFocus(bool hasFocus) {
+		if (hasFocus) {
 			getLastUpdateTime();
 		}
 	}
