@@ -207,6 +207,17 @@ namespace UnityEngine
 		/// <summary>The texts OnGUI drew in the last frame (labels, buttons, boxes, fields).</summary>
 		public static IList<string> GuiTexts { get { return GUI.DrawnTexts(); } }
 
+		/// <summary>Where OnGUI last drew this text in the last frame (GUI coordinates, y down), or null.</summary>
+		public static Rect? GuiRect(string text) { return GUI.FindDrawn(text); }
+
+		/// <summary>The images OnGUI drew in the last frame (textures, image labels and buttons).</summary>
+		public static List<Texture> GuiImages()
+		{
+			List<Texture> r = new List<Texture>();
+			foreach (GUI.Drawn d in GUI.LastFrame) if (d.image != null) r.Add(d.image);
+			return r;
+		}
+
 		/// <summary>The texts of the GUIText components that are shown now.</summary>
 		public static List<string> ShownTexts()
 		{
