@@ -4,7 +4,7 @@ using UnityEngine;
 /// Controller for the island map screen. It is the listener for every BasicButton, every top bar
 /// entry and its own dialogs, and it uses hasDialog to block map input while a panel is open.
 /// </summary>
-public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.OnClickListener, TopBarClick.TopBarListener
+public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.OnClickListener, TopBarClick.TopBarListener, AssignRealManToFightPoint.ResultCallBack
 {
 	public delegate void ResultCallBackEvent();
 	
@@ -106,6 +106,9 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		
 		MapDots mapDots = FindObjectOfType(typeof(MapDots)) as MapDots;
 		mapDots.setPageNumber(currentBgIndex);
+		
+		// Rival players may take some won fight points; onResult shows them on the island.
+		new AssignRealManToFightPoint(this);
 		
 		if(mapGetState.showChooseConstructionPanel)
 		{
@@ -477,6 +480,15 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		case 3://exceed gold cap
 			break;
 		}
+	}
+	
+	/// <summary>
+	/// The new rivals' states are already in GeneralInfo; the shown island draws them again.
+	/// </summary>
+	public void onResult(bool success, System.Exception ex, int appErrorCode, System.Collections.Generic.List<FightPointState> fightPointStates)
+	{
+		if(success && fightPointStates != null && fightPointStates.Count > 0)
+			currentIsland.GetComponent<IslandState>().refreshFightPointStates();
 	}
 	
 	private void setDialogToFalse()
