@@ -340,12 +340,12 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 	}
 
 	/// <summary>
-	/// Keeps scrollPosY within [-24*rowHeight, 0], where 0 puts the first row at the top; a
-	/// rowHeight of 40 gives a floor of -960.
+	/// Keeps scrollPosY within [-92*rowHeight, 0], where 0 puts the first row at the top and the
+	/// floor puts the 100th row at the bottom of the 8 rows the table shows.
 	/// </summary>
 	float trimScollPosition(float scrollValue) {
 		scrollValue = Mathf.Min(0, scrollValue);
-		scrollValue = Mathf.Max(-50 * rowHeight / 2 + rowHeight, scrollValue);
+		scrollValue = Mathf.Max(-(MAX_RECORD_NUM - 8) * rowHeight, scrollValue);
 		
 		return scrollValue;
 	}
