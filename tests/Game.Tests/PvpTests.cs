@@ -1,0 +1,297 @@
+using System;
+using System.Linq;
+using com.shephertz.app42.paas.sdk.csharp;
+using UnityEngine;
+using Xunit;
+
+/// <summary>PvP: the opponent search, search next, the attack, the fight history, the ranking and rival players on fight points.</summary>
+public class PvpTests : GameTest
+{
+	const string DB = GetStorageData.DB_NAME;
+
+	/// <summary>Another player in the store (offline unless told), level 5, with two defence line-ups:
+	/// car1 with the core, an umbrella man (level 2) and a brick; car2 with the core and a big eye.</summary>
+	static string Player(string acctId, string name, int score, bool online = false)
+	{
+		App42Server.InsertDocument(DB, "OwnedItem", "{\"acctId\":\"" + acctId + "\",\"items\":[],\"defendConstructions\":[],\"constructions\":["
+			+ Cons(7, Piece(401, 1), Piece(901, 1), Piece(201, 2), Piece(301, 1)) + "," + Cons(8, Piece(402, 1), Piece(901, 1), Piece(101, 1))
+			+ "],\"defendConstruction1Id\":7,\"defendConstruction2Id\":8}");
+		return App42Server.InsertDocument(DB, "BasicInfo", "{\"acctId\":\"" + acctId + "\",\"userName\":\"" + name + "\",\"fbId\":\"no fbId\",\"isOnline\":"
+			+ (online ? "true" : "false") + ",\"rankingScore\":" + score + ",\"level\":5,\"exp\":3,\"pvpFlag\":1}");
+	}
+
+	static string Piece(int id, int level)
+	{
+		return "{\"id\":" + id + ",\"level\":" + level + ",\"isCar\":" + (id / 100 == 4 ? "true" : "false") + ",\"positionX\":\"0\",\"positionY\":\"1\",\"rotationZ\":\"0\"}";
+	}
+
+	static string Cons(int id, params string[] pieces)
+	{
+		return "{\"contructionName\":\"c" + id + "\",\"id\":" + id + ",\"construction\":[" + string.Join(",", pieces) + "]}";
+	}
+
+	/// <summary>An attack on the player (defender "Alice"), stored that many hours ago.</summary>
+	static void Attacked(string attackerAcctId, string attackerName, bool defended, int hoursAgo, bool revenged = false)
+	{
+		AttackRecord r = new AttackRecord(attackerAcctId, AcctId, attackerName, "Alice", 2);
+		r.defendSuccess = defended;
+		r.isRevenged = revenged;
+		Construction c = new Construction("-", new[] { new CharacterSimpleData(402, 1, true, Vector2.zero, 0), new CharacterSimpleData(101, 3, false, Vector2.one, 0) });
+		r.battleRecord = new BattleRecord(c, new[] { c, c }, new float[0], new float[0], new ManualAttack[0], new ManualAttack[0]);
+		App42Server.clock = () => DateTime.Now.AddHours(-hoursAgo);
+		App42Server.InsertDocument(DB, "BattleHistory", r.toJSON().toString());
+		App42Server.clock = () => DateTime.Now;
+	}
+
+	static IslandGM Island()
+	{
+		IslandScene.SkipTutorials();
+		return IslandScene.NewPlayer("Alice");
+	}
+
+	static void Tap(string name) { World.Tap(IslandScene.FindAny(name)); }
+
+	static void OpenPvp()
+	{
+		Tap("pvp-button");
+		Host.Step();
+	}
+
+	static string Shown(string name) { return IslandScene.FindAny(name).guiText.text; }
+
+	static BattleSceneGetData Data() { return World.Find<BattleSceneGetData>(); }
+
+	/// <summary>The troops panel is another screen's part: a bare one stands in where that part is not built.</summary>
+	static void TroopsPanel(IslandGM gm)
+	{
+		if (gm.chooseConstuctionPanel != null) return;
+		GameObject panel = World.Object(null, "troops stand-in", 0, 0);
+		panel.SetActive(false);
+		ChooseConstructionPage page = panel.AddComponent<ChooseConstructionPage>();
+		page.enabled = false;
+		page.titleText = World.Text(panel, "troops title");
+		page.bBtnCarUse = World.Button(panel, "troops use", 0, 0, 0);
+		page.bBtnCarUseAsDefense = World.Button(panel, "troops defend", 0, 0, 0);
+		gm.chooseConstuctionPanel = panel;
+		gm.carContainer1 = World.Object(null, "troops cars", 0, 0);
+	}
+
+	[Fact]
+	public void ThePvpButtonFindsAnOfflinePlayerNearTheRankingScoreAndShowsTheirDefense()
+	{
+		Player("online", "Online", 200, true);
+		Player("far", "Far", 700);
+		Player("bob", "Bob", 290);
+		Island();
+		OpenPvp();
+		Assert.Equal("Bob", Shown("pvp name"));
+		Assert.Equal("290", Shown("pvp rank"));
+		Assert.Equal("5", Shown("pvp level"));
+		Assert.Equal("245", Shown("pvp reward"));
+		Assert.Equal("50", Shown("pvp search next money"));
+		Assert.Equal("1/2", Shown("pvp cons page"));
+		Assert.NotNull(IslandScene.FindAny("umbrella_man(Clone)"));
+		Assert.Contains("Umbrella Man", Host.GuiTexts);
+		Assert.Contains("96", Host.GuiTexts);
+
+		Tap("pvp btn next cons");
+		Assert.Equal("2/2", Shown("pvp cons page"));
+		Assert.Contains("Big Eye", Host.GuiTexts);
+		Assert.DoesNotContain("Umbrella Man", Host.GuiTexts);
+		Tap("pvp btn last cons");
+		Assert.Equal("1/2", Shown("pvp cons page"));
+		Assert.Contains("Umbrella Man", Host.GuiTexts);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void WithNoOfflinePlayerInRangeNoPlayerIsFoundAndATapOutsideCloses()
+	{
+		Player("far", "Far", 900);
+		IslandGM gm = Island();
+		OpenPvp();
+		Assert.Equal("No player found.", Shown("pvp searching text"));
+		Assert.Null(IslandScene.FindAny("pvp spinner"));
+		World.TapOutside();
+		Assert.False(gm.pvpAttackPanel.activeSelf);
+		Assert.False(gm.hasDialog);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void SearchNextCostsGoldAndShowsTheOtherPlayerButTooLittleGoldIsRefused()
+	{
+		Player("bob", "Bob", 210);
+		Player("carl", "Carl", 190);
+		Island();
+		OpenPvp();
+		string first = Shown("pvp name");
+		Tap("pvp btn find next");
+		Assert.Equal(first == "Bob" ? "Carl" : "Bob", Shown("pvp name"));
+		Assert.Equal("950", IslandScene.TopBarText("gold_bar"));
+		Assert.Equal("950", StoredFor("Money", AcctId).getString("gold"));
+
+		OwnedMoney.getInstance().gold = 49;
+		Tap("pvp btn find next");
+		Host.Step();
+		Assert.Contains("Not enough gold!", Host.GuiTexts);
+		World.TapGui("OK");
+		Assert.Equal(49, OwnedMoney.getInstance().gold);
+		Assert.Equal("950", StoredFor("Money", AcctId).getString("gold"));
+		Assert.DoesNotContain("Not enough gold!", Host.GuiTexts);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void AttackPassesTheOpponentToTheBattleOpensTheTroopsAndFlagsTheOpponent()
+	{
+		Player("bob", "Bob", 220);
+		IslandGM gm = Island();
+		OpenPvp();
+		TroopsPanel(gm);
+		Tap("pvp btn attack");
+		BattleSceneGetData data = Data();
+		Assert.Equal(new[] { 401, 901, 201, 301 }, data.cData2a.Select(c => c.characterType));
+		Assert.Equal(new[] { 402, 901, 101 }, data.cData2b.Select(c => c.characterType));
+		Assert.Equal(new[] { 401, 901, 201, 301 }, data.constructions2[0].items.Select(c => c.id));
+		Assert.Equal(2, data.constructions2.Length);
+		Assert.Equal(1099, data.fightPointState.id);
+		Assert.False(data.fightPointState.isAI);
+		FightPointState.RealMan bob = data.fightPointState.realManData;
+		Assert.Equal(("Bob", 5, 210, 220), (bob.name, bob.level, bob.goldReward, bob.rankScore));
+		AttackRecord record = data.attackRecord;
+		Assert.Equal((AcctId, "bob", "Alice", "Bob", 1, false), (record.attackerAcctId, record.defenderAcctId, record.attackerName, record.defenderName, record.bgType, record.isRevenged));
+		Assert.True(gm.chooseConstuctionPanel.activeSelf);
+		Assert.False(gm.pvpAttackPanel.activeSelf);
+		JSONObject stored = StoredFor("BasicInfo", "bob");
+		Assert.Equal("2", stored.getString("pvpFlag"));
+		Assert.Equal(("Bob", "220", "false"), (stored.getString("userName"), stored.getString("rankingScore"), stored.getString("isOnline")));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheFightHistoryShowsTheNewest15DefensesWithWinOrDefeatAndNewBadges()
+	{
+		Island();
+		for (int h = 1; h <= 17; h++) Attacked("bob", "Bob", h % 2 == 0, h);
+		App42Server.InsertDocument(DB, "BattleHistory", "{\"defenderAcctId\":\"someone else\"}");
+		GeneralInfo.Instance.timeLastCheckAttackHistory = DateTime.Now.AddHours(-2.5);
+		Tap("mail-button");
+		Host.Frames(3);
+		Assert.Equal(Enumerable.Range(1, 15).Select(h => "0d " + h + "h ago"), Host.GuiTexts.Where(t => t.EndsWith("ago")));
+		Assert.Equal(15, Host.GuiTexts.Count(t => t == "You were attacked"));
+		Assert.Equal(new[] { "Defeat", "Win", "Defeat" }, Host.GuiTexts.Where(t => t == "Win" || t == "Defeat").Take(3));
+		Texture iconNew = Resources.Load<Texture2D>("GUI/icon new");
+		Assert.Equal(2, Host.GuiImages().Count(i => i == iconNew));
+		Assert.Equal(16, Stored("BattleHistory").Count);
+
+		Tap("history btn x");
+		Tap("mail-button");
+		Host.Frames(3);
+		Assert.Equal(15, Host.GuiTexts.Count(t => t == "You were attacked"));
+		Assert.Equal(0, Host.GuiImages().Count(i => i == iconNew));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void WithNoDefenseTheFightHistorySaysNoRecord()
+	{
+		Island();
+		Tap("mail-button");
+		Host.Frames(3);
+		Assert.Contains("No record yet.", Host.ShownTexts());
+		Assert.Null(IslandScene.FindAny("history loading"));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void RevengeOpensPvpOnTheAttackerAndItsAttackIsARevenge()
+	{
+		Player("bob", "Bob", 900);
+		IslandGM gm = Island();
+		Attacked("bob", "Bob", false, 3);
+		Tap("mail-button");
+		Host.Frames(3);
+		World.TapGui("0d 3h ago");
+		Assert.Null(World.Find<FightHistoryPanel>());
+		Tap("btn revenge");
+		Assert.Equal("Bob", Shown("pvp name"));
+		Assert.Equal("bob", Data().myAttackRecord.attackerAcctId);
+		TroopsPanel(gm);
+		Tap("pvp btn attack");
+		Assert.True(Data().attackRecord.isRevenged);
+		Assert.Equal(("bob", 2099), (Data().attackRecord.defenderAcctId, Data().fightPointState.id));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void ReplayAsksForTheBattleSceneWithTheRecord()
+	{
+		IslandGM gm = Island();
+		Attacked("bob", "Bob", true, 3);
+		Attacked("carl", "Carl", true, 5, true);
+		Tap("mail-button");
+		Host.Frames(3);
+		World.TapGui("0d 5h ago");
+		Assert.Null(IslandScene.FindAny("btn revenge"));
+		Tap("btn replay");
+		Assert.Equal("BattleScene", Host.LevelAsked);
+		BattleSceneGetData data = Data();
+		Assert.True(data.isReplay);
+		Assert.Equal("Carl", data.attackRecord.attackerName);
+		Assert.Equal(new[] { 402, 101 }, data.cData1a.Select(c => c.characterType));
+		Assert.Equal(3, data.cData1a[1].level);
+		Assert.NotNull(data.cData2b);
+		Assert.Equal(2099, data.fightPointState.id);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheRankingShowsTheTop100HighestFirstScrollsToTheLastAndXCloses()
+	{
+		for (int i = 1; i <= 101; i++) App42Server.InsertDocument(DB, "BasicInfo", "{\"acctId\":\"p" + i + "\",\"userName\":\"P" + i + "\",\"fbId\":\"no fbId\",\"rankingScore\":" + (1000 + 10 * i) + ",\"level\":" + i + "}");
+		IslandGM gm = Island();
+		Tap("ranking-button");
+		Host.Frames(2);
+		Assert.Equal(new[] { "1", "P101", "2010", "\t\t\t\t\t\tlv 101", "2", "P100" }, Host.GuiTexts.Take(6));
+		Assert.Equal(100, Host.GuiTexts.Count(t => t.StartsWith("\t")));
+		Assert.DoesNotContain("Alice", Host.GuiTexts);
+		Rect top = Host.GuiRect("1").Value;
+		float rowHeight = Host.GuiRect("2").Value.y - top.y;
+
+		for (int i = 0; i < 12; i++) Host.Drag(new Vector2(480, 120), new Vector2(480, 520), 8);
+		Host.Frames(10);
+		Rect last = Host.GuiRect("100").Value;
+		Assert.InRange(last.y, top.y, top.y + 7.01f * rowHeight);
+
+		Tap("ranking btn x");
+		Assert.Null(World.Find<RankingPanel>());
+		Assert.False(gm.hasDialog);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void ARivalTakesAWonFightPointShowsItsNameAndATapOpensPvpOnThem()
+	{
+		Player("rival", "Rival", 220);
+		Island();
+		GeneralInfo.Instance.lastUnlockedBgType = 3;
+		foreach (int id in new[] { 1000, 1001, 1002, 1003, 2000, 2001, 2002, 2003, 2004, 3000 })
+			GeneralInfo.Instance.fightPointStates.Add(new FightPointState(id, 1, true, null));
+		IslandScene.Reopen();
+		FightPointState held = GeneralInfo.Instance.fightPointStates.Single(s => !s.isAI);
+		Assert.Equal(("rival", "Rival"), (held.realManData.acctId, held.realManData.name));
+		Assert.Contains("Rival", StoredFor("GeneralInfo", AcctId).getJSONArray("fightPointStates").toString());
+
+		for (int i = 1; i < held.id / 1000; i++) Tap("next-page-button");
+		Host.Step();
+		FightPoint point = IslandScene.Island().fightPoints[held.id % 1000];
+		Assert.Equal(FightPoint.STATE_CONTINUOUS_FIGHT, point.state);
+		Assert.Contains("Rival", Host.ShownTexts());
+		World.Tap(point);
+		Assert.Equal("Rival", Shown("pvp name"));
+		Assert.True(Data().isPvPFromFightPoint);
+		Assert.Same(held, Data().fightPointState);
+		AssertNoErrors();
+	}
+}
