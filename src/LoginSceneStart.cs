@@ -68,8 +68,8 @@ public class LoginSceneStart : MonoBehaviour, ResultCallBack {
 	}
 
 	/// <summary>
-	/// With the account loaded, the objects kept across scenes are set going (entering marks the account
-	/// online, so it must not come before the load), then the island is asked for.
+	/// With the account loaded, the opening scene's other objects are set going (entering marks the
+	/// account online, so it must not come before the load), then the island is asked for.
 	/// </summary>
 	private static void toIslandScene () {
 		new GameObject ("GameEnterAndQuit").AddComponent<GameEnterAndQuit> ();
