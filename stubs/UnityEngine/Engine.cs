@@ -41,7 +41,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+			// Components too, so a reference kept in a static (Singleton<T>.instance) equals null.
+			foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
