@@ -93,16 +93,17 @@ public class BasicInfo : Singleton<BasicInfo>, App42CallBack
     }
     public void OnSuccess(System.Object response)
     {
-        if (this.resultCallBack != null)
-        {
-            this.resultCallBack.onResult(true, null, -1);
-        }
         Storage jsonDoc = (Storage)response;
         IList<Storage.JSONDocument> jsonDocList = jsonDoc.GetJsonDocList();
         // Only the first document of the result is read. An empty list throws here.
         string jsonDocString = jsonDocList[0].GetJsonDoc();
         JSONObject json = new JSONObject(jsonDocString);
         this.fromJSON(json);
+        // Reported once parsed: the caller may save the profile at once (GameEnterAndQuit marks it online).
+        if (this.resultCallBack != null)
+        {
+            this.resultCallBack.onResult(true, null, -1);
+        }
     }
     public void OnException(System.Exception ex)
     {
