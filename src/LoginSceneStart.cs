@@ -3,8 +3,9 @@ using com.shephertz.app42.paas.sdk.csharp;
 using com.shephertz.app42.paas.sdk.csharp.storage;
 
 /// <summary>
-/// The opening scene's script. It loads the player's account; a device with no account is asked for a
-/// name, which must be free, and gets a new account. Then the island scene is asked for.
+/// The opening scene's script. It first checks the version document, then loads the player's account; a
+/// device with no account is asked for a name, which must be free, and gets a new account. Then the
+/// island scene is asked for.
 /// </summary>
 public class LoginSceneStart : MonoBehaviour, ResultCallBack {
 
@@ -21,7 +22,7 @@ public class LoginSceneStart : MonoBehaviour, ResultCallBack {
 	void Start () {
 		getStorageData = new GetStorageData ();
 		getStorageData.setKeys ();
-		Singleton<BasicInfo>.Instance.SyncDataFromDb (this);
+		getStorageData.GetVersionData (new VersionCallBack (this));
 	}
 
 	/// <summary>
@@ -76,6 +77,46 @@ public class LoginSceneStart : MonoBehaviour, ResultCallBack {
 		new GameObject ("EnergyRefill").AddComponent<EnergyFiller> ();
 		new GameObject ("PushNotification").AddComponent<PushNotification> ();
 		Application.LoadLevel ("IslandScene");
+	}
+
+	/// <summary>
+	/// The version document: a minimum version above this one asks for the update and goes no further; a
+	/// sale version not seen yet starts a sale. With no document the account is loaded all the same.
+	/// </summary>
+	class VersionCallBack : App42CallBack, BasicDialog.OnClickListener {
+		LoginSceneStart caller;
+		public VersionCallBack (LoginSceneStart caller) {
+			this.caller = caller;
+		}
+		public void OnSuccess (object response) {
+			JSONObject json = new JSONObject (((Storage)response).GetJsonDocList ()[0].GetJsonDoc ());
+			if (System.Convert.ToInt32 (json.getString ("minVersion")) > Const.VERSION) {
+				GameObject dialog = Instantiate (Resources.Load ("GUI/BasicDialog")) as GameObject;
+				dialog.GetComponent<BasicDialog> ().startSingleButtonDialogWithText ("A new version is out. Please update the game.", this);
+				return;
+			}
+			int saleVersion = System.Convert.ToInt32 (json.getString ("saleVersion"));
+			if (saleVersion > PlayerPrefs.GetInt (SaleHandler.PREF_LAST_SALE_VERSION)) {
+				PlayerPrefs.SetInt (SaleHandler.PREF_LAST_SALE_VERSION, saleVersion);
+				PlayerPrefs.SetString (SaleHandler.PREF_LAST_SALE_START_TIME, System.DateTime.Now.ToString ());
+			}
+			Singleton<BasicInfo>.Instance.SyncDataFromDb (caller);
+		}
+		public void OnException (System.Exception ex) {
+			int appErrorCode = ((App42Exception)ex).GetAppErrorCode ();
+			if (appErrorCode == NOT_FOUND) {
+				Singleton<BasicInfo>.Instance.SyncDataFromDb (caller);
+			} else if (appErrorCode == INTERNAL_SERVER_ERROR) {
+				caller.getStorageData.GetVersionData (this);
+			} else {
+				caller.message = ex.Message;
+			}
+		}
+		public void onDialogButtonClicked (int buttonNumber, int dialogId, GameObject dialog) {
+			Application.OpenURL (new OpenAppStore ().getAppStoreUrl ());
+		}
+		public void onYesNoDialogNoClicked (int dialogId, GameObject dialog) {
+		}
 	}
 
 	/// <summary>
