@@ -154,7 +154,7 @@ namespace Soomla.Store.Example1
 			package4NewPriceText.text = LocalizationText.GetText("sale dialog new price");
 			package4NewPriceTextShadow.text = package4NewPriceText.text;
 			package4OldPriceText.text = "(" + LocalizationText.GetText("sale dialog old price") + "$" + _prices[3] + ")";
-			package4GemText.text = _gemAmounts[3].ToString() + " " + LocalizationText.GetText("GEMS");
+			package4GemText.text = MuffinRushAssets.GEM_PACK_660_SALE.CurrencyAmount.ToString() + " " + LocalizationText.GetText("GEMS");
 			package4GemTextShadow.text = package4GemText.text;
 			
 			// Set time left in sale
