@@ -207,6 +207,14 @@ namespace UnityEngine
 		/// <summary>The texts OnGUI drew in the last frame (labels, buttons, boxes, fields).</summary>
 		public static IList<string> GuiTexts { get { return GUI.DrawnTexts(); } }
 
+		/// <summary>The names of the textures OnGUI drew in the last frame, in drawing order.</summary>
+		public static List<string> GuiImages()
+		{
+			List<string> r = new List<string>();
+			foreach (GUI.Drawn d in GUI.LastFrame) if (d.image != null) r.Add(d.image.name);
+			return r;
+		}
+
 		/// <summary>The texts of the GUIText components that are shown now.</summary>
 		public static List<string> ShownTexts()
 		{
