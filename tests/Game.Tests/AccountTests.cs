@@ -54,7 +54,7 @@ public class AccountTests : GameTest
 		Assert.Empty(Stored("BasicInfo"));
 	}
 
-	static void StoreAccount(string acctId)
+	internal static void StoreAccount(string acctId)
 	{
 		App42Server.InsertDocument(GetStorageData.DB_NAME, "BasicInfo", "{\"acctId\":\"" + acctId + "\",\"userName\":\"Bob\",\"fbId\":\"no fbId\",\"isOnline\":false,\"rankingScore\":345,\"level\":7,\"exp\":12,\"pvpFlag\":3}");
 		App42Server.InsertDocument(GetStorageData.DB_NAME, "Money", "{\"acctId\":\"" + acctId + "\",\"gold\":4321,\"gem\":55,\"energy\":9,\"lastEnergyCountTime\":120}");
