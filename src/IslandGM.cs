@@ -539,6 +539,8 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 			Destroy(energyRefillCountingBox);
 			break;
 		case DIALOG_ID_INTERNET_ERROR_ON_UPDATE_OWNED_MONEY:
+			// The refill failed for no connection: it is tried again.
+			onDialogButtonClicked(buttonNumber, DIALOG_ID_BUY_ENERGY, dialog);
 			break;
 		case DIALOG_ID_CLOSE_ENERGY_FILL_DIALOG:
 			Destroy(dialog);
@@ -594,7 +596,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 					GameObject dialogPrefab = Resources.Load("GUI/BasicDialog") as GameObject;
 					GameObject basicDialogObject = Instantiate(dialogPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 					BasicDialog dialogScript = basicDialogObject.GetComponent<BasicDialog>();
-					dialogScript.dialogId = DIALOG_ID_CLOSE_ENERGY_FILL_DIALOG;
+					dialogScript.dialogId = DIALOG_ID_INTERNET_ERROR_ON_UPDATE_OWNED_MONEY;
 					dialogScript.startSingleButtonDialogWithText(LocalizationText.GetText("no internet"), caller, null);
 				}
 				else

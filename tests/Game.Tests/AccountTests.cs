@@ -84,7 +84,7 @@ public class AccountTests : GameTest
 	public void ALoadWithNoConnectionIsAskedAgain()
 	{
 		StoreAccount(AcctId);
-		App42Server.offlineCalls = 2;
+		App42Server.offlineCalls = 3;
 		StartGame();
 		Assert.Equal("IslandScene", Host.LevelAsked);
 		Assert.Equal(4321, OwnedMoney.getInstance().gold);

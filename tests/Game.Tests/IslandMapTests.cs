@@ -174,7 +174,7 @@ public class IslandMapTests : GameTest
 	}
 
 	[Fact]
-	public void TheEnergyBarRefillsEnergyForThreeGemsAndAFailedSaveGivesThemBack()
+	public void TheEnergyBarRefillsEnergyForThreeGemsAndAFailedSaveGivesThemBackAndRetries()
 	{
 		StoreAccount(7, 55, 9, 1, "");
 		IslandGM gm = Open();
@@ -194,11 +194,8 @@ public class IslandMapTests : GameTest
 		Host.Step();
 		Assert.Contains("No internet connection.", Host.GuiTexts);
 		World.TapGui("OK");
-		Assert.DoesNotContain("No internet connection.", Host.GuiTexts);
-
-		TapEnergyBar();
-		World.TapGui("Yes");
 		Host.Step();
+		Assert.DoesNotContain("No internet connection.", Host.GuiTexts);
 		Assert.Equal("20/20", IslandScene.TopBarText("energy_bar"));
 		Assert.Equal("52", IslandScene.TopBarText("gem_bar"));
 		Assert.Equal("20", StoredMoney().getString("energy"));
