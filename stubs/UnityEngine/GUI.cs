@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.GUI (the immediate-mode GUI): what OnGUI draws is recorded (text, rect) for the
-// host to read, and a button or toolbar answers true when the host's click or tap is released inside it.
+// Stand-in for UnityEngine.GUI (the immediate-mode GUI): what OnGUI draws is recorded (text, image, style name,
+// rect) for the host to read, and a button or toolbar answers true when the host's click or tap is released
+// inside it. GUI.changed starts false in each OnGUI call and turns true when a control takes the input.
 // When input comes, the scripts' OnGUI run front (lowest GUI.depth) first, and the first control hit takes it.
 using System;
 using System.Collections.Generic;
@@ -14,6 +15,7 @@ namespace UnityEngine
 			public string text;
 			public Texture image;
 			public string kind;
+			public string style;
 		}
 
 		static List<Drawn> drawing = new List<Drawn>();
@@ -76,6 +78,7 @@ namespace UnityEngine
 		{
 			groups.Clear();
 			offset = Vector2.zero;
+			changed = false;
 			Engine.Call(mb, "OnGUI");
 		}
 
@@ -90,7 +93,7 @@ namespace UnityEngine
 
 		static Rect Abs(Rect r) { return new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height); }
 
-		static void Record(string kind, Rect r, string text, Texture image)
+		static void Record(string kind, Rect r, string text, Texture image, GUIStyle style = null)
 		{
 			if (eventPass) return;
 			Drawn d = new Drawn();
@@ -98,6 +101,7 @@ namespace UnityEngine
 			d.rect = Abs(r);
 			d.text = text;
 			d.image = image;
+			d.style = style != null ? style.name : null;
 			drawing.Add(d);
 		}
 
@@ -124,6 +128,14 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>The rect of the control drawn last whose style or image has this name (controls with no text).</summary>
+		internal static Rect? FindControl(string name)
+		{
+			for (int i = lastFrame.Count - 1; i >= 0; i--)
+				if (lastFrame[i].style == name || (lastFrame[i].image != null && lastFrame[i].image.name == name)) return lastFrame[i].rect;
+			return null;
+		}
+
 		internal static List<Drawn> LastFrame { get { return lastFrame; } }
 
 		public static void Label(Rect position, string text) { Record("label", position, text, null); }
@@ -141,11 +153,11 @@ namespace UnityEngine
 		public static void Box(Rect position, GUIContent content, GUIStyle style) { Record("box", position, content.text, content.image); }
 
 		public static bool Button(Rect position, string text) { Record("button", position, text, null); return Hit(position); }
-		public static bool Button(Rect position, string text, GUIStyle style) { Record("button", position, text, null); return Hit(position); }
+		public static bool Button(Rect position, string text, GUIStyle style) { Record("button", position, text, null, style); return Hit(position); }
 		public static bool Button(Rect position, Texture image) { Record("button", position, null, image); return Hit(position); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { Record("button", position, null, image); return Hit(position); }
+		public static bool Button(Rect position, Texture image, GUIStyle style) { Record("button", position, null, image, style); return Hit(position); }
 		public static bool Button(Rect position, GUIContent content) { Record("button", position, content.text, content.image); return Hit(position); }
-		public static bool Button(Rect position, GUIContent content, GUIStyle style) { Record("button", position, content.text, content.image); return Hit(position); }
+		public static bool Button(Rect position, GUIContent content, GUIStyle style) { Record("button", position, content.text, content.image, style); return Hit(position); }
 
 		public static void DrawTexture(Rect position, Texture image) { Record("texture", position, null, image); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("texture", position, null, image); }

@@ -154,6 +154,15 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>A tap on the middle of the GUI control drawn last whose style or image has this name.</summary>
+		public static bool TapGuiControl(string name)
+		{
+			Rect? r = GUI.FindControl(name);
+			if (!r.HasValue) return false;
+			Tap(new Vector2(r.Value.center.x, Screen.height - r.Value.center.y));
+			return true;
+		}
+
 		/// <summary>Text typed into the next text field that OnGUI draws.</summary>
 		public static void Type(string text) { typedText = text; }
 
