@@ -1363,11 +1363,12 @@ refreshSelectedCharacterMassAtTop();
                 ToastLoading loadingDialog = loadingDialogObj.GetComponent<ToastLoading>();
                 loadingDialog.loadingMsg = LocalizationText.GetText("updating server...");
 
+                // Set before the requests: an answer that comes at once clears it again.
+                caller.hasDialog = true;
+
                 // get return of update successful, and set data to local db, and update the whole status
                 OwnedMoney.getInstance().updateToDb(new UpgradeUpdateDbCallBack(caller, loadingDialogObj, true));
                 Singleton<OwnedItem>.Instance.updateToDb(new UpgradeUpdateDbCallBack(caller, loadingDialogObj, false));
-
-                caller.hasDialog = true;
                         }
                 else
                         {
