@@ -64,7 +64,7 @@ public static class World
 	{
 		Prefab<BasicDialog>("GUI/BasicDialog");
 		Prefab<BasicToast>("GUI/Basic Toast");
-		Prefab<ToastLoading>("GUI/Toast Loading");
+		Prefab<ToastLoading>("GUI/Toast Loading").GetComponent<ToastLoading>().loadingFrames = new[] { Resources.Load<Texture2D>("GUI/loading") };
 		Prefab<AudioSource>("GUI/Click Audio");
 	}
 
