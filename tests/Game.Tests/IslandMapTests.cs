@@ -132,7 +132,6 @@ public class IslandMapTests : GameTest
 		Assert.False(gm.hasDialog);
 		AssertNoErrors();
 
-		// The troops panel that Attack opens is not part of this scene yet: only the battle data is checked.
 		World.Tap(island.fightPointBoss);
 		Host.Frames(8);
 		World.Tap(IslandScene.FindAny("btn attack"));
@@ -143,6 +142,10 @@ public class IslandMapTests : GameTest
 		Assert.Equal(boss[0].items.Select(i => i.id), data.cData2a.Select(c => c.characterType));
 		Assert.Equal(boss[1].items.Select(i => i.id), data.cData2b.Select(c => c.characterType));
 		Assert.Null(World.Find<FightPointOptionDialog>());
+		Assert.NotNull(World.Find<ChooseConstructionPage>());
+		World.Tap(IslandScene.FindAny("panel1"));
+		Assert.NotNull(IslandScene.FindAny("btn  car use"));
+		AssertNoErrors();
 	}
 
 	[Fact]

@@ -200,15 +200,15 @@ public class TroopTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// <summary>The troops panel as the fight point's attack button opens it (with the battle button), the
+	/// <summary>The troops panel opened by a fight point's attack button (with the battle button), the
 	/// first construction selected.</summary>
 	static void ChooseForBattle(int energy)
 	{
-		IslandGM gm = Player(1);
+		Player(1);
 		OwnedMoney.getInstance().energy = energy;
-		gm.hasDialog = true;
-		gm.openChooseContructionPanel(true, false);
-		Host.Step();
+		World.Tap(IslandScene.Island().fightPoints[0]);
+		Host.Frames(8);
+		Tap("btn attack");
 		Tap("panel1");
 		Tap("btn  car use");
 	}
