@@ -69,8 +69,11 @@ namespace UnityEngine
 		static void Contacts()
 		{
 			List<Collider2D> all = Colliders();
-			Dictionary<Collider2D, Rigidbody2D> bodies = new Dictionary<Collider2D, Rigidbody2D>();
-			foreach (Collider2D c in all) bodies[c] = c.attachedRigidbody;
+			// Each collider's outline and box are taken once a step, and again for the bodies a push moves.
+			Rigidbody2D[] bodies = new Rigidbody2D[all.Count];
+			List<Shape2D>[] shapes = new List<Shape2D>[all.Count];
+			Bounds[] boxes = new Bounds[all.Count];
+			for (int k = 0; k < all.Count; k++) { bodies[k] = all[k].attachedRigidbody; Outline(all[k], out shapes[k], out boxes[k]); }
 			Dictionary<long, KeyValuePair<Collider2D, Collider2D>> now = new Dictionary<long, KeyValuePair<Collider2D, Collider2D>>();
 			List<KeyValuePair<Collider2D, Collider2D>> entered = new List<KeyValuePair<Collider2D, Collider2D>>();
 			for (int i = 0; i < all.Count; i++)
@@ -78,7 +81,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider2D a = all[i], b = all[j];
-					Rigidbody2D ra = bodies[a], rb = bodies[b];
+					Rigidbody2D ra = bodies[i], rb = bodies[j];
 					if (ra == null && rb == null) continue;
 					if (ReferenceEquals(ra, rb)) continue;
 					if (ignoredLayers.Contains(LayerKey(a.gameObject.layer, b.gameObject.layer))) continue;
@@ -86,11 +89,14 @@ namespace UnityEngine
 					bool dynA = ra != null && !ra.isKinematic, dynB = rb != null && !rb.isKinematic;
 					if (!trigger && !dynA && !dynB) continue;
 					Vector2 mtv;
-					if (!Overlap(a, b, out mtv)) continue;
+					if (!boxes[i].Intersects(boxes[j]) || !Overlap(shapes[i], shapes[j], out mtv)) continue;
 					long key = PairKey(a, b);
 					now[key] = new KeyValuePair<Collider2D, Collider2D>(a, b);
 					if (!touching.ContainsKey(key)) entered.Add(now[key]);
-					if (!trigger) Resolve(ra, dynA, rb, dynB, mtv);
+					if (trigger) continue;
+					Resolve(ra, dynA, rb, dynB, mtv);
+					for (int k = 0; k < all.Count; k++)
+						if ((dynA && ReferenceEquals(bodies[k], ra)) || (dynB && ReferenceEquals(bodies[k], rb))) Outline(all[k], out shapes[k], out boxes[k]);
 				}
 			}
 			Dictionary<long, KeyValuePair<Collider2D, Collider2D>> before = touching;
@@ -106,11 +112,18 @@ namespace UnityEngine
 			return x < y ? ((long)x << 32) | (uint)y : ((long)y << 32) | (uint)x;
 		}
 
-		static bool Overlap(Collider2D a, Collider2D b, out Vector2 mtv)
+		static void Outline(Collider2D c, out List<Shape2D> shapes, out Bounds box)
+		{
+			shapes = c.Shapes();
+			box = shapes.Count > 0 ? shapes[0].Bounds() : new Bounds();
+			for (int i = 1; i < shapes.Count; i++) box.Encapsulate(shapes[i].Bounds());
+		}
+
+		static bool Overlap(List<Shape2D> a, List<Shape2D> b, out Vector2 mtv)
 		{
 			mtv = Vector2.zero;
-			foreach (Shape2D sa in a.Shapes())
-				foreach (Shape2D sb in b.Shapes())
+			foreach (Shape2D sa in a)
+				foreach (Shape2D sb in b)
 					if (Shape2D.Overlap(sa, sb, out mtv)) return true;
 			return false;
 		}
