@@ -27,7 +27,7 @@ public class MakeScene : MonoBehaviour {
 			charIds[2] = new CharacterData(110, 50, 2, 7, 7, 7, 7, 0);
 			charIds[2].position = new Vector2(0, 30);
 			charIds[2].rotationZ = 0;
-		setTeam1(1, charIds);
+		setTeam1(CarType.CAR1, charIds);
 		play(1);
 
 	}
