@@ -1,0 +1,277 @@
+using System.Linq;
+using com.shephertz.app42.paas.sdk.csharp;
+using com.shephertz.app42.paas.sdk.csharp.storage;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Battles: the start from the passed data, the fight, the player's casts, the end with its rewards
+/// and saves, the replay of a stored battle, and the two test scenes.</summary>
+public class BattleTests : GameTest
+{
+	static CharacterSimpleData Piece(int type, float x, float y) { return new CharacterSimpleData(type, 1, CharacterData.isCar(type), new Vector2(x, y), 0f); }
+
+	static CharacterData[] Datas(CharacterSimpleData[] items, bool useOwnedLevel, int level)
+	{
+		return items.Select(s => CharacterDataDb.getInstance().getCharacterData(s, useOwnedLevel, level)).ToArray();
+	}
+
+	static BattleSceneGetData PassData() { return GameObject.Find("_Pass Data To Battle Scene").GetComponent<BattleSceneGetData>(); }
+
+	static void NewPlayer()
+	{
+		IslandScene.SkipTutorials();
+		IslandScene.NewPlayer("Alice");
+		BattleScene.Register();
+	}
+
+	/// <summary>A fight point's constructions, as its option dialog puts them into the passed data.</summary>
+	static void AtFightPoint(int id)
+	{
+		Construction[] enemy = MapsDb.getInstance().getFightPointConstructionsFromDb(id / 1000, id % 1000);
+		PassData().cData2a = Datas(enemy[0].items, false, -1);
+		PassData().constructions2 = enemy;
+		PassData().fightPointState = new FightPointState(id, 0, true, null);
+	}
+
+	/// <summary>The player's construction (at the owned levels) as the troops panel's battle button puts it, the
+	/// spells as the spell panel does, then the battle scene.</summary>
+	static BattleSceneGUI Open(int[] spells, params CharacterSimpleData[] mine)
+	{
+		BattleSceneGetData data = PassData();
+		data.cData1a = Datas(mine, true, BasicInfo.Instance.level);
+		data.constructions1 = new Construction[] { new Construction("Mine", mine) };
+		data.abilityIds = spells;
+		Application.LoadLevelAsync("BattleScene");
+		Host.Frames(3);
+		return World.Find<BattleSceneGUI>();
+	}
+
+	static WinLossPopup RunToTheEnd()
+	{
+		while (World.Find<WinLossPopup>() == null && Time.time < 90) Host.Step();
+		Host.Step();
+		return World.Find<WinLossPopup>();
+	}
+
+	static int Count<T>() where T : Object { return Object.FindObjectsOfType<T>().Length; }
+
+	static CharacterSimpleData[] Defaults() { return Singleton<OwnedItem>.Instance.constructionsOwned[0].items; }
+
+	[Fact]
+	public void TheBattleIsBuiltFromThePassedDataAndStarts()
+	{
+		NewPlayer();
+		AtFightPoint(1000);
+		Open(new int[0], Defaults());
+
+		Assert.NotNull(GameObject.Find("bg_forest(Clone)"));
+		Transform mine = BattleScene.Container(1), theirs = BattleScene.Container(2);
+		Assert.Equal(-3.5f, mine.position.y, 3);
+		CharacterShoot wizard = mine.GetComponentInChildren<CharacterShoot>();
+		Assert.Equal(new object[] { "p1", 35, 3, 1f }, new object[] { wizard.tag, wizard.hp, wizard.dmg, wizard.walkSpeed });
+		CharacterShoot enemy = theirs.GetComponentInChildren<CharacterShoot>();
+		Assert.Equal(new object[] { "p2", 2.5f, -1f }, new object[] { enemy.tag, enemy.transform.localPosition.x, enemy.transform.localScale.x });
+		CharacterBasic brick = BattleScene.Pieces(2).First(c => c.name == "brick_wood(Clone)");
+		Assert.Equal(new object[] { -2.5f, 80 }, new object[] { brick.transform.localPosition.x, brick.hp });
+		GameObject car = BattleScene.Start().cBuilder2.theCar;
+		Assert.Equal(new object[] { "car2", -1f }, new object[] { car.tag, car.transform.localScale.x });
+		Assert.Equal(500, BattleScene.Core(2).hp);
+		Assert.Equal(CharacterBasic.State.Attack, wizard.getState());
+		Assert.Equal(CharacterBasic.State.Attack, enemy.getState());
+
+		Host.Run(1);
+		Assert.True(mine.position.x > -3.5f && theirs.position.x < 3.5f);
+		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("bullet"));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheFightGoesOnUntilACoreFalls()
+	{
+		NewPlayer();
+		AtFightPoint(1004);
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.BRICK1, 2.5f, 3), Piece(CharacterType.BRICK1, 2.5f, 4),
+			Piece(CharacterType.ATK4, 1.2f, 3), Piece(CharacterType.ATK4, -1.2f, 3), Piece(CarType.CAR1, 0, 0));
+		CharacterBasic core = BattleScene.Core(2);
+		CharacterBasic axer = BattleScene.Pieces(2).First(c => c.name == "axer(Clone)");
+		CharacterBasic brick = BattleScene.Pieces(2).First(c => c.name == "brick_wood(Clone)");
+		float start = Time.time;
+		int coreHp = core.hp;
+		while (axer.hp == axer.fullHp) { coreHp = core.hp; Host.Step(); }
+		// The first crash: 5 to every piece of each car (no turbo), ten times that to the cores.
+		Assert.Equal(new[] { coreHp - 50, axer.fullHp - 5 }, new[] { core.hp, axer.hp });
+		// Shots hit the front bricks of both sides (the player's first brick is the second piece built).
+		Assert.True(brick.hp < brick.fullHp - 5);
+		Assert.True(BattleScene.Pieces(1)[1].hp < 80 - 5);
+
+		Host.Run(start + 10 - Time.time);
+		// The boss's jelly man covers every piece of its side with a jelly that heals it.
+		Assert.Equal(BattleScene.Pieces(2).Length, Count<JellyManShield>());
+		int healed = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			coreHp = core.hp;
+			Host.Step();
+			if (core.hp > coreHp) healed++;
+		}
+		Assert.True(healed > 0);
+
+		RunToTheEnd();
+		Assert.True(BattleScene.Core(1).hp <= 0 && core.hp > 0);
+		Assert.True(BattleScene.Pieces(1).Count(c => c.hp <= 0) > 2);
+		Assert.Contains("You lose", Host.ShownTexts());
+		Assert.Contains("Exp +5", Host.ShownTexts());
+		Assert.Equal(5, BasicInfo.Instance.exp);
+		float x = BattleScene.Container(1).position.x;
+		Host.Run(1);
+		Assert.Equal(x, BattleScene.Container(1).position.x);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void ThePlayersCastsAreRecordedAndAbilitiesCostGems()
+	{
+		NewPlayer();
+		AtFightPoint(1000);
+		BattleSceneGUI gui = Open(new[] { 1, 3 }, Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.HERO1, 1, 3), Piece(CarType.CAR1, 0, 0));
+		Assert.Contains("2 gems", Host.GuiTexts);
+
+		World.TapGui("Ability 1");
+		Assert.Equal(OwnedMoney.NEW_ACCT_GEM - 2, OwnedMoney.getInstance().gem);
+		Assert.NotNull(GameObject.Find("Meteor Shower(Clone)"));
+		World.TapGui("Hero spell 2");
+		Assert.Equal(2, Count<IronManShield>());
+		Host.Run(1.5f);
+		Assert.True(BattleScene.Core(1).isInvulerable);
+		Assert.Equal(490, BattleScene.Core(2).hp);
+		Assert.Equal(new[] { 1, 2 }, new[] { gui.abilityAttacks[0].spellId, gui.heroAttacks[0].spellId });
+		Assert.True(0 < gui.abilityAttacks[0].time && gui.abilityAttacks[0].time < gui.heroAttacks[0].time);
+
+		OwnedMoney.getInstance().gem = 1;
+		World.TapGui("Ability 1");
+		Assert.Equal(1, OwnedMoney.getInstance().gem);
+		Assert.Single(gui.abilityAttacks);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void WinningTheBossPaysItsRewardAndTheTickSavesAndGoesBackToTheIsland()
+	{
+		NewPlayer();
+		// A strong player: level 19 with level 19 pieces, 10 exp short of the next level.
+		BasicInfo.Instance.level = 19;
+		BasicInfo.Instance.exp = new UserLevelCalculate().expToUpALv(19) - 10;
+		foreach (CharacterSimpleData owned in Singleton<OwnedItem>.Instance.itemsOwned) owned.level = 19;
+		AtFightPoint(1004);
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.BRICK1, 2.5f, 3), Piece(CharacterType.ATK4, 2.5f, 4),
+			Piece(CharacterType.ATK4, 2.5f, 5), Piece(CharacterType.BRICK1, 1.3f, 3), Piece(CharacterType.ATK4, 1.3f, 4),
+			Piece(CharacterType.BRICK1, 0.1f, 3), Piece(CharacterType.ATK4, 0.1f, 4), Piece(CarType.CAR1, 0, 0));
+
+		WinLossPopup popup = RunToTheEnd();
+		Assert.True(BattleScene.Core(2).hp <= 0 && BattleScene.Core(1).hp > 0);
+		Assert.Equal(new[] { "You win!", "Gold +270   Exp +20" }, new[] { popup.resultText.text, popup.rewardText.text });
+		World.Tap(popup.btnTick);
+		Host.Frames(2);
+
+		Assert.Equal("IslandScene", Host.LevelAsked);
+		Assert.Equal((OwnedMoney.NEW_ACCT_GOLD + 270).ToString(), StoredFor("Money", AcctId).getString("gold"));
+		JSONObject general = StoredFor("GeneralInfo", AcctId);
+		Assert.Equal("2", general.getString("lastUnlockedBgType"));
+		JSONArray points = general.getJSONArray("fightPointStates");
+		JSONObject point = Enumerable.Range(0, points.Count()).Select(i => (JSONObject)points.get(i)).Single(p => p.getString("id") == "1004");
+		Assert.Equal("1", point.getString("winNumber"));
+		Assert.Equal(new[] { "20", "10" }, new[] { StoredFor("BasicInfo", AcctId).getString("level"), StoredFor("BasicInfo", AcctId).getString("exp") });
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void LosingAPlayerFightCostsRankingAndRecordsTheAttackForTheDefender()
+	{
+		NewPlayer();
+		CharacterSimpleData[] bobs = { Piece(CharacterType.ATK12, 2.5f, 3), Piece(CharacterType.ATK12, 1.3f, 3), Piece(CharacterType.ATK12, 0.1f, 3),
+			Piece(CharacterType.CORE1, 0, 6), Piece(CarType.CAR1, 0, 0) };
+		// As the PvP panel puts another player's construction.
+		BattleSceneGetData data = PassData();
+		data.cData2a = Datas(bobs, true, 3);
+		data.constructions2 = new[] { new Construction("-", bobs) };
+		data.fightPointState = new FightPointState(1099, 0, false, new FightPointState.RealMan("", "Bob", 3, "/", 150, 220));
+		data.attackRecord = new AttackRecord(AcctId, "bob", "Alice", "Bob", 1);
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 1), Piece(CarType.CAR1, 0, 0));
+
+		WinLossPopup popup = RunToTheEnd();
+		Assert.Equal(new[] { "You lose", "Exp +5" }, new[] { popup.resultText.text, popup.rewardText.text });
+		Assert.Equal(BasicInfo.NEW_ACCT_RANKING_SCORE - 10, BasicInfo.Instance.rankingScore);
+		World.Tap(popup.btnTick);
+		Host.Frames(2);
+
+		JSONObject record = Stored("BattleHistory").Single();
+		Assert.Equal(new[] { AcctId, "bob", "true" }, new[] { record.getString("attackerAcctId"), record.getString("defenderAcctId"), record.getString("defendSuccess") });
+		Assert.Equal(1, record.getJSONObject("battleRecord").getJSONArray("attackerItemsDelayAttackTimes").Count());
+		Assert.Equal((BasicInfo.NEW_ACCT_RANKING_SCORE - 10).ToString(), StoredFor("BasicInfo", AcctId).getString("rankingScore"));
+		Assert.Equal("IslandScene", Host.LevelAsked);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void AStoredBattleReplaysWithItsRecordedDelaysAndCasts()
+	{
+		NewPlayer();
+		Construction attacker = new Construction("-", new[] { Piece(CharacterType.HERO1, 1, 3), Piece(CharacterType.CORE1, 0, 6), Piece(CarType.CAR1, 0, 0) });
+		Construction defender = new Construction("-", new[] { Piece(CharacterType.ATK4, 2.5f, 3), Piece(CharacterType.CORE1, 0, 6), Piece(CarType.CAR1, 0, 0) });
+		AttackRecord saved = new AttackRecord("bob", AcctId, "Bob", "Alice", 1);
+		saved.battleRecord = new BattleRecord(attacker, new[] { defender }, new[] { 0.3f, 0.2f }, new[] { 1.2f, 0.4f },
+			new[] { new ManualAttack(2, 1500) }, new[] { new ManualAttack(1, 500) });
+		App42Server.InsertDocument(GetStorageData.DB_NAME, "BattleHistory", saved.toJSON().toString());
+		Storage.JSONDocument doc = App42Server.Documents(GetStorageData.DB_NAME, "BattleHistory")[0];
+		AttackRecord record = new AttackRecord(new JSONObject(doc.GetJsonDoc()), doc.GetCreatedAt());
+
+		// As the battle history's replay puts it.
+		BattleSceneGetData data = PassData();
+		data.reset();
+		data.cData1a = Datas(record.battleRecord.attackerConstruction.items, false, -1);
+		data.cData2a = Datas(record.battleRecord.defenderConstructions[0].items, false, -1);
+		data.attackRecord = record;
+		data.isReplay = true;
+		data.fightPointState = new FightPointState(1099, 0, true, null);
+		Application.LoadLevel("BattleScene");
+		Host.Frames(2);
+
+		Assert.Equal(new[] { 0.3f, 0.2f, 1.2f, 0.4f }, BattleScene.Pieces(1).Concat(BattleScene.Pieces(2)).Select(c => c.attackRandomStartDelay).ToArray());
+		Host.Run(1.1f);
+		Assert.NotNull(GameObject.Find("Meteor Shower(Clone)"));
+		Assert.Equal(OwnedMoney.NEW_ACCT_GEM, OwnedMoney.getInstance().gem);
+		Assert.Equal(0, Count<IronManShield>() + GameObject.FindGameObjectsWithTag("bullet").Count(b => b.name != "meteor"));
+		Host.Run(0.6f);
+		Assert.Equal(2, Count<IronManShield>());
+		Assert.Contains(GameObject.FindGameObjectsWithTag("bullet"), b => b.name != "meteor");
+		Assert.DoesNotContain("Hero spell 1", Host.GuiTexts);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheTestScenesFight()
+	{
+		BattlePrefabs.Register();
+		World.Camera();
+		Object.Instantiate(Resources.Load(BgType.getResourceFileName(1)));
+		int[] testers = { CharacterType.ATK4, CharacterType.BRICK1 };
+		for (int i = 0; i < 2; i++)
+			((GameObject)Object.Instantiate(Resources.Load(CharacterType.getResourceFileName(testers[i])), new Vector3(6 * i - 3, -3, 0), Quaternion.identity)).name = "tester" + (i + 1);
+		new GameObject("GM").AddComponent<testSceneGM>();
+		Host.Run(3);
+		CharacterBasic tester2 = GameObject.Find("tester2").GetComponent<CharacterBasic>();
+		Assert.Equal(new object[] { "p2", -1f }, new object[] { tester2.tag, tester2.transform.localScale.x });
+		Assert.True(tester2.hp < 5);
+
+		Host.RegisterScene("MakeScene", () => new GameObject("GM").AddComponent<MakeScene>().teamBoxP1 = new GameObject("team"));
+		Application.LoadLevel("MakeScene");
+		Host.Frames(2);
+		Transform team = GameObject.Find("team").transform;
+		Assert.Equal(-3.5f, team.position.y, 3);
+		Assert.Equal(new[] { "Untagged", "p1", "p1", "p1" }, team.Cast<Transform>().Select(t => t.tag).ToArray());
+		Assert.Equal(new[] { 30, 50, 50 }, team.GetComponentsInChildren<CharacterBasic>().Select(c => c.hp).ToArray());
+		Host.Run(1);
+		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("bullet"));
+		AssertNoErrors();
+	}
+}
