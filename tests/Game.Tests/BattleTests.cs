@@ -10,9 +10,9 @@ public class BattleTests : GameTest
 {
 	static CharacterSimpleData Piece(int type, float x, float y) { return new CharacterSimpleData(type, 1, CharacterData.isCar(type), new Vector2(x, y), 0f); }
 
-	static CharacterData[] Datas(CharacterSimpleData[] items, bool useOwnedLevel, int level)
+	static CharacterData[] Datas(CharacterSimpleData[] items, bool limitToPlayerLevel, int level)
 	{
-		return items.Select(s => CharacterDataDb.getInstance().getCharacterData(s, useOwnedLevel, level)).ToArray();
+		return items.Select(s => CharacterDataDb.getInstance().getCharacterData(s, limitToPlayerLevel, level)).ToArray();
 	}
 
 	static BattleSceneGetData PassData() { return GameObject.Find("_Pass Data To Battle Scene").GetComponent<BattleSceneGetData>(); }
@@ -161,11 +161,12 @@ public class BattleTests : GameTest
 		// A strong player: level 19 with level 19 pieces, 10 exp short of the next level.
 		BasicInfo.Instance.level = 19;
 		BasicInfo.Instance.exp = new UserLevelCalculate().expToUpALv(19) - 10;
-		foreach (CharacterSimpleData owned in Singleton<OwnedItem>.Instance.itemsOwned) owned.level = 19;
 		AtFightPoint(1004);
-		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.BRICK1, 2.5f, 3), Piece(CharacterType.ATK4, 2.5f, 4),
+		CharacterSimpleData[] mine = { Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.BRICK1, 2.5f, 3), Piece(CharacterType.ATK4, 2.5f, 4),
 			Piece(CharacterType.ATK4, 2.5f, 5), Piece(CharacterType.BRICK1, 1.3f, 3), Piece(CharacterType.ATK4, 1.3f, 4),
-			Piece(CharacterType.BRICK1, 0.1f, 3), Piece(CharacterType.ATK4, 0.1f, 4), Piece(CarType.CAR1, 0, 0));
+			Piece(CharacterType.BRICK1, 0.1f, 3), Piece(CharacterType.ATK4, 0.1f, 4), Piece(CarType.CAR1, 0, 0) };
+		foreach (CharacterSimpleData piece in mine) piece.level = 19;
+		Open(new int[0], mine);
 
 		WinLossPopup popup = RunToTheEnd();
 		Assert.True(BattleScene.Core(2).hp <= 0 && BattleScene.Core(1).hp > 0);
