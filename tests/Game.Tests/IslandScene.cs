@@ -130,7 +130,7 @@ public static partial class IslandScene
 		World.Button(left, "defense-button", BUTTON_DEFENSE, 0, 1.5f);
 		World.Button(left, "fortress-button", BUTTON_FORTRESS, 0, 0.3f);
 		World.Button(left, "hatch-egg-button", BUTTON_HATCH_EGG, 0, -0.9f);
-		World.Button(left, "pvp-button", BUTTON_PVP_ATTACK, 0, -2.1f);
+		World.Button(left, "PvpAttack-button", BUTTON_PVP_ATTACK, 0, -2.1f);
 		GameObject right = World.Object(null, "GUI Button Right", 6.5f, 0);
 		World.Button(right, "achievements-button", BUTTON_ACHIEVEMENT, 0, 2.4f);
 		World.Button(right, "ranking-button", BUTTON_RANK, 0, 1.3f);

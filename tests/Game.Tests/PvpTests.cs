@@ -53,7 +53,7 @@ public class PvpTests : GameTest
 
 	static void OpenPvp()
 	{
-		Tap("pvp-button");
+		Tap("PvpAttack-button");
 		Host.Step();
 	}
 
