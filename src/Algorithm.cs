@@ -5,12 +5,13 @@
 public static class Algorithm
 {
 	/// <summary>
-	/// Each copy of a type already on the car adds half the base mass to the next one: a mass-2
-	/// brick costs 2, 3, 4, 5, ... Truncated; 0 when none is placed yet.
+	/// Each copy of a type already on the car adds a tenth of the base mass to the next one,
+	/// truncated: a mass-3 red wizard costs 3 for each of its first four copies (the start battle
+	/// tutorial fills the mass-12 car with four), then 4. 0 when none is placed yet.
 	/// </summary>
 	public static int getCharExtraMass(float baseMass, int copiesAlreadyPlaced)
 	{
-		return (int)(baseMass * copiesAlreadyPlaced / 2);
+		return (int)(baseMass * copiesAlreadyPlaced / 10);
 	}
 
 	/// <summary>

@@ -45,7 +45,7 @@ public class ConstructionEditorTests : GameTest
 		Assert.Equal("3/12", Mass());
 		TapControl("GUI/104");
 		TapAt(1, 1);
-		Assert.Equal("7/12", Mass());
+		Assert.Equal("6/12", Mass());
 		TapControl("btnTick");
 
 		Host.Drag(Screen(1, 1), Screen(2, 2), 4);
@@ -77,11 +77,14 @@ public class ConstructionEditorTests : GameTest
 	{
 		OpenEditor(1, 1000);
 		TapControl("GUI/104");
-		TapAt(1, 1);
-		TapControl("btnTick");
-		TapAt(3, 1);
+		foreach (float x in new[] { -0.5f, 1f, 2.5f })
+		{
+			TapAt(x, 1);
+			TapControl("btnTick");
+		}
+		TapAt(1, -1);
 		TroopTests.AssertShows("Too heavy! This car carries a mass of 12 at most.");
-		Assert.Equal("7/12", Mass());
+		Assert.Equal("12/12", Mass());
 
 		Host.Run(2f);
 		TapAt(-2f, -5.5f);
