@@ -219,6 +219,9 @@ namespace UnityEngine
 		/// <summary>Where OnGUI last drew this text in the last frame (GUI coordinates, y down), or null.</summary>
 		public static Rect? GuiRect(string text) { return GUI.FindDrawn(text); }
 
+		/// <summary>Where OnGUI last drew the control whose style or image has this name (GUI coordinates), or null.</summary>
+		public static Rect? GuiControlRect(string name) { return GUI.FindControl(name); }
+
 		/// <summary>The images OnGUI drew in the last frame (textures, image labels and buttons).</summary>
 		public static List<Texture> GuiImages()
 		{
