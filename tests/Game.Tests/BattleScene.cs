@@ -81,6 +81,14 @@ public static class BattleScene
 		return p;
 	}
 
+	/// <summary>Steps until the win/loss popup shows (at most 90 s of play) and gives it.</summary>
+	public static WinLossPopup RunToTheEnd()
+	{
+		while (World.Find<WinLossPopup>() == null && Time.time < 90) Host.Step();
+		Host.Step();
+		return World.Find<WinLossPopup>();
+	}
+
 	public static BattleSceneStart Start() { return World.Find<BattleSceneStart>(); }
 
 	public static Transform Container(int side) { return (side == 1 ? Start().carContainerP1 : Start().carContainerP2).transform; }

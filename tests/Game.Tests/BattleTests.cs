@@ -33,7 +33,7 @@ public class BattleTests : GameTest
 		PassData().fightPointState = new FightPointState(id, 0, true, null);
 	}
 
-	/// <summary>The player's construction (at the owned levels) as the troops panel's battle button puts it, the
+	/// <summary>The player's construction (its stored levels, not above the player's) as the troops panel's battle button puts it, the
 	/// spells as the spell panel does, then the battle scene.</summary>
 	static BattleSceneGUI Open(int[] spells, params CharacterSimpleData[] mine)
 	{
@@ -46,16 +46,41 @@ public class BattleTests : GameTest
 		return World.Find<BattleSceneGUI>();
 	}
 
-	static WinLossPopup RunToTheEnd()
-	{
-		while (World.Find<WinLossPopup>() == null && Time.time < 90) Host.Step();
-		Host.Step();
-		return World.Find<WinLossPopup>();
-	}
-
 	static int Count<T>() where T : Object { return Object.FindObjectsOfType<T>().Length; }
 
 	static CharacterSimpleData[] Defaults() { return Singleton<OwnedItem>.Instance.constructionsOwned[0].items; }
+
+	/// <summary>The spell panel as a player reaches it: a fight point's Attack, the first troop, the battle button.</summary>
+	static void ToTheSpells()
+	{
+		World.Tap(IslandScene.Island().fightPoints[0]);
+		Host.Frames(8);
+		TroopTests.Tap("btn attack");
+		TroopTests.Tap("panel1");
+		TroopTests.Tap("btn  car use");
+	}
+
+	[Fact]
+	public void ThreeSpellsGoInTheSlotsAndAreSavedForTheBattleAndXCloses()
+	{
+		IslandGM gm = TroopTests.Player(1);
+		ToTheSpells();
+		TroopTests.Tap("button x");
+		Assert.False(TroopTests.Shown("button tick") || gm.hasDialog);
+
+		ToTheSpells();
+		TroopTests.Tap("selected spell2");
+		TroopTests.Tap("spell4");
+		TroopTests.Tap("selected spell3");
+		TroopTests.Tap("spell5");
+		TroopTests.Tap("spell1");
+		Assert.Equal(new[] { true, false, false, true, true }, World.Find<ChooseAbilityPanel>().disableButtonMasks.Take(5).Select(m => m.activeSelf));
+		TroopTests.Tap("button tick");
+		Assert.Equal(new[] { 1, 4, 5 }, new[] { 1, 2, 3 }.Select(i => PlayerPrefs.GetInt("pref selected spell" + i)));
+		Assert.Equal(new[] { 1, 4, 5 }, PassData().abilityIds);
+		Assert.Equal("BattleScene", Host.LevelAsked);
+		AssertNoErrors();
+	}
 
 	[Fact]
 	public void TheBattleIsBuiltFromThePassedDataAndStarts()
@@ -116,7 +141,7 @@ public class BattleTests : GameTest
 		}
 		Assert.True(healed > 0);
 
-		RunToTheEnd();
+		BattleScene.RunToTheEnd();
 		Assert.True(BattleScene.Core(1).hp <= 0 && core.hp > 0);
 		Assert.True(BattleScene.Pieces(1).Count(c => c.hp <= 0) > 2);
 		Assert.Contains("You lose", Host.ShownTexts());
@@ -161,13 +186,14 @@ public class BattleTests : GameTest
 		// A strong player: level 19 with level 19 pieces, 10 exp short of the next level.
 		BasicInfo.Instance.level = 19;
 		BasicInfo.Instance.exp = new UserLevelCalculate().expToUpALv(19) - 10;
-		foreach (CharacterSimpleData owned in Singleton<OwnedItem>.Instance.itemsOwned) owned.level = 19;
 		AtFightPoint(1004);
-		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.BRICK1, 2.5f, 3), Piece(CharacterType.ATK4, 2.5f, 4),
+		CharacterSimpleData[] mine = { Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.BRICK1, 2.5f, 3), Piece(CharacterType.ATK4, 2.5f, 4),
 			Piece(CharacterType.ATK4, 2.5f, 5), Piece(CharacterType.BRICK1, 1.3f, 3), Piece(CharacterType.ATK4, 1.3f, 4),
-			Piece(CharacterType.BRICK1, 0.1f, 3), Piece(CharacterType.ATK4, 0.1f, 4), Piece(CarType.CAR1, 0, 0));
+			Piece(CharacterType.BRICK1, 0.1f, 3), Piece(CharacterType.ATK4, 0.1f, 4), Piece(CarType.CAR1, 0, 0) };
+		foreach (CharacterSimpleData piece in mine) piece.level = 19;
+		Open(new int[0], mine);
 
-		WinLossPopup popup = RunToTheEnd();
+		WinLossPopup popup = BattleScene.RunToTheEnd();
 		Assert.True(BattleScene.Core(2).hp <= 0 && BattleScene.Core(1).hp > 0);
 		Assert.Equal(new[] { "You win!", "Gold +270   Exp +20" }, new[] { popup.resultText.text, popup.rewardText.text });
 		World.Tap(popup.btnTick);
@@ -198,7 +224,7 @@ public class BattleTests : GameTest
 		data.attackRecord = new AttackRecord(AcctId, "bob", "Alice", "Bob", 1);
 		Open(new int[0], Piece(CharacterType.CORE1, 0, 1), Piece(CarType.CAR1, 0, 0));
 
-		WinLossPopup popup = RunToTheEnd();
+		WinLossPopup popup = BattleScene.RunToTheEnd();
 		Assert.Equal(new[] { "You lose", "Exp +5" }, new[] { popup.resultText.text, popup.rewardText.text });
 		Assert.Equal(BasicInfo.NEW_ACCT_RANKING_SCORE - 10, BasicInfo.Instance.rankingScore);
 		World.Tap(popup.btnTick);
