@@ -61,19 +61,26 @@ public class PvpTests : GameTest
 
 	static BattleSceneGetData Data() { return World.Find<BattleSceneGetData>(); }
 
-	/// <summary>The troops panel is another screen's part: a bare one stands in where that part is not built.</summary>
-	static void TroopsPanel(IslandGM gm)
+	/// <summary>A strong player (level 19, the pieces of the first troop at 19), for a short won battle.</summary>
+	static void Strong()
 	{
-		if (gm.chooseConstuctionPanel != null) return;
-		GameObject panel = World.Object(null, "troops stand-in", 0, 0);
-		panel.SetActive(false);
-		ChooseConstructionPage page = panel.AddComponent<ChooseConstructionPage>();
-		page.enabled = false;
-		page.titleText = World.Text(panel, "troops title");
-		page.bBtnCarUse = World.Button(panel, "troops use", 0, 0, 0);
-		page.bBtnCarUseAsDefense = World.Button(panel, "troops defend", 0, 0, 0);
-		gm.chooseConstuctionPanel = panel;
-		gm.carContainer1 = World.Object(null, "troops cars", 0, 0);
+		BasicInfo.Instance.level = 19;
+		foreach (CharacterSimpleData piece in OwnedItem.Instance.constructionsOwned[0].items) piece.level = 19;
+		BattleScene.Register();
+	}
+
+	/// <summary>From the troops panel the attack opened: the first troop, the battle button, the spells' tick,
+	/// the battle to its end and the popup's tick, back to the island.</summary>
+	static WinLossPopup Fight()
+	{
+		Tap("panel1");
+		Tap("btn  car use");
+		Tap("button tick");
+		Host.Frames(3);
+		WinLossPopup popup = BattleScene.RunToTheEnd();
+		World.Tap(popup.btnTick);
+		Host.Frames(3);
+		return popup;
 	}
 
 	[Fact]
@@ -148,7 +155,6 @@ public class PvpTests : GameTest
 		Player("bob", "Bob", 220);
 		IslandGM gm = Island();
 		OpenPvp();
-		TroopsPanel(gm);
 		Tap("pvp btn attack");
 		BattleSceneGetData data = Data();
 		Assert.Equal(new[] { 401, 901, 201, 301 }, data.cData2a.Select(c => c.characterType));
@@ -161,11 +167,28 @@ public class PvpTests : GameTest
 		Assert.Equal(("Bob", 5, 210, 220), (bob.name, bob.level, bob.goldReward, bob.rankScore));
 		AttackRecord record = data.attackRecord;
 		Assert.Equal((AcctId, "bob", "Alice", "Bob", 1, false), (record.attackerAcctId, record.defenderAcctId, record.attackerName, record.defenderName, record.bgType, record.isRevenged));
-		Assert.True(gm.chooseConstuctionPanel.activeSelf);
 		Assert.False(gm.pvpAttackPanel.activeSelf);
+		Tap("panel1");
+		Assert.NotNull(IslandScene.FindAny("btn  car use"));
 		JSONObject stored = StoredFor("BasicInfo", "bob");
 		Assert.Equal("2", stored.getString("pvpFlag"));
 		Assert.Equal(("Bob", "220", "false"), (stored.getString("userName"), stored.getString("rankingScore"), stored.getString("isOnline")));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void AfterAPvpBattleTheAttackIsInTheDefendersBattleHistory()
+	{
+		Player("bob", "Bob", 220);
+		Island();
+		Strong();
+		OpenPvp();
+		Tap("pvp btn attack");
+		Assert.Equal("You win!", Fight().resultText.text);
+		JSONObject record = Stored("BattleHistory").Single();
+		Assert.Equal((AcctId, "bob", "false"), (record.getString("attackerAcctId"), record.getString("defenderAcctId"), record.getString("defendSuccess")));
+		Assert.Equal(2, record.getJSONObject("battleRecord").getJSONArray("defenderConstructions").Count());
+		Assert.NotNull(IslandScene.Island());
 		AssertNoErrors();
 	}
 
@@ -205,10 +228,14 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
-	public void RevengeOpensPvpOnTheAttackerAndItsAttackIsARevenge()
+	public void RevengeOpensPvpOnTheAttackerAWonRevengeIsMarkedAndAWonRivalsPointGoesBackToAI()
 	{
 		Player("bob", "Bob", 900);
-		IslandGM gm = Island();
+		Island();
+		Strong();
+		// Bob also holds the second fight point (shown when the island opens again).
+		GeneralInfo.Instance.fightPointStates.Add(new FightPointState(1000, 1, true, null));
+		GeneralInfo.Instance.fightPointStates.Add(new FightPointState(1001, 0, false, new FightPointState.RealMan("bob", "Bob", 0, "/", 0, 0)));
 		Attacked("bob", "Bob", false, 3);
 		Tap("mail-button");
 		Host.Frames(3);
@@ -217,10 +244,20 @@ public class PvpTests : GameTest
 		Tap("btn revenge");
 		Assert.Equal("Bob", Shown("pvp name"));
 		Assert.Equal("bob", Data().myAttackRecord.attackerAcctId);
-		TroopsPanel(gm);
 		Tap("pvp btn attack");
 		Assert.True(Data().attackRecord.isRevenged);
 		Assert.Equal(("bob", 2099), (Data().attackRecord.defenderAcctId, Data().fightPointState.id));
+		Assert.Equal("You win!", Fight().resultText.text);
+		Assert.Equal("true", Stored("BattleHistory").Single(r => r.getString("defenderAcctId") == AcctId).getString("isRevenged"));
+
+		World.Tap(IslandScene.Island().fightPoints[1]);
+		Assert.Equal("Bob", Shown("pvp name"));
+		Tap("pvp btn attack");
+		Assert.Equal("You win!", Fight().resultText.text);
+		JSONArray points = StoredFor("GeneralInfo", AcctId).getJSONArray("fightPointStates");
+		JSONObject point = Enumerable.Range(0, points.Count()).Select(i => (JSONObject)points.get(i)).Single(p => p.getString("id") == "1001");
+		Assert.Equal(("true", "1"), (point.getString("isAI"), point.getString("winNumber")));
+		Assert.Equal(FightPoint.STATE_DONE, IslandScene.Island().fightPoints[1].state);
 		AssertNoErrors();
 	}
 
