@@ -6,7 +6,5 @@ namespace UnityEngine
 		internal bool finished;
 		public bool isDone { get { return finished; } }
 		public float progress { get { return finished ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
-		public int priority;
 	}
 }

@@ -6,18 +6,12 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool mute;
 		public bool loop;
-		public bool playOnAwake = true;
-		public float volume = 1f;
-		public float pitch = 1f;
 		[System.NonSerialized] public int timesPlayed;
 		[System.NonSerialized] bool playing;
 
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; timesPlayed++; }
 		public void Play(ulong delay) { Play(); }
-		public void PlayOneShot(AudioClip c) { timesPlayed++; }
-		public void PlayOneShot(AudioClip c, float volumeScale) { timesPlayed++; }
-		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
 	}
 

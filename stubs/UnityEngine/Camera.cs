@@ -7,12 +7,7 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
-		public Color backgroundColor = Color.black;
-		public int cullingMask = -1;
 
 		public static Camera main
 		{
@@ -29,9 +24,6 @@ namespace UnityEngine
 		}
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
-		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
 
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{

@@ -81,8 +81,6 @@ namespace UnityEngine
 	public class EdgeCollider2D : Collider2D
 	{
 		public Vector2[] points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
-		public int pointCount { get { return points.Length; } }
-		public int edgeCount { get { return points.Length - 1; } }
 
 		internal override List<Shape2D> Shapes()
 		{
@@ -108,7 +106,5 @@ namespace UnityEngine
 
 	public class PhysicsMaterial2D : Object
 	{
-		public float friction = 0.4f;
-		public float bounciness;
 	}
 }

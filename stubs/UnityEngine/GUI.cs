@@ -28,8 +28,6 @@ namespace UnityEngine
 
 		public static int depth;
 		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
 		public static bool enabled = true;
 		public static bool changed;
 		public static GUISkin skin = new GUISkin();

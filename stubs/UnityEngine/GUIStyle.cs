@@ -14,9 +14,6 @@ namespace UnityEngine
 		public FontStyle fontStyle;
 		public TextAnchor alignment;
 		public bool wordWrap;
-		public bool richText = true;
-		public float fixedWidth;
-		public float fixedHeight;
 		public Font font;
 		public RectOffset padding = new RectOffset();
 		public RectOffset margin = new RectOffset();
@@ -39,12 +36,6 @@ namespace UnityEngine
 		public static GUIStyle none { get { return new GUIStyle(); } }
 
 		/// <summary>A rough size: 0.6 of the font size per character, one line high.</summary>
-		public Vector2 CalcSize(GUIContent content)
-		{
-			int size = fontSize > 0 ? fontSize : 14;
-			int len = content.text != null ? content.text.Length : 0;
-			return new Vector2(len * size * 0.6f, size * 1.2f);
-		}
 	}
 
 	[Serializable]
@@ -75,7 +66,6 @@ namespace UnityEngine
 	{
 		public string text;
 		public Texture image;
-		public string tooltip;
 		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image) { this.image = image; }

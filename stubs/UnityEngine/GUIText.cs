@@ -7,12 +7,8 @@ namespace UnityEngine
 		public string text = "";
 		public int fontSize;
 		public FontStyle fontStyle;
-		public TextAnchor anchor;
 		public TextAlignment alignment;
-		public Vector2 pixelOffset;
 		public Color color = Color.white;
-		public float lineSpacing = 1f;
-		public bool richText = true;
 		public Font font;
 		public Material material = new Material();
 	}

@@ -37,7 +37,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 
 		public string tag { get { return ownTag; } set { ownTag = value ?? "Untagged"; } }
-		public bool CompareTag(string t) { return ownTag == t; }
 
 		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy
@@ -174,12 +173,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> r = new List<GameObject>();

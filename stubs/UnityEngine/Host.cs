@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal static readonly List<string> levelsAsked = new List<string>();
 		internal static readonly List<string> urlsOpened = new List<string>();
 		internal static readonly List<string> logLines = new List<string>();
-		internal static bool quitAsked;
 		internal static string typedText;
 
 		/// <summary>Scene names by build index; index 0 is the opening scene.</summary>
@@ -41,7 +40,6 @@ namespace UnityEngine
 			levelsAsked.Clear();
 			urlsOpened.Clear();
 			logLines.Clear();
-			quitAsked = false;
 			typedText = null;
 			Screen.width = 960;
 			Screen.height = 640;
@@ -209,7 +207,6 @@ namespace UnityEngine
 		public static IList<string> LevelsAsked { get { return levelsAsked.AsReadOnly(); } }
 		public static string LevelAsked { get { return levelsAsked.Count > 0 ? levelsAsked[levelsAsked.Count - 1] : null; } }
 		public static IList<string> UrlsOpened { get { return urlsOpened.AsReadOnly(); } }
-		public static bool QuitAsked { get { return quitAsked; } }
 		public static IList<Exception> Errors { get { return Engine.errors.AsReadOnly(); } }
 		public static IList<string> LogLines { get { return logLines.AsReadOnly(); } }
 

@@ -39,8 +39,6 @@ namespace UnityEngine
 		public static Touch[] touches { get { return reset ? new Touch[0] : (Touch[])current.touches.Clone(); } }
 		public static int touchCount { get { return reset ? 0 : current.touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool multiTouchEnabled = true;
-		public static bool simulateMouseWithTouches = true;
 
 		public static Vector3 mousePosition { get { return current.mousePosition; } }
 		public static bool GetMouseButton(int button) { return button == 0 && !reset && (current.mouseHeld || current.mouseDown); }

@@ -16,9 +16,6 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { values[name] = value; }
 		public float GetFloat(string name) { object v; return values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-		public void SetColor(string name, Color value) { values[name] = value; }
-		public Color GetColor(string name) { object v; return values.TryGetValue(name, out v) && v is Color ? (Color)v : Color.white; }
-		public bool HasProperty(string name) { return true; }
 	}
 
 	public class Shader : Object

@@ -29,6 +29,5 @@ namespace UnityEngine
 		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

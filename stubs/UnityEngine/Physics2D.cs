@@ -10,7 +10,6 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		public static bool raycastsHitTriggers = true;
 
@@ -30,7 +29,6 @@ namespace UnityEngine
 			long k = LayerKey(layer1, layer2);
 			if (ignore) ignoredLayers.Add(k); else ignoredLayers.Remove(k);
 		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Contains(LayerKey(layer1, layer2)); }
 		static long LayerKey(int a, int b) { return a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a; }
 
 		static List<Collider2D> Colliders()
@@ -248,7 +246,6 @@ namespace UnityEngine
 			RaycastHit2D[] all = RaycastAll(origin, direction, distance, layerMask);
 			return all.Length > 0 ? all[0] : new RaycastHit2D();
 		}
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return Raycast(start, end - start, (end - start).magnitude); }
 	}
 
 	public struct RaycastHit2D

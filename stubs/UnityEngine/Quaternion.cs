@@ -71,24 +71,6 @@ namespace UnityEngine
 			return (float)(Math.Acos(d) * 2.0 * Mathf.Rad2Deg);
 		}
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return Slerp(a, b, t); }
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float d = Dot(a, b);
-			if (d < 0) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-			float s0, s1;
-			if (d > 0.9995f) { s0 = 1 - t; s1 = t; }
-			else
-			{
-				double th = Math.Acos(d), sn = Math.Sin(th);
-				s0 = (float)(Math.Sin((1 - t) * th) / sn);
-				s1 = (float)(Math.Sin(t * th) / sn);
-			}
-			Quaternion r = new Quaternion(a.x * s0 + b.x * s1, a.y * s0 + b.y * s1, a.z * s0 + b.z * s1, a.w * s0 + b.w * s1);
-			float m = (float)Math.Sqrt(Dot(r, r));
-			return new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
-		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{

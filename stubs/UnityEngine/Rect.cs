@@ -28,7 +28,6 @@ namespace UnityEngine
 			return p.x >= Mathf.Min(x, xMax) && p.x < Mathf.Max(x, xMax) && p.y >= Mathf.Min(y, yMax) && p.y < Mathf.Max(y, yMax);
 		}
 		public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
-		public bool Overlaps(Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
 
 		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }

@@ -7,7 +7,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-		public int sortingLayerID;
 		Material ownMaterial;
 		public Material sharedMaterial;
 
@@ -27,6 +26,5 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 }

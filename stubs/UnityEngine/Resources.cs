@@ -26,6 +26,5 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-		public static void UnloadUnusedAssets() { }
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		public float mass = 1f;
 		public float gravityScale = 1f;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public bool isKinematic;
 		public bool fixedAngle;
 		[System.NonSerialized] internal Vector2 force;
@@ -32,11 +31,6 @@ namespace UnityEngine
 			if (mode == ForceMode2D.Impulse) angularVelocity += t / mass;
 			else torque += t;
 		}
-		public void MovePosition(Vector2 p) { position = p; }
-		public void MoveRotation(float angle) { rotation = angle; }
-		public bool IsSleeping() { return false; }
-		public void Sleep() { }
-		public void WakeUp() { }
 	}
 
 	public enum ForceMode2D { Force = 0, Impulse = 1 }

@@ -5,9 +5,7 @@ namespace UnityEngine
 	{
 		public static int width = 960;
 		public static int height = 640;
-		public static float dpi = 160f;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
 	}
 
 	public static class SleepTimeout
@@ -15,6 +13,4 @@ namespace UnityEngine
 		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
-
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Rect textureRect { get { return rect; } }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)

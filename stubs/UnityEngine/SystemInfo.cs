@@ -15,7 +15,5 @@ namespace UnityEngine
 			}
 		}
 		public static string deviceModel { get { return "StandIn Device"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 	}
 }

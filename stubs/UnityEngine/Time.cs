@@ -11,9 +11,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		internal static float levelLoadTime;
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-		public static float realtimeSinceStartup { get { return time; } }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float unscaledTime { get { return time; } }
 
 		internal static void Reset()
 		{

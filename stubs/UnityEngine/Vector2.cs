@@ -27,7 +27,6 @@ namespace UnityEngine
 		{
 			get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; }
 		}
-		public void Normalize() { this = normalized; }
 		public void Set(float x, float y) { this.x = x; this.y = y; }
 
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
@@ -36,13 +35,6 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01(t);
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta)
-		{
-			Vector2 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDelta || m == 0f) return target;
-			return current + d / m * maxDelta;
 		}
 		public static Vector2 ClampMagnitude(Vector2 v, float maxLength)
 		{
