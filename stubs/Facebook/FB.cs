@@ -19,13 +19,11 @@ namespace Facebook
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
 			initialized = true;
-			FacebookHost.inits++;
 			if (onInitComplete != null) onInitComplete();
 		}
 
 		public static void Login(string scope, FacebookDelegate callback)
 		{
-			FacebookHost.scopesAsked.Add(scope);
 			FBResult result;
 			if (!initialized)
 			{

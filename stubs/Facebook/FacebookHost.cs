@@ -1,5 +1,5 @@
-// Host-side control of the Facebook stand-in (no SDK counterpart): the account a login signs in with, an error
-// for the next login, and what was asked. Only tests call it.
+// Host-side control of the Facebook stand-in (no SDK counterpart): the account a login signs in with and an
+// error for the next login. Only tests call it.
 using System.Collections.Generic;
 
 namespace Facebook
@@ -8,8 +8,6 @@ namespace Facebook
 	{
 		internal static string[] account;
 		internal static string nextLoginError;
-		internal static int inits;
-		internal static readonly List<string> scopesAsked = new List<string>();
 
 		// The account that logins from now on answer with (the player approves them); FB.IsLoggedIn turns true
 		// when such a login answers.
@@ -32,17 +30,12 @@ namespace Facebook
 			nextLoginError = error;
 		}
 
-		public static int Inits { get { return inits; } }
-		public static IList<string> ScopesAsked { get { return scopesAsked.AsReadOnly(); } }
-
-		// Signed out, no login answers pending, nothing recorded, FB not initialised.
+		// Signed out, no login answers pending, FB not initialised.
 		public static void Reset()
 		{
 			LoginAnswer.DropAll();
 			SignOut();
 			nextLoginError = null;
-			inits = 0;
-			scopesAsked.Clear();
 			FB.initialized = false;
 		}
 	}

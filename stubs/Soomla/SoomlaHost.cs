@@ -30,7 +30,6 @@ namespace Soomla.Store
 		public static void FailNextPurchase(string message) { nextPurchaseError = message; }
 
 		public static bool IabServiceRunning { get { return iabServiceRunning; } }
-		public static bool Initialized { get { return SoomlaStore.initialized; } }
 		public static IList<Purchase> Purchases { get { return purchases.AsReadOnly(); } }
 
 		// A store never initialised: no assets, no event subscribers, no answers set or pending, nothing recorded.

@@ -9,7 +9,7 @@ public class TroopTests : GameTest
 {
 	/// <summary>A new player on the island with this many constructions, saved: the default one, then
 	/// "Fortress1", "Fortress2"... (cars with a core only).</summary>
-	public static IslandGM Player(int constructions)
+	internal static IslandGM Player(int constructions)
 	{
 		IslandScene.SkipTutorials();
 		IslandGM gm = IslandScene.NewPlayer("Alice");
@@ -18,17 +18,17 @@ public class TroopTests : GameTest
 		return gm;
 	}
 
-	public static void Tap(string name)
+	internal static void Tap(string name)
 	{
 		GameObject go = IslandScene.FindAny(name);
 		Assert.True(go != null, name + " is not shown");
 		World.Tap(go);
 	}
 
-	public static bool Shown(string name) { return IslandScene.FindAny(name) != null; }
+	internal static bool Shown(string name) { return IslandScene.FindAny(name) != null; }
 
 	/// <summary>What a car container shows: its pieces by prefab name, sorted.</summary>
-	public static string Pieces(string container)
+	internal static string Pieces(string container)
 	{
 		Host.Step();
 		List<string> r = new List<string>();
@@ -38,7 +38,7 @@ public class TroopTests : GameTest
 	}
 
 	/// <summary>Asserts that a dialog or toast drawn on the next frame shows this text.</summary>
-	public static void AssertShows(string text)
+	internal static void AssertShows(string text)
 	{
 		Host.Step();
 		Assert.Contains(text, Host.GuiTexts);
