@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// the start of the battle for the battle record; a replay makes the recorded casts at their times
 /// instead and draws no buttons. When a core falls the cars stop and the win/loss popup opens.
 /// </summary>
-public class BattleSceneGUI : MonoBehaviour
+public class BattleSceneGUI : MonoBehaviour, Hero.HeroCallback
 {
 	private const string CORE_NAME = "core(Clone)";
 
@@ -25,6 +25,7 @@ public class BattleSceneGUI : MonoBehaviour
 	private int[] abilityGems;
 	private float startTime;
 	private bool ended;
+	private bool heroRefused;
 
 	private ManualAttack[] replayHeroAttacks;
 	private ManualAttack[] replayAbilityAttacks;
@@ -124,8 +125,8 @@ public class BattleSceneGUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every press is recorded, also one the hero refuses (not ready, not attacking): the replay
-	/// presses again at the same time.
+	/// A press the hero refuses because it is not attacking (it tells this GUI) is not recorded. One
+	/// refused for a spell not ready yet is: the replay presses again at the same time.
 	/// </summary>
 	private void castHeroSpell(int spellNum)
 	{
@@ -133,13 +134,27 @@ public class BattleSceneGUI : MonoBehaviour
 		if(hero == null)
 			return;
 
+		hero.callback = this;
+		heroRefused = false;
 		if(spellNum == 1)
 			hero.castSpell1();
 		else
 			hero.castSpell2();
 
-		if(!isReplay)
+		if(!isReplay && !heroRefused)
 			heroAttacks.Add(new ManualAttack(spellNum, battleTime()));
+	}
+
+	public void heroCannotAttack(string message, CharacterBasic.State heroState)
+	{
+		heroRefused = true;
+	}
+
+	/// <summary>
+	/// Nothing to do: the hero's buttons go with it (hero1 is then null).
+	/// </summary>
+	public void onDestroy(Hero hh)
+	{
 	}
 
 	/// <summary>

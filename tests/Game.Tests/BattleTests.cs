@@ -176,6 +176,11 @@ public class BattleTests : GameTest
 		World.TapGui("Ability 1");
 		Assert.Equal(1, OwnedMoney.getInstance().gem);
 		Assert.Single(gui.abilityAttacks);
+
+		// A frozen hero refuses its spell and tells the GUI: the press is not recorded.
+		World.Find<BattleSceneStart>().hero1.setStateStun(CharacterBasic.STUN_PREFAB_FREEZE, 3f);
+		World.TapGui("Hero spell 1");
+		Assert.Single(gui.heroAttacks);
 		AssertNoErrors();
 	}
 
