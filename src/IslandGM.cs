@@ -369,6 +369,8 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		break;
 		case BUTTON_FACEBOOK:
 			hasDialog = true;
+			// Connects the account to Facebook; the answer unblocks the map.
+			new FacebookConnectAcct().connectAcct(new FacebookConnectCallBack(this), null);
 			Input.ResetInputAxes();
 		break;
 		case BUTTON_PVP_ATTACK:
@@ -667,6 +669,30 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 			GameObject basicDialogObject = Instantiate(dialogPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 			BasicDialog dialogScript = basicDialogObject.GetComponent<BasicDialog>();
 			dialogScript.startMultiRowDialog(msg, buttons, new LikeUsDialogCallBack(this), null);
+		}
+	}
+	
+	/// <summary>
+	/// The Facebook button's answer: a failed login is shown in a dialog. Either way the map takes
+	/// taps again.
+	/// </summary>
+	private class FacebookConnectCallBack : FacebookConnectAcct.FacebookConnectAcctCallBack
+	{
+		IslandGM caller;
+		public FacebookConnectCallBack(IslandGM caller)
+		{
+			this.caller = caller;
+		}
+		public void onFbLoginSuccess()
+		{
+			caller.hasDialog = false;
+		}
+		public void onFaceBookLoginFail(string error)
+		{
+			GameObject dialogPrefab = Resources.Load("GUI/BasicDialog") as GameObject;
+			GameObject basicDialogObject = Instantiate(dialogPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			basicDialogObject.GetComponent<BasicDialog>().startSingleButtonDialogWithText(error, caller, null);
+			caller.hasDialog = false;
 		}
 	}
 	

@@ -9,14 +9,6 @@ using Xunit;
 /// <summary>Facebook connect and link, push registration, remote logs and GetStorageData's other account calls.</summary>
 public class AccountServiceTests : GameTest
 {
-	/// <summary>What a Facebook connect reports, as its caller would take it.</summary>
-	class FbCaller : FacebookConnectAcct.FacebookConnectAcctCallBack
-	{
-		public readonly List<string> answers = new List<string>();
-		public void onFbLoginSuccess() { answers.Add("success"); }
-		public void onFaceBookLoginFail(string error) { answers.Add(error); }
-	}
-
 	/// <summary>Records a store call's answer: the Storage, or the App42 error code.</summary>
 	class Answered : App42CallBack
 	{
@@ -53,40 +45,47 @@ public class AccountServiceTests : GameTest
 		return data;
 	}
 
-	[Fact]
-	public void FacebookConnectSavesTheFbIdAndDisconnectClearsIt()
+	static IslandGM Island()
 	{
-		LoadAccount();
+		StoreAccount(AcctId, "Bob", BasicInfo.FBID_NULL);
+		IslandScene.SkipTutorials();
+		IslandScene.Register();
+		new GameObject("_Login").AddComponent<LoginSceneStart>();
+		Host.Frames(4);
+		return World.Find<IslandGM>();
+	}
+
+	[Fact]
+	public void TheFacebookButtonConnectsTheAccountAndDisconnectClearsIt()
+	{
+		IslandGM gm = Island();
 		FacebookHost.SignIn("fb-777", "token-1");
-		FbCaller caller = new FbCaller();
-		Reported saved = new Reported();
-		new FacebookConnectAcct().connectAcct(caller, saved);
-		Assert.Empty(caller.answers);
+		World.Tap(IslandScene.FindAny("facebook-button"));
 		Host.Step();
-		Assert.Equal(new[] { "success" }, caller.answers);
-		Assert.Equal(new[] { true }, saved.results);
 		Assert.Equal("fb-777", StoredFor("BasicInfo", AcctId).getString("fbId"));
 		Assert.Equal("Bob", StoredFor("BasicInfo", AcctId).getString("userName"));
+		Assert.False(gm.hasDialog);
 
+		Reported saved = new Reported();
 		new FacebookConnectAcct().disconnectAcct(saved);
-		Assert.Equal(new[] { true, true }, saved.results);
+		Assert.Equal(new[] { true }, saved.results);
 		Assert.Equal("no fbId", StoredFor("BasicInfo", AcctId).getString("fbId"));
 		AssertNoErrors();
 	}
 
 	[Fact]
-	public void AFacebookLoginNotMadeIsReportedWithItsReasonAndSavesNothing()
+	public void AFacebookLoginNotMadeIsShownWithItsReasonAndSavesNothing()
 	{
-		LoadAccount();
-		FbCaller caller = new FbCaller();
-		Reported saved = new Reported();
-		new FacebookConnectAcct().connectAcct(caller, saved);
-		Host.Step();
+		IslandGM gm = Island();
+		World.Tap(IslandScene.FindAny("facebook-button"));
+		Host.Frames(2);
+		Assert.Contains("Login cancelled by Player", Host.GuiTexts);
+		World.TapGui("OK");
 		FacebookHost.FailNextLogin("The network is down");
-		new FacebookConnectAcct().connectAcct(caller, saved);
-		Host.Step();
-		Assert.Equal(new[] { "Login cancelled by Player", "The network is down" }, caller.answers);
-		Assert.Empty(saved.results);
+		World.Tap(IslandScene.FindAny("facebook-button"));
+		Host.Frames(2);
+		Assert.Contains("The network is down", Host.GuiTexts);
+		Assert.False(gm.hasDialog);
 		Assert.Equal("no fbId", StoredFor("BasicInfo", AcctId).getString("fbId"));
 		AssertNoErrors();
 	}
