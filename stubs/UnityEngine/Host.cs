@@ -200,7 +200,6 @@ namespace UnityEngine
 		}
 
 		internal static string LevelName(int index) { return index >= 0 && index < levelNames.Count ? levelNames[index] : index.ToString(); }
-		internal static int LevelIndex(string name) { return levelNames.IndexOf(name); }
 
 		// ---- what the player sees ----
 

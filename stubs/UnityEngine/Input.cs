@@ -47,6 +47,5 @@ namespace UnityEngine
 
 		public static void ResetInputAxes() { reset = true; }
 
-		internal static bool IsReset { get { return reset; } }
 	}
 }
