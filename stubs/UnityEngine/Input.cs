@@ -46,6 +46,5 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !reset && current.mouseUp; }
 
 		public static void ResetInputAxes() { reset = true; }
-
 	}
 }
