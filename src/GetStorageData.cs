@@ -176,7 +176,12 @@ public class GetStorageData {
 		public void OnException(System.Exception ex)
 		{
 			SendLog.getInstance ().error ("ReplaceAcctIdInAllTables -> GetRecordFromDbCallBack: " + ex.Message);
-			((SubmitUpdateCallBack)submitUpdateCallBack).CheckIfShouldUpdateBasicInfo ();
+			// At the BasicInfo stage the callback is the caller's own, which hears of the failure.
+			if (submitUpdateCallBack is SubmitUpdateCallBack) {
+				((SubmitUpdateCallBack)submitUpdateCallBack).CheckIfShouldUpdateBasicInfo ();
+			} else {
+				submitUpdateCallBack.OnException (ex);
+			}
 		}
 	}
 	

@@ -70,18 +70,19 @@ public class LoginSceneStart : MonoBehaviour, ResultCallBack {
 
 	/// <summary>
 	/// With the account loaded, the opening scene's other objects are set going (entering marks the
-	/// account online, so it must not come before the load), then the island is asked for.
+	/// account online, so it must not come before the load) and kept across the load, as the plugin
+	/// answers PushNotification later; then the island is asked for.
 	/// </summary>
 	private static void toIslandScene () {
 		new GameObject ("GameEnterAndQuit").AddComponent<GameEnterAndQuit> ();
 		new GameObject ("EnergyRefill").AddComponent<EnergyFiller> ();
-		new GameObject ("PushNotification").AddComponent<PushNotification> ();
+		DontDestroyOnLoad (new GameObject ("PushNotification").AddComponent<PushNotification> ());
 		Application.LoadLevel ("IslandScene");
 	}
 
 	/// <summary>
-	/// The version document: a minimum version above this one asks for the update and goes no further; a
-	/// sale version not seen yet starts a sale. With no document the account is loaded all the same.
+	/// The newest version document: a minimum version above this one asks for the update and goes no
+	/// further; a sale version not seen yet starts a sale. With no document the account is loaded all the same.
 	/// </summary>
 	class VersionCallBack : App42CallBack, BasicDialog.OnClickListener {
 		LoginSceneStart caller;
@@ -89,7 +90,8 @@ public class LoginSceneStart : MonoBehaviour, ResultCallBack {
 			this.caller = caller;
 		}
 		public void OnSuccess (object response) {
-			JSONObject json = new JSONObject (((Storage)response).GetJsonDocList ()[0].GetJsonDoc ());
+			System.Collections.Generic.IList<Storage.JSONDocument> docs = ((Storage)response).GetJsonDocList ();
+			JSONObject json = new JSONObject (docs[docs.Count - 1].GetJsonDoc ());
 			if (System.Convert.ToInt32 (json.getString ("minVersion")) > Const.VERSION) {
 				GameObject dialog = Instantiate (Resources.Load ("GUI/BasicDialog")) as GameObject;
 				dialog.GetComponent<BasicDialog> ().startSingleButtonDialogWithText ("A new version is out. Please update the game.", this);

@@ -102,13 +102,26 @@ public class AccountServiceTests : GameTest
 		AssertNoErrors();
 	}
 
-	[Fact]
-	public void TheStartRegistersForPushAndStoresTheDeviceToken()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheStartRegistersForPushAndStoresTheDeviceToken(bool newPlayer)
 	{
-		StoreAccount(AcctId, "Bob", BasicInfo.FBID_NULL);
+		if (!newPlayer) StoreAccount(AcctId, "Bob", BasicInfo.FBID_NULL);
+		IslandScene.SkipTutorials();
+		IslandScene.Register();
 		new GameObject("_Login").AddComponent<LoginSceneStart>();
+		Host.Frames(2);
+		if (newPlayer)
+		{
+			Host.Type("Alice");
+			Host.Step();
+			Assert.True(Host.ClickGuiText("OK"));
+		}
 		Host.Frames(3);
 		Assert.Equal("IslandScene", Host.LevelAsked);
+		Assert.NotNull(World.Find<IslandGM>());
+		Assert.NotNull(GameObject.Find("PushNotification"));
 		App42Server.DeviceToken token = Assert.Single(App42Server.DeviceTokens);
 		Assert.Equal(SystemInfo.deviceUniqueIdentifier, token.userName);
 		Assert.Equal(Android.App42PushService.TokenFor("YOUR_GOOGLE_PROJECT_NUMBER"), token.deviceToken);
@@ -162,18 +175,27 @@ public class AccountServiceTests : GameTest
 		}
 		Assert.Equal("4321", StoredFor("Money", "new-device").getString("gold"));
 		Assert.Equal("fb-777", StoredFor("BasicInfo", "new-device").getString("fbId"));
+
+		Storage().ReplaceAcctIdinAllTables("unknown", "new-device", a);
+		Assert.Equal(new[] { 2601 }, a.codes);
+		Assert.Single(a.storages);
+		AssertNoErrors();
 	}
 
 	[Fact]
-	public void VersionDataIsPushedAndRead()
+	public void VersionDataIsPushedAndTheStartReadsTheNewest()
 	{
+		World.CommonPrefabs();
 		Answered a = new Answered();
 		GetStorageData data = Storage();
 		data.GetVersionData(a);
-		data.PushVersionData(a, 3, 5);
-		data.GetVersionData(a);
+		data.PushVersionData(a, 100, 7);
+		data.PushVersionData(a, Const.VERSION + 1, 8);
 		Assert.Equal(new[] { 2601 }, a.codes);
-		Assert.Equal("3", a.Doc(1).getString("minVersion"));
-		Assert.Equal("5", a.Doc(1).getString("saleVersion"));
+		new GameObject("_Login").AddComponent<LoginSceneStart>();
+		Host.Frames(2);
+		Assert.Contains("A new version is out. Please update the game.", Host.GuiTexts);
+		Assert.Empty(Host.LevelsAsked);
+		AssertNoErrors();
 	}
 }
