@@ -8,7 +8,7 @@ using System;
 
 /// <summary>
 /// Persists across scenes. Adds FILL_AMT energy every FILL_PER_DURATION_SEC seconds up to 20, and
-/// credits time since the last save when started or refocused.
+/// credits time since the last save when started or refocused; losing focus saves the count.
 /// </summary>
 public class EnergyFiller : MonoBehaviour {
 
@@ -41,6 +41,8 @@ public class EnergyFiller : MonoBehaviour {
 	void OnApplicationFocus(bool hasFocus) {
 		if (hasFocus) {
 			getLastUpdateTime();
+		} else {
+			ownedMoney.updateToDb(new UpdateMoneyResultCallBack (0));
 		}
 	}
 
@@ -136,7 +138,7 @@ public class EnergyFiller : MonoBehaviour {
 			int residualCountOfflineTime = countOfflineTime % FILL_PER_DURATION_SEC;
 			
 			// The sum can exceed 600. The next tick then resets it to 0 and grants one fill.
-			caller.countTime += residualCountOfflineTime + caller.ownedMoney.lastEnergyCountTime;
+			caller.countTime = residualCountOfflineTime + caller.ownedMoney.lastEnergyCountTime;
 			
 			OwnedMoney ownedMoney = OwnedMoney.getInstance();
 			if (restoreEnergyAmt > 0 && ownedMoney.energy < 20) {
@@ -161,7 +163,8 @@ public class EnergyFiller : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Ticks once a second and saves the count into lastEnergyCountTime each tick. It reschedules
+	/// Ticks once a second and saves the count into lastEnergyCountTime each tick, a fill's save with
+	/// the count back at 0. It reschedules
 	/// itself as a new coroutine instead of looping.
 	/// </summary>
 	IEnumerator fillEnergyPerUnitTime () {
@@ -170,7 +173,7 @@ public class EnergyFiller : MonoBehaviour {
 
 		countTime++;
 		if (countTime >= FILL_PER_DURATION_SEC) {
-			countTime = 0;
+			countTime = this.ownedMoney.lastEnergyCountTime = 0;
 			OwnedMoney ownedMoney = OwnedMoney.getInstance();
 			if (ownedMoney.energy < 20) {
 				ownedMoney.energy = Mathf.Max(0, Mathf.Min(ownedMoney.energy + FILL_AMT, 20));

@@ -239,13 +239,25 @@ public class IslandMapTests : GameTest
 		Assert.Contains("+2 in 00:10", Host.ShownTexts());
 		World.TapGui("No");
 
+		now = T0.AddSeconds(10);
 		for (int i = 0; i < 10; i++) Host.Step(1f);
 		Assert.Equal("15/20", IslandScene.TopBarText("energy_bar"));
 		Assert.Equal("15", StoredMoney().getString("energy"));
+		Assert.Equal("0", StoredMoney().getString("lastEnergyCountTime"));
 
-		now = T0.AddHours(2);
+		for (int i = 0; i < 120; i++) Host.Step(1f);
+		now = now.AddSeconds(120);
 		Host.Focus(false);
+		now = now.AddSeconds(300);
+		Host.Focus(true);
+		TapEnergyBar();
+		Host.Step();
+		Assert.Contains("+2 in 03:00", Host.ShownTexts());
+		World.TapGui("No");
 		Assert.Equal("15/20", IslandScene.TopBarText("energy_bar"));
+
+		Host.Focus(false);
+		now = T0.AddHours(2);
 		Host.Focus(true);
 		Assert.Equal("20/20", IslandScene.TopBarText("energy_bar"));
 		Assert.Equal("20", StoredMoney().getString("energy"));
