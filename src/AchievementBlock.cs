@@ -163,5 +163,6 @@ public class AchievementBlock : MonoBehaviour
 	private void updateReward(){
 		// Examples: 3000 gold gives "3000 Golds", 1 gem gives "1 Gem", 0 gold gives "0 Gold".
 		string text=_reward.ToString()+" "+(_rewardIsGem==true? "Gem":"Gold")+(_reward>1? "s":string.Empty);
+		textReward.text=text;
 	}
 }

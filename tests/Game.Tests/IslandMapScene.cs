@@ -18,6 +18,8 @@ public static partial class IslandScene
 		gm.achievementPanel.AddComponent<AchievementPanel>().btnX = World.Button(gm.achievementPanel, "btn x", -11, 6f, 3.5f);
 		gm.settingPanel = Host.Prefab("Setting Panel");
 		World.Box(gm.settingPanel, "bg", 0, 0, 6f, 5f);
+		gm.settingPanel.AddComponent<SettingPanel>().btnX = World.Button(gm.settingPanel, "btn x", -11, 3f, 2.5f);
+		gm.settingPanel.AddComponent<ClickDialogOutside>();
 	}
 
 	static partial void MapPrefabs()

@@ -294,6 +294,7 @@ public class IslandMapTests : GameTest
 		Host.Step();
 		AchievementPanel panel = World.Find<AchievementPanel>();
 		Assert.Equal(5, Host.ShownTexts().Count(t => t == "Assasiner"));
+		Assert.Equal(5, Host.ShownTexts().Count(t => t == "3000 Golds"));
 		Assert.True(gm.hasDialog);
 		World.Tap(panel.btnX);
 		Assert.Null(World.Find<AchievementPanel>());
@@ -308,9 +309,17 @@ public class IslandMapTests : GameTest
 		Assert.Null(IslandScene.FindAny("Player Detail Panel"));
 		Assert.False(gm.hasDialog);
 
-		World.Tap(IslandScene.Button("setting-button"));
-		Assert.NotNull(IslandScene.FindAny("Setting Panel(Clone)"));
-		Assert.True(gm.hasDialog);
+		foreach (bool outside in new[] { false, true })
+		{
+			World.Tap(IslandScene.Button("setting-button"));
+			Host.Step();
+			Assert.True(gm.hasDialog);
+			if (outside) World.TapOutside();
+			else World.Tap(World.Find<SettingPanel>().btnX);
+			Host.Step();
+			Assert.Null(IslandScene.FindAny("Setting Panel(Clone)"));
+			Assert.False(gm.hasDialog);
+		}
 		AssertNoErrors();
 	}
 }
