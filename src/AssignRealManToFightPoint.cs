@@ -149,12 +149,14 @@ public class AssignRealManToFightPoint :App42CallBack {
 	private FightPointState assignNewRealManFPFromGeneralInfo(){
 		List<FightPointState> fpStates = Singleton<GeneralInfo>.Instance.fightPointStates;
 		bool picked = false;
-		// Precondition: at least one fight point has isAI set, otherwise this loop never ends.
+		// Precondition: at least one normal fight point has isAI set, otherwise this loop never ends.
+		// A boss point (its island's last) has no taken-by-other state, so it is never picked.
 		while (!picked) {
 			int index = UnityEngine.Random.Range (0, fpStates.Count);
 			//先考慮到所有 realMan 都霸佔了fightpoint再說，沒做到分地域的考慮
 			FightPointState fpState = fpStates [index];
-			if (fpState.isAI) {
+			int bossLv = MapsDb.getInstance ().getIslandFightPointCount (FightPointState.getBgTypeFromFightPointId (fpState.id)) - 1;
+			if (fpState.isAI && FightPointState.getFightPointLvFromFightPointId (fpState.id) != bossLv) {
 				picked = true;
 				return fpState;
 			}

@@ -11,9 +11,6 @@ public class FightPointBoss : FightPoint
 	public Sprite sActiveTaken;
 	
 	private SpriteRenderer spriteRenderer;
-	public int state;
-	public int tag;
-	public int winNumber;
 	
 	void Awake () 
 	{

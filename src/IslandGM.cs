@@ -376,9 +376,12 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		case BUTTON_PVP_ATTACK:
 			pvpAttackPanel.SetActive(true);
 			PvpPanel pvpAttack = pvpAttackPanel.GetComponent(typeof(PvpPanel)) as PvpPanel;
-			// A previously found opponent is shown again instead of starting a new search.
+			// A previously found opponent is shown again instead of starting a new search, out of
+			// the fight-point mode a rival's point may have left.
 			if(pvpAttack.savedCharData != null)
 			{
+				pvpAttack.resetData();
+				pvpAttack.useDummyFightPointState = true;
 				pvpAttack.showSavedPlayer();
 				pvpAttack.notGetListYet = true;
 			}

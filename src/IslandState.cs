@@ -100,6 +100,7 @@ public class IslandState : MonoBehaviour, BasicButton.OnTouchListener
 				else//boss fightpoint
 				{
 					fightPointBoss.setState(checkFightPointState(s.winNumber, s.isAI));
+					fightPointBoss.winNumber = s.winNumber;
 				}
 			}
 		}

@@ -289,6 +289,7 @@ public class PvpPanel : MonoBehaviour, App42CallBack,BasicButton.OnTouchListener
 		if (this.useDummyFightPointState) { //從pvp panel 來的
 			// With bgType 3, combo is 3099.
 			int combo = bgType * 1000 + 99;
+			dataGetter.isPvPFromFightPoint = false;
 			dataGetter.fightPointState = new FightPointState (combo, 0, false,
 			                                                  new FightPointState.RealMan (string.Empty,
 			                                                                               nameText.text,

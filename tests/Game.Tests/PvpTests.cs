@@ -331,4 +331,71 @@ public class PvpTests : GameTest
 		Assert.Same(held, Data().fightPointState);
 		AssertNoErrors();
 	}
+
+	static JSONObject StoredPoint(int id)
+	{
+		JSONArray points = StoredFor("GeneralInfo", AcctId).getJSONArray("fightPointStates");
+		return Enumerable.Range(0, points.Count()).Select(i => (JSONObject)points.get(i)).SingleOrDefault(p => p.getString("id") == id.ToString());
+	}
+
+	[Fact]
+	public void ABossPointShowsPassesAndRaisesItsStoredWinCount()
+	{
+		Island();
+		Strong();
+		foreach (int id in new[] { 1000, 1001, 1002, 1003 }) GeneralInfo.Instance.fightPointStates.Add(new FightPointState(id, 1, true, null));
+		GeneralInfo.Instance.fightPointStates.Add(new FightPointState(1004, 2, true, null));
+		IslandScene.Reopen();
+		World.Tap(IslandScene.Island().fightPointBoss);
+		Host.Frames(8);
+		Assert.Equal(MapsDb.getInstance().getFightPointGoldRewardsFromDb(1, 4, 2, true).ToString(), World.Find<FightPointOptionDialog>().rewardText.text);
+		Tap("btn attack");
+		Assert.Equal(2, Data().fightPointState.winNumber);
+		Assert.Equal("You win!", Fight().resultText.text);
+		Assert.Equal("3", StoredPoint(1004).getString("winNumber"));
+	}
+
+	[Fact]
+	public void ARivalNeverTakesABossPoint()
+	{
+		Player("rival", "Rival", 220);
+		Island();
+		GeneralInfo.Instance.lastUnlockedBgType = 3;
+		foreach (int id in new[] { 1000, 1001, 1002, 1003, 1004, 2000, 2001, 2005, 3006 })
+			GeneralInfo.Instance.fightPointStates.Add(new FightPointState(id, 1, true, null));
+		for (int seed = 1; seed <= 6; seed++)
+		{
+			foreach (FightPointState s in GeneralInfo.Instance.fightPointStates) s.isAI = true;
+			UnityEngine.Random.seed = seed;
+			IslandScene.Reopen();
+			foreach (FightPointState held in GeneralInfo.Instance.fightPointStates.Where(s => !s.isAI))
+				Assert.NotEqual(MapsDb.getInstance().getIslandFightPointCount(held.id / 1000) - 1, held.id % 1000);
+		}
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void AFightFromThePvpButtonStoresNoFightPointAfterARivalsPanelClosed()
+	{
+		Player("bob", "Bob", 290);
+		Player("carol", "Carol", 5000);
+		Island();
+		Strong();
+		GeneralInfo.Instance.fightPointStates.Add(new FightPointState(1000, 1, true, null));
+		GeneralInfo.Instance.fightPointStates.Add(new FightPointState(1001, 0, false, new FightPointState.RealMan("carol", "Carol", 0, "/", 0, 0)));
+		IslandScene.Reopen();
+		OpenPvp();
+		Assert.Equal("Bob", Shown("pvp name"));
+		Tap("pvp btn x");
+		World.Tap(IslandScene.Island().fightPoints[1]);
+		Assert.Equal("Carol", Shown("pvp name"));
+		Tap("pvp btn x");
+		OpenPvp();
+		Tap("pvp btn attack");
+		Assert.Equal("You win!", Fight().resultText.text);
+		Assert.Null(StoredPoint(1099));
+		Assert.Equal("false", StoredPoint(1001).getString("isAI"));
+		Assert.Equal(FightPoint.STATE_CONTINUOUS_FIGHT, IslandScene.Island().fightPoints[1].state);
+		AssertNoErrors();
+	}
 }
