@@ -14,6 +14,11 @@ public class FacebookUtilApp42 : FacebookLogin.Callback, App42CallBack
 {
     ServiceAPI sp;
     SocialService socialService;
+    /// <summary>
+    /// Once the account is linked, the linked user's Facebook friends (a Social) go here. While
+    /// this is null, they are not asked for.
+    /// </summary>
+    public App42CallBack friendsCallBack;
 
     public FacebookUtilApp42()
     {
@@ -77,6 +82,10 @@ public class FacebookUtilApp42 : FacebookLogin.Callback, App42CallBack
                         App42Log.Console("Friends AppInstalled is : " + friendList[i].GetInstalled());
                         App42Log.Console("Friends Image is : " + friendList[i].GetPicture());
                     }
+                }
+                if (friendsCallBack != null)
+                {
+                    socialService.GetFacebookFriendsFromLinkUser(social1.GetUserName(), friendsCallBack);
                 }
             }
             else if (social1.GetTwitterAccessToken() != null)

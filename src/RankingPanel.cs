@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using com.shephertz.app42.paas.sdk.csharp;
 using com.shephertz.app42.paas.sdk.csharp.storage;
+using com.shephertz.app42.paas.sdk.csharp.social;
 using System;
 
 /// <summary>
@@ -33,7 +34,7 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 	private bool isScrolling;
 
 	/// <summary>
-	/// Static, so loaded rows outlive the panel. A reopened panel shows the previous rows until a
+	/// Static, so loaded rows outlive the panel. A reopened panel shows the previous global rows until a
 	/// new response replaces them.
 	/// </summary>
 	private static List<NameRankLevel> nameAndRanksGlobals;
@@ -159,16 +160,52 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 	}
 
 	
+	/// <summary>
+	/// The player's own row at once; a player who connected Facebook then gets the friends of his
+	/// linked account who play, each added as its record arrives.
+	/// </summary>
 	void getRankFriend() {
+		BasicInfo basicInfo = BasicInfo.Instance;
+		RankingPanel.nameAndRanksFriends.Clear();
+		RankingPanel.nameAndRanksFriends.Add(new NameRankLevel(basicInfo.userName, basicInfo.rankingScore, basicInfo.level));
+		if (basicInfo.fbId != BasicInfo.FBID_NULL) {
+			FacebookUtilApp42 facebookUtil = new FacebookUtilApp42();
+			facebookUtil.setKeys();
+			facebookUtil.friendsCallBack = new GetFacebookFriendsCallBack(this);
+		}
+	}
 
+	private class GetFacebookFriendsCallBack : App42CallBack {
+
+		private RankingPanel caller;
+
+		public GetFacebookFriendsCallBack(RankingPanel caller) {
+			this.caller = caller;
+		}
+
+		public void OnSuccess(object response) {
+			GetStorageData data = new GetStorageData();
+			data.setKeys();
+			IList<Social.Friends> friendList = ((Social)response).GetFriendList();
+			for (int i = 0; i < friendList.Count; i++) {
+				data.GetRecordByFbId(friendList[i].GetId(), new GetBasicInfoInDescendingOrderOfRankCallBack(caller, true));
+			}
+		}
+
+		// The friends' rows are left out; the player's own row stays.
+		public void OnException(Exception ex) {
+		}
 	}
 
 	private class GetBasicInfoInDescendingOrderOfRankCallBack : App42CallBack, BasicDialog.OnClickListener {
 
 		private RankingPanel caller;
+		// A friend's record (GetRecordByFbId) is added to the friends' rows, highest score first.
+		private bool isFriend;
 		
-		public GetBasicInfoInDescendingOrderOfRankCallBack(RankingPanel caller) {
+		public GetBasicInfoInDescendingOrderOfRankCallBack(RankingPanel caller, bool isFriend = false) {
 			this.caller = caller;
+			this.isFriend = isFriend;
 		}
 		
 		public void OnSuccess(object response) {
@@ -176,7 +213,7 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 			Handheld.StopActivityIndicator();
 
 			// Cleared first so a repeated response replaces the rows instead of appending to them.
-			RankingPanel.nameAndRanksGlobals.Clear();
+			if (!isFriend) RankingPanel.nameAndRanksGlobals.Clear();
 			Storage obj = (Storage)response;
 			IList<Storage.JSONDocument> jsonDocList = obj.GetJsonDocList();
 			for (int i = 0; i < jsonDocList.Count; i++) {
@@ -195,7 +232,10 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 				                                Convert.ToInt32(doc.getString("rankingScore")),
 				                                Convert.ToInt32(doc.getString("level")));
 
-				RankingPanel.nameAndRanksGlobals.Add(temp);
+				(isFriend ? RankingPanel.nameAndRanksFriends : RankingPanel.nameAndRanksGlobals).Add(temp);
+			}
+			if (isFriend) {
+				RankingPanel.nameAndRanksFriends.Sort((a, b) => b.rankScore.CompareTo(a.rankScore));
 			}
 		}
 		

@@ -331,4 +331,40 @@ public class PvpTests : GameTest
 		Assert.Same(held, Data().fightPointState);
 		AssertNoErrors();
 	}
+
+	/// <summary>Eleven other players P1..P11: fbId fbN, ranking score 100 + 20*N, level N.</summary>
+	static void Ranked()
+	{
+		for (int i = 1; i <= 11; i++) App42Server.InsertDocument(DB, "BasicInfo", "{\"acctId\":\"p" + i + "\",\"userName\":\"P" + i + "\",\"fbId\":\"fb" + i + "\",\"rankingScore\":" + (100 + 20 * i) + ",\"level\":" + i + "}");
+		Island();
+	}
+
+	static void OpenFriends()
+	{
+		Tap("ranking-button");
+		Host.Frames(2);
+		Tap("btn friends");
+		Host.Step();
+	}
+
+	[Fact]
+	public void TheFriendsTabShowsThePlayerAndHisFacebookFriendsWhoPlayHighestFirst()
+	{
+		Ranked();
+		OpenFriends();
+		Assert.Equal(new[] { "1", "Alice", "200", "\t\t\t\t\t\tlv 1" }, Host.GuiTexts);
+		Tap("ranking btn x");
+
+		Facebook.FacebookHost.SignIn("fb-alice", "token-1", "fb2", "fb9", "fb99");
+		Tap("facebook-button");
+		Host.Step();
+		OpenFriends();
+		Assert.Equal(new[] { "1", "P9", "280", "\t\t\t\t\t\tlv 9", "2", "Alice", "200", "\t\t\t\t\t\tlv 1", "3", "P2", "140", "\t\t\t\t\t\tlv 2" }, Host.GuiTexts);
+		Tap("ranking btn x");
+
+		Facebook.FacebookHost.SignOut();
+		OpenFriends();
+		Assert.Equal(new[] { "1", "Alice", "200", "\t\t\t\t\t\tlv 1" }, Host.GuiTexts);
+		AssertNoErrors();
+	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for the App42 SDK's Social response: the linked user and Facebook token and app id; no friends, status,
-// Twitter or LinkedIn data.
+// Stand-in for the App42 SDK's Social response: the linked user and Facebook token and app id, and the user's Facebook
+// friends (id only) when friends were asked for; no status, Twitter or LinkedIn data.
 using System.Collections.Generic;
 
 namespace com.shephertz.app42.paas.sdk.csharp.social
