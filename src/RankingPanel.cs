@@ -380,12 +380,14 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 	}
 
 	/// <summary>
-	/// Keeps scrollPosY within [-92*rowHeight, 0], where 0 puts the first row at the top and the
-	/// floor puts the 100th row at the bottom of the 8 rows the table shows.
+	/// Keeps scrollPosY within [-(rows-8)*rowHeight, 0] for the rows of the list shown, where 0 puts
+	/// the first row at the top and the floor puts the last row at the bottom of the 8 rows the table
+	/// shows; 8 rows or fewer don't scroll.
 	/// </summary>
 	float trimScollPosition(float scrollValue) {
+		int rows = (isCurrentlyGlobal ? RankingPanel.nameAndRanksGlobals : RankingPanel.nameAndRanksFriends).Count;
 		scrollValue = Mathf.Min(0, scrollValue);
-		scrollValue = Mathf.Max(-(MAX_RECORD_NUM - 8) * rowHeight, scrollValue);
+		scrollValue = Mathf.Max(-Mathf.Max(0, rows - 8) * rowHeight, scrollValue);
 		
 		return scrollValue;
 	}

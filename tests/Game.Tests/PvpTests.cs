@@ -367,4 +367,24 @@ public class PvpTests : GameTest
 		Assert.Equal(new[] { "1", "Alice", "200", "\t\t\t\t\t\tlv 1" }, Host.GuiTexts);
 		AssertNoErrors();
 	}
+
+	[Fact]
+	public void TheRankingScrollsToItsLastRowAndNoFurtherAndEightRowsOrFewerDoNotScroll()
+	{
+		Ranked();
+		Tap("ranking-button");
+		Host.Frames(2);
+		Rect top = Host.GuiRect("1").Value;
+		float rowHeight = Host.GuiRect("2").Value.y - top.y;
+		for (int i = 0; i < 3; i++) Host.Drag(new Vector2(480, 120), new Vector2(480, 520), 8);
+		Host.Frames(10);
+		Assert.Equal(top.y + 7 * rowHeight, Host.GuiRect("12").Value.y, 2);
+		Tap("ranking btn x");
+
+		OpenFriends();
+		Host.Drag(new Vector2(480, 120), new Vector2(480, 520), 8);
+		Host.Frames(10);
+		Assert.Equal(top.y, Host.GuiRect("1").Value.y, 2);
+		AssertNoErrors();
+	}
 }
