@@ -398,4 +398,60 @@ public class PvpTests : GameTest
 		Assert.Equal(FightPoint.STATE_CONTINUOUS_FIGHT, IslandScene.Island().fightPoints[1].state);
 		AssertNoErrors();
 	}
+
+	/// <summary>Eleven other players P1..P11: fbId fbN, ranking score 100 + 20*N, level N.</summary>
+	static void Ranked()
+	{
+		for (int i = 1; i <= 11; i++) App42Server.InsertDocument(DB, "BasicInfo", "{\"acctId\":\"p" + i + "\",\"userName\":\"P" + i + "\",\"fbId\":\"fb" + i + "\",\"rankingScore\":" + (100 + 20 * i) + ",\"level\":" + i + "}");
+		Island();
+	}
+
+	static void OpenFriends()
+	{
+		Tap("ranking-button");
+		Host.Frames(2);
+		Tap("btn friends");
+		Host.Step();
+	}
+
+	[Fact]
+	public void TheFriendsTabShowsThePlayerAndHisFacebookFriendsWhoPlayHighestFirst()
+	{
+		Ranked();
+		OpenFriends();
+		Assert.Equal(new[] { "1", "Alice", "200", "\t\t\t\t\t\tlv 1" }, Host.GuiTexts);
+		Tap("ranking btn x");
+
+		Facebook.FacebookHost.SignIn("fb-alice", "token-1", "fb2", "fb9", "fb99");
+		Tap("facebook-button");
+		Host.Step();
+		OpenFriends();
+		Assert.Equal(new[] { "1", "P9", "280", "\t\t\t\t\t\tlv 9", "2", "Alice", "200", "\t\t\t\t\t\tlv 1", "3", "P2", "140", "\t\t\t\t\t\tlv 2" }, Host.GuiTexts);
+		Tap("ranking btn x");
+
+		Facebook.FacebookHost.SignOut();
+		OpenFriends();
+		Assert.Equal(new[] { "1", "Alice", "200", "\t\t\t\t\t\tlv 1" }, Host.GuiTexts);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheRankingScrollsToItsLastRowAndNoFurtherAndEightRowsOrFewerDoNotScroll()
+	{
+		Ranked();
+		Tap("ranking-button");
+		Host.Frames(2);
+		Rect top = Host.GuiRect("1").Value;
+		float rowHeight = Host.GuiRect("2").Value.y - top.y;
+		for (int i = 0; i < 3; i++) Host.Drag(new Vector2(480, 120), new Vector2(480, 520), 8);
+		Host.Frames(10);
+		Assert.Equal(top.y + 7 * rowHeight, Host.GuiRect("12").Value.y, 2);
+		Tap("ranking btn x");
+
+		OpenFriends();
+		Host.Drag(new Vector2(480, 120), new Vector2(480, 520), 8);
+		Host.Frames(10);
+		Assert.Equal(top.y, Host.GuiRect("1").Value.y, 2);
+		AssertNoErrors();
+	}
 }
