@@ -392,7 +392,11 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 		return scrollValue;
 	}
 
+	/// <summary>
+	/// The tab just chosen shows its own rows from the first.
+	/// </summary>
 	void setTableData() {
+		scrollPosY = 0;
 	}
 
 	public void onTouchUp(GameObject button, int buttonId) {

@@ -446,9 +446,10 @@ public class PvpTests : GameTest
 		for (int i = 0; i < 3; i++) Host.Drag(new Vector2(480, 120), new Vector2(480, 520), 8);
 		Host.Frames(10);
 		Assert.Equal(top.y + 7 * rowHeight, Host.GuiRect("12").Value.y, 2);
-		Tap("ranking btn x");
 
-		OpenFriends();
+		Tap("btn friends");
+		Host.Step();
+		Assert.Equal(top.y, Host.GuiRect("1").Value.y, 2);
 		Host.Drag(new Vector2(480, 120), new Vector2(480, 520), 8);
 		Host.Frames(10);
 		Assert.Equal(top.y, Host.GuiRect("1").Value.y, 2);
