@@ -1161,6 +1161,7 @@ refreshSelectedCharacterMassAtTop();
                                         GameObject dialogObj = (GameObject)Instantiate(Resources.Load("GUI/BasicDialog"));
                                         BasicDialog basicDialog = dialogObj.GetComponent<BasicDialog>();
                                         basicDialog.startYesNoDialogWithText("Do you want to buy this item with " + buyPrice + " Gold?", new DialogMaker(this), coin);
+                                        hasDialog = true;
                                     }
                                     else // pop up upgrade dialog
                                     {
@@ -1374,19 +1375,23 @@ refreshSelectedCharacterMassAtTop();
                         {
                 GameObject dialogObj = (GameObject)Instantiate(Resources.Load("GUI/BasicDialog"));
                 BasicDialog basicDialog = dialogObj.GetComponent<BasicDialog>();
-                basicDialog.startSingleButtonDialogWithText("Not enough gold.", new DialogCloseListener(), null);
+                basicDialog.startSingleButtonDialogWithText("Not enough gold.", new DialogCloseListener(caller), null);
             }
             Destroy(dialog);
         }
 
         private class DialogCloseListener : BasicDialog.OnClickListener
         {
-            public DialogCloseListener()
+            private ConstructionGUI caller;
+
+            public DialogCloseListener(ConstructionGUI caller)
             {
+                this.caller = caller;
             }
 
             public void onDialogButtonClicked(int buttonNumber, int dialogId, GameObject dialog)
             {
+                caller.hasDialog = false;
                 Destroy(dialog);
             }
 
@@ -1397,6 +1402,7 @@ refreshSelectedCharacterMassAtTop();
 
         public void onYesNoDialogNoClicked(int dialogId, GameObject dialog)
         {
+            caller.hasDialog = false;
         }
     }
 

@@ -98,7 +98,15 @@ public class ConstructionEditorTests : GameTest
 	public void ACarIsBoughtWithGoldAndSwitchedToButNotWithoutTheGold()
 	{
 		OpenEditor(5, 2000);
+		// A piece is selected: the dialogs' taps place or drag none, and the car takes taps again after No.
+		TapControl("GUI/104");
 		TapControl("GUI/tab4");
+		TapControl("GUI/402 locked");
+		TapControl("btnBuy");
+		World.TapGui("No");
+		TapAt(1, 1);
+		Assert.Equal("car1 core red_wizard red_wizard", TroopTests.Pieces("carContainer"));
+		TapControl("btnCross");
 		TapControl("GUI/402 locked");
 		TapControl("btnBuy");
 		TroopTests.AssertShows("Do you want to buy this item with 1500 Gold?");
@@ -116,6 +124,10 @@ public class ConstructionEditorTests : GameTest
 		TapControl("btnBuy");
 		World.TapGui("Yes");
 		TroopTests.AssertShows("Not enough gold.");
+		World.TapGui("OK");
+		Assert.Equal("car2 core red_wizard", TroopTests.Pieces("carContainer"));
+		TapAt(1, 1);
+		Assert.Equal("car2 core red_wizard red_wizard", TroopTests.Pieces("carContainer"));
 		Assert.Equal(500, OwnedMoney.getInstance().gold);
 		Assert.False(OwnedItem.Instance.isCharacterTypeOwned(114));
 		AssertNoErrors();
