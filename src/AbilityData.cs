@@ -1,7 +1,7 @@
 /// <summary>
-/// The six spells a player takes into battle (1 Water Torrent, 2 Pearl Spray, 3 Extension, 4 Heal
-/// Defence, 5 Sound Wave, 6 Bring Down): their damage and gem cost at a player level, and their
-/// text.
+/// The spells a player takes into battle (1 Water Torrent, 2 Pearl Spray, 3 Extension, 4 Heal
+/// Defence, 5 Sound Wave; 6 Bring Down has no effect and no button, so it costs nothing): their
+/// damage and gem cost at a player level, and their text, which says what AbilityCast's effect does.
 /// </summary>
 public class AbilityData
 {
@@ -34,15 +34,13 @@ public class AbilityData
 		case 1:
 			return "Water Torrent: a torrent of water falls on the enemy troops. Its damage grows with your level.";
 		case 2:
-			return "Pearl Spray: sprays pearls across the enemy fortress and slows its troops.";
+			return "Pearl Spray: freezes every enemy troop for 3 seconds: they neither move nor attack.";
 		case 3:
-			return "Extension: your troops reach further with their attacks for a while.";
+			return "Extension: heals each of your troops and bricks by 30% of its full hp.";
 		case 4:
-			return "Heal Defence: heals your defence troops and bricks.";
+			return "Heal Defence: hurts every enemy troop and brick. Its damage grows with your level.";
 		case 5:
-			return "Sound Wave: a wave of sound pushes the enemy shots back.";
-		case 6:
-			return "Bring Down: brings down the enemy troops at the front of their fortress.";
+			return "Sound Wave: a golden wall stands in front of your fortress for 8 seconds and stops the enemy shots.";
 		default:
 			return string.Empty;
 		}
@@ -58,9 +56,8 @@ public class AbilityData
 		case 1:	return new int[]{10, 2};
 		case 2:	return new int[]{0, 1};
 		case 3:	return new int[]{0, 2};
-		case 4:	return new int[]{0, 1};
+		case 4:	return new int[]{5, 1};
 		case 5:	return new int[]{0, 1};
-		case 6:	return new int[]{0, 3};
 		default:	return new int[]{0, 0};
 		}
 	}

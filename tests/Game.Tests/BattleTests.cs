@@ -83,6 +83,34 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void EachSpellsTextSaysWhatItDoesAndTheFishHurtsTheOtherSide()
+	{
+		TroopTests.Player(1);
+		BattleScene.Register();
+		ToTheSpells();
+		string[] texts = new string[5];
+		foreach (int i in new[] { 1, 2, 3, 5, 4 })
+		{
+			TroopTests.Tap("spell" + i);
+			texts[i - 1] = World.Find<ChooseAbilityPanel>().descriptionText.text;
+		}
+		Assert.Equal(new[] { "Water Torrent: a torrent of water falls on the enemy troops. Its damage grows with your level.",
+			"Pearl Spray: freezes every enemy troop for 3 seconds: they neither move nor attack.",
+			"Extension: heals each of your troops and bricks by 30% of its full hp.",
+			"Heal Defence: hurts every enemy troop and brick. Its damage grows with your level.",
+			"Sound Wave: a golden wall stands in front of your fortress for 8 seconds and stops the enemy shots." }, texts);
+		TroopTests.Tap("button tick");
+		Host.Frames(3);
+
+		World.TapGui("Ability 1");
+		Host.Run(1);
+		Assert.Equal(OwnedMoney.NEW_ACCT_GEM - 1, OwnedMoney.getInstance().gem);
+		Assert.Equal(495, BattleScene.Core(2).hp);
+		Assert.All(BattleScene.Pieces(2), c => Assert.True(c.hp <= c.fullHp - 5));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void TheBattleIsBuiltFromThePassedDataAndStarts()
 	{
 		NewPlayer();
