@@ -113,7 +113,8 @@ public static partial class IslandScene
 /// <summary>
 /// The prefabs ConstructionBuilder loads by CarType/CharacterType path: a car with its collider (its height
 /// sets where the car sits), body, wheels and front check; a unit with a sprite, a collider, a kinematic
-/// body, "GroundCheck" and "weapon". Register() puts in the cars, the core, the attackers and the bricks.
+/// body, the AudioSource its death plays on, "GroundCheck" and "weapon". Register() puts in the cars, the
+/// core, the attackers and the bricks.
 /// </summary>
 public static class UnitPrefabs
 {
@@ -143,6 +144,7 @@ public static class UnitPrefabs
 		unit.AddComponent<SpriteRenderer>().sprite = World.Sprite(path);
 		unit.AddComponent<BoxCollider2D>();
 		unit.AddComponent<Rigidbody2D>().isKinematic = true;
+		unit.AddComponent<AudioSource>();
 		World.Object(unit, "GroundCheck", 0, -0.5f);
 		World.Object(unit, "weapon", 0.5f, 0);
 		unit.AddComponent<T>();
