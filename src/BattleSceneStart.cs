@@ -114,6 +114,8 @@ public class BattleSceneStart: MonoBehaviour {
 					carCrashHandler.frontCheckCar2 = objChar.transform.Find("front check");
 			}else{
 				objChar = cBuilder.addCharacterFaceInLocalPosition(charType, cData.position, cData.rotationZ);
+				if(charType == CharacterType.BRICK5)
+					GameObject.Find("_CarHandler").GetComponent<CarMoveHandler>().addTurboNumber(teamTag == "p1");
 				if(CharacterData.isHero(charType)){
 					if(teamTag == "p1") {
 						hero1 = objChar.GetComponent<Hero>();

@@ -343,6 +343,10 @@ public class CharacterBasic : MonoBehaviour
 		rigidbody2D.AddForce (new Vector2(-180.0f * transform.localScale.normalized.x, 100.0f));
 		rigidbody2D.AddTorque(50.0f * transform.localScale.normalized.x);
 		
+		if (name == "brick_turbo(Clone)") {
+			GameObject.Find("_CarHandler").GetComponent<CarMoveHandler>().removeTurboNumber(tag == "p1");
+		}
+		
 		audio.clip = audioDie;
 		audio.Play();
 	}//end die

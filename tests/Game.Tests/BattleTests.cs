@@ -181,6 +181,34 @@ public class BattleTests : GameTest
 		AssertNoErrors();
 	}
 
+	/// <summary>Steps to the next crash (at most 30 s of play) and gives what it took from the other side's core.</summary>
+	static int NextCrashOnCore2()
+	{
+		int hp = BattleScene.Core(2).hp;
+		while (BattleScene.Core(2).hp == hp && Time.time < 30) Host.Step();
+		return hp - BattleScene.Core(2).hp;
+	}
+
+	[Fact]
+	public void ATurboBrickCountsForItsCarUntilItDies()
+	{
+		NewPlayer();
+		CharacterSimpleData[] bobs = { Piece(CharacterType.ATK12, 2.5f, 3), Piece(CharacterType.ATK12, 1.3f, 3), Piece(CharacterType.CORE1, 0, 6), Piece(CarType.CAR1, 0, 0) };
+		foreach (CharacterSimpleData piece in bobs) piece.level = 10;
+		PassData().cData2a = Datas(bobs, false, -1);
+		PassData().fightPointState = new FightPointState(1099, 0, true, null);
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.BRICK5, 2.5f, 3), Piece(CarType.CAR1, 0, 0));
+		CarMoveHandler cars = World.Find<CarMoveHandler>();
+		CharacterBasic turbo = BattleScene.Pieces(1)[1];
+		Assert.Equal(new[] { 1, 0 }, new[] { cars.turbo1Num, cars.turbo2Num });
+		// A crash takes ten times 5, and 5 more per turbo of the hitting car, from a core.
+		Assert.Equal(100, NextCrashOnCore2());
+		while (turbo.hp > 0 && Time.time < 30) Host.Step();
+		Assert.Equal(0, cars.turbo1Num);
+		Assert.Equal(50, NextCrashOnCore2());
+		AssertNoErrors();
+	}
+
 	[Fact]
 	public void ThePlayersCastsAreRecordedAndAbilitiesCostGems()
 	{
