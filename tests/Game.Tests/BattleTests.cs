@@ -83,6 +83,34 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void EachSpellsTextSaysWhatItDoesAndTheFishHurtsTheOtherSide()
+	{
+		TroopTests.Player(1);
+		BattleScene.Register();
+		ToTheSpells();
+		string[] texts = new string[5];
+		foreach (int i in new[] { 1, 2, 3, 5, 4 })
+		{
+			TroopTests.Tap("spell" + i);
+			texts[i - 1] = World.Find<ChooseAbilityPanel>().descriptionText.text;
+		}
+		Assert.Equal(new[] { "Water Torrent: a torrent of water falls on the enemy troops. Its damage grows with your level.",
+			"Pearl Spray: freezes every enemy troop for 3 seconds: they neither move nor attack.",
+			"Extension: heals each of your troops and bricks by 30% of its full hp.",
+			"Heal Defence: hurts every enemy troop and brick. Its damage grows with your level.",
+			"Sound Wave: a golden wall stands in front of your fortress for 8 seconds and stops the enemy shots." }, texts);
+		TroopTests.Tap("button tick");
+		Host.Frames(3);
+
+		World.TapGui("Ability 1");
+		Host.Run(1);
+		Assert.Equal(OwnedMoney.NEW_ACCT_GEM - 1, OwnedMoney.getInstance().gem);
+		Assert.Equal(495, BattleScene.Core(2).hp);
+		Assert.All(BattleScene.Pieces(2), c => Assert.True(c.hp <= c.fullHp - 5));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void TheBattleIsBuiltFromThePassedDataAndStarts()
 	{
 		NewPlayer();
@@ -150,6 +178,34 @@ public class BattleTests : GameTest
 		float x = BattleScene.Container(1).position.x;
 		Host.Run(1);
 		Assert.Equal(x, BattleScene.Container(1).position.x);
+		AssertNoErrors();
+	}
+
+	/// <summary>Steps to the next crash (at most 30 s of play) and gives what it took from the other side's core.</summary>
+	static int NextCrashOnCore2()
+	{
+		int hp = BattleScene.Core(2).hp;
+		while (BattleScene.Core(2).hp == hp && Time.time < 30) Host.Step();
+		return hp - BattleScene.Core(2).hp;
+	}
+
+	[Fact]
+	public void ATurboBrickCountsForItsCarUntilItDies()
+	{
+		NewPlayer();
+		CharacterSimpleData[] bobs = { Piece(CharacterType.ATK12, 2.5f, 3), Piece(CharacterType.ATK12, 1.3f, 3), Piece(CharacterType.CORE1, 0, 6), Piece(CarType.CAR1, 0, 0) };
+		foreach (CharacterSimpleData piece in bobs) piece.level = 10;
+		PassData().cData2a = Datas(bobs, false, -1);
+		PassData().fightPointState = new FightPointState(1099, 0, true, null);
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.BRICK5, 2.5f, 3), Piece(CarType.CAR1, 0, 0));
+		CarMoveHandler cars = World.Find<CarMoveHandler>();
+		CharacterBasic turbo = BattleScene.Pieces(1)[1];
+		Assert.Equal(new[] { 1, 0 }, new[] { cars.turbo1Num, cars.turbo2Num });
+		// A crash takes ten times 5, and 5 more per turbo of the hitting car, from a core.
+		Assert.Equal(100, NextCrashOnCore2());
+		while (turbo.hp > 0 && Time.time < 30) Host.Step();
+		Assert.Equal(0, cars.turbo1Num);
+		Assert.Equal(50, NextCrashOnCore2());
 		AssertNoErrors();
 	}
 
