@@ -1,7 +1,7 @@
 /// <summary>
-/// The spells a player takes into battle (1 Water Torrent, 2 Pearl Spray, 3 Extension, 4 Heal
-/// Defence, 5 Sound Wave; 6 Bring Down has no effect and no button, so it costs nothing): their
-/// damage and gem cost at a player level, and their text, which says what AbilityCast's effect does.
+/// The spells a player takes into battle (1 Meteor Shower, 2 Snow Blowing, 3 Cupid, 4 Gold Fish,
+/// 5 Golden Wall, as AbilityCast's prefabs; any other has no effect and costs nothing): their damage
+/// and gem cost at a player level, and their text, which says what AbilityCast's effect does.
 /// </summary>
 public class AbilityData
 {
@@ -32,15 +32,15 @@ public class AbilityData
 		switch (abilityType)
 		{
 		case 1:
-			return "Water Torrent: a torrent of water falls on the enemy troops. Its damage grows with your level.";
+			return "Meteor Shower: meteors fall on the enemy troops. Its damage grows with your level.";
 		case 2:
-			return "Pearl Spray: freezes every enemy troop for 3 seconds: they neither move nor attack.";
+			return "Snow Blowing: freezes every enemy troop for 3 seconds: they neither move nor attack.";
 		case 3:
-			return "Extension: heals each of your troops and bricks by 30% of its full hp.";
+			return "Cupid: heals each of your troops and bricks by 30% of its full hp.";
 		case 4:
-			return "Heal Defence: hurts every enemy troop and brick. Its damage grows with your level.";
+			return "Gold Fish: hurts every enemy troop and brick. Its damage grows with your level.";
 		case 5:
-			return "Sound Wave: a golden wall stands in front of your fortress for 8 seconds and stops the enemy shots.";
+			return "Golden Wall: a golden wall stands in front of your fortress for 8 seconds and stops the enemy shots.";
 		default:
 			return string.Empty;
 		}

@@ -94,11 +94,11 @@ public class BattleTests : GameTest
 			TroopTests.Tap("spell" + i);
 			texts[i - 1] = World.Find<ChooseAbilityPanel>().descriptionText.text;
 		}
-		Assert.Equal(new[] { "Water Torrent: a torrent of water falls on the enemy troops. Its damage grows with your level.",
-			"Pearl Spray: freezes every enemy troop for 3 seconds: they neither move nor attack.",
-			"Extension: heals each of your troops and bricks by 30% of its full hp.",
-			"Heal Defence: hurts every enemy troop and brick. Its damage grows with your level.",
-			"Sound Wave: a golden wall stands in front of your fortress for 8 seconds and stops the enemy shots." }, texts);
+		Assert.Equal(new[] { "Meteor Shower: meteors fall on the enemy troops. Its damage grows with your level.",
+			"Snow Blowing: freezes every enemy troop for 3 seconds: they neither move nor attack.",
+			"Cupid: heals each of your troops and bricks by 30% of its full hp.",
+			"Gold Fish: hurts every enemy troop and brick. Its damage grows with your level.",
+			"Golden Wall: a golden wall stands in front of your fortress for 8 seconds and stops the enemy shots." }, texts);
 		TroopTests.Tap("button tick");
 		Host.Frames(3);
 
