@@ -112,15 +112,15 @@ public class GeneralInfo : Singleton<GeneralInfo>, App42CallBack
 
     public void OnSuccess(System.Object response)
     {
-        if (this.resultCallBack != null)
-        {
-            this.resultCallBack.onResult(true, null, -1);
-        }
         Storage jsonDoc = (Storage)response;
         IList<Storage.JSONDocument> jsonDocList = jsonDoc.GetJsonDocList();
         string jsonDocString = jsonDocList[0].GetJsonDoc();
         JSONObject json = new JSONObject(jsonDocString);
         this.fromJSON(json);
+        if (this.resultCallBack != null)
+        {
+            this.resultCallBack.onResult(true, null, -1);
+        }
     }
     public void OnException(System.Exception ex)
     {

@@ -155,13 +155,6 @@ public class OwnedItem : Singleton<OwnedItem>, com.shephertz.app42.paas.sdk.csha
 	
 	public void OnSuccess(object response)
 	{
-		// The caller hears of success before the document is parsed, so its onResult still sees
-		// the old lists.
-		if(resultCallBack != null)
-		{
-			resultCallBack.onResult(true, null, -1);
-		}
-		
 		Storage storage = (Storage) response;
 		IList<Storage.JSONDocument> jsonDocList = storage.GetJsonDocList ();
 		
@@ -170,6 +163,12 @@ public class OwnedItem : Singleton<OwnedItem>, com.shephertz.app42.paas.sdk.csha
 		JSONObject resultValue = new JSONObject (output);
 		
 		fromJSON(resultValue);
+
+		// The caller hears of success once the document is parsed, so its onResult sees the loaded lists.
+		if(resultCallBack != null)
+		{
+			resultCallBack.onResult(true, null, -1);
+		}
 	}
 	
 	public void OnException(System.Exception ex)
