@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 
 /// <summary>
@@ -58,13 +59,13 @@ public class AttackRecordPre
 		JSONArray timeJsonArr1 = new JSONArray();
 		for (int i=0; i<itemsDelayAttackTimes1.Length; i++) {
 			// Four decimals here, unlike BattleRecord's six: 0.12345 becomes "0.1235".
-			timeJsonArr1.put (itemsDelayAttackTimes1[i].ToString("0.0000"));
+			timeJsonArr1.put (itemsDelayAttackTimes1[i].ToString("0.0000", CultureInfo.InvariantCulture));
 		}
 		data.put ("itemsDelayAttackTimes1", timeJsonArr1);
 
 		JSONArray timeJsonArr2 = new JSONArray();
 		for (int i=0; i<itemsDelayAttackTimes2.Length; i++) {
-			timeJsonArr2.put (itemsDelayAttackTimes2[i].ToString("0.0000"));
+			timeJsonArr2.put (itemsDelayAttackTimes2[i].ToString("0.0000", CultureInfo.InvariantCulture));
 		}
 		data.put ("itemsDelayAttackTimes2", timeJsonArr2);
 
@@ -83,12 +84,12 @@ public class AttackRecordPre
 		// The spell id is stored as a number and read with getInt. The time is a string parsed
 		// with float.Parse.
 		heroAttackJson.put("heroSpellId", heroAttack.heroSpellId);
-		heroAttackJson.put ("attackTimeFromStart", heroAttack.attackTimeFromStart.ToString("0.0000"));
+		heroAttackJson.put ("attackTimeFromStart", heroAttack.attackTimeFromStart.ToString("0.0000", CultureInfo.InvariantCulture));
 		return heroAttackJson;
 	}
 
 	private HeroAttack getHeroAttackFromJSON(JSONObject json){
-		HeroAttack heroAttack = new HeroAttack(json.getInt("heroSpellId"), float.Parse( json.getString("attackTimeFromStart") )  ); 
+		HeroAttack heroAttack = new HeroAttack(json.getInt("heroSpellId"), float.Parse( json.getString("attackTimeFromStart"), CultureInfo.InvariantCulture )  ); 
 		return heroAttack;
 	}
 	
@@ -112,14 +113,14 @@ public class AttackRecordPre
 		itemsDelayAttackTimes1 = new float[timeJsonArr1.Count ()];
 		for(int i=0; i<timeJsonArr1.Count(); i++)
 		{
-			itemsDelayAttackTimes1[i] = float.Parse( (string)timeJsonArr1.get (i));
+			itemsDelayAttackTimes1[i] = float.Parse( (string)timeJsonArr1.get (i), CultureInfo.InvariantCulture);
 		}
 
 		JSONArray timeJsonArr2 = json.getJSONArray ("itemsDelayAttackTimes2");
 		itemsDelayAttackTimes2 = new float[timeJsonArr2.Count ()];
 		for(int i=0; i<timeJsonArr2.Count(); i++)
 		{
-			itemsDelayAttackTimes2[i] = float.Parse( (string)timeJsonArr2.get (i));
+			itemsDelayAttackTimes2[i] = float.Parse( (string)timeJsonArr2.get (i), CultureInfo.InvariantCulture);
 		}
 
 		//hero

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 
 /// <summary>
@@ -48,16 +49,15 @@ public class BattleRecord
 		attackerItemsDelayAttackTimes = new float[attackerItemsDelayAttackTimes_json.Count ()];
 		for(int i=0; i<attackerItemsDelayAttackTimes_json.Count(); i++)
 		{
-			// Each delay time must be stored as a string, and float.Parse uses the current
-			// culture.
-			attackerItemsDelayAttackTimes[i] = float.Parse( (string)attackerItemsDelayAttackTimes_json.get (i));
+			// Each delay time must be stored as a string, read with the culture toJSON writes it in.
+			attackerItemsDelayAttackTimes[i] = float.Parse( (string)attackerItemsDelayAttackTimes_json.get (i), CultureInfo.InvariantCulture);
 		}
 
 		JSONArray defenderItemsDelayAttackTimes_json = json.getJSONArray ("defenderItemsDelayAttackTimes");
 		defenderItemsDelayAttackTimes = new float[defenderItemsDelayAttackTimes_json.Count ()];
 		for(int i=0; i<defenderItemsDelayAttackTimes_json.Count(); i++)
 		{
-			defenderItemsDelayAttackTimes[i] = float.Parse( (string)defenderItemsDelayAttackTimes_json.get (i));
+			defenderItemsDelayAttackTimes[i] = float.Parse( (string)defenderItemsDelayAttackTimes_json.get (i), CultureInfo.InvariantCulture);
 		}
 
 		JSONArray heroAttacks_json = json.getJSONArray ("heroAttacks");
@@ -90,15 +90,14 @@ public class BattleRecord
 
 		JSONArray arr2Json = new JSONArray();
 		for (int i=0; i<attackerItemsDelayAttackTimes.Length; i++) {
-			// Six decimals: 1.5 becomes "1.500000". The decimal separator follows the current
-			// culture, so reading and writing must share it.
-			arr2Json.put (attackerItemsDelayAttackTimes[i].ToString("0.000000"));
+			// Six decimals: 1.5 becomes "1.500000", with a point whatever the device's culture.
+			arr2Json.put (attackerItemsDelayAttackTimes[i].ToString("0.000000", CultureInfo.InvariantCulture));
 		}
 		json.put ("attackerItemsDelayAttackTimes", arr2Json);
 
 		JSONArray arr3Json = new JSONArray();
 		for (int i=0; i<defenderItemsDelayAttackTimes.Length; i++) {
-			arr3Json.put (defenderItemsDelayAttackTimes[i].ToString("0.000000"));
+			arr3Json.put (defenderItemsDelayAttackTimes[i].ToString("0.000000", CultureInfo.InvariantCulture));
 		}
 		json.put ("defenderItemsDelayAttackTimes", arr3Json);
 

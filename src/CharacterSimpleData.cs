@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// One placed character or car in a construction, with position and z rotation.
@@ -26,15 +27,15 @@ public class CharacterSimpleData
 	
 	public CharacterSimpleData (JSONObject json)
 	{
-		// Numbers are read as strings and converted with the current culture, matching the default
+		// Numbers are read as strings and converted with the invariant culture, matching the
 		// ToString used in toJSON.
-		Vector2 position = new Vector2 (System.Convert.ToSingle (json.getString ("positionX")), System.Convert.ToSingle (json.getString ("positionY")));
+		Vector2 position = new Vector2 (System.Convert.ToSingle (json.getString ("positionX"), CultureInfo.InvariantCulture), System.Convert.ToSingle (json.getString ("positionY"), CultureInfo.InvariantCulture));
 		this.id = System.Convert.ToInt32(json.getString ("id"));
 		this.level = System.Convert.ToInt32(json.getString ("level"));
 		// Only the exact string "true" gives true. Any other value, including "True", gives false.
 		this.isCar = json.getString ("isCar").Equals ("true");
 		this.position = position;
-		this.rotationZ = System.Convert.ToSingle (json.getString ("rotationZ"));
+		this.rotationZ = System.Convert.ToSingle (json.getString ("rotationZ"), CultureInfo.InvariantCulture);
 	}
 	
 	public JSONObject toJSON ()
@@ -43,9 +44,9 @@ public class CharacterSimpleData
 		json.put ("id", id);
 		json.put ("level", level);
 		json.put ("isCar", isCar);
-		json.put ("positionX", position.x.ToString ());
-		json.put ("positionY", position.y.ToString ());
-		json.put ("rotationZ", rotationZ.ToString ());
+		json.put ("positionX", position.x.ToString (CultureInfo.InvariantCulture));
+		json.put ("positionY", position.y.ToString (CultureInfo.InvariantCulture));
+		json.put ("rotationZ", rotationZ.ToString (CultureInfo.InvariantCulture));
 		return json;
 	}
 }

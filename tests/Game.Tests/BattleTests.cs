@@ -308,7 +308,11 @@ public class BattleTests : GameTest
 		AttackRecord saved = new AttackRecord("bob", AcctId, "Bob", "Alice", 1);
 		saved.battleRecord = new BattleRecord(attacker, new[] { defender }, new[] { 0.3f, 0.2f }, new[] { 1.2f, 0.4f },
 			new[] { new ManualAttack(2, 1500) }, new[] { new ManualAttack(1, 500) });
+		// Saved on the attacker's phone, set to German (decimal comma); replayed here.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		App42Server.InsertDocument(GetStorageData.DB_NAME, "BattleHistory", saved.toJSON().toString());
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 		Storage.JSONDocument doc = App42Server.Documents(GetStorageData.DB_NAME, "BattleHistory")[0];
 		AttackRecord record = new AttackRecord(new JSONObject(doc.GetJsonDoc()), doc.GetCreatedAt());
 
@@ -324,6 +328,7 @@ public class BattleTests : GameTest
 		Host.Frames(2);
 
 		Assert.Equal(new[] { 0.3f, 0.2f, 1.2f, 0.4f }, BattleScene.Pieces(1).Concat(BattleScene.Pieces(2)).Select(c => c.attackRandomStartDelay).ToArray());
+		Assert.Equal(-2.5f, BattleScene.Pieces(2)[0].transform.localPosition.x);
 		Host.Run(1.1f);
 		Assert.NotNull(GameObject.Find("Meteor Shower(Clone)"));
 		Assert.Equal(OwnedMoney.NEW_ACCT_GEM, OwnedMoney.getInstance().gem);
