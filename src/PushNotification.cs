@@ -7,7 +7,7 @@ public class PushNotification : MonoBehaviour {
     AndroidJavaObject playerActivityContext = null;
     string CallBackMethod = "Success";
     public const string UnityRegistrationMethod = "StoreDeviceId";
-    string UserId = SystemInfo.deviceUniqueIdentifier;
+    string UserId;
     string gameName = "Monster Fortress";
 
     /// <summary>
@@ -17,6 +17,8 @@ public class PushNotification : MonoBehaviour {
     void Start()
     {
         App42API.Initialize("YOUR_APP42_API_KEY", "YOUR_APP42_SECRET_KEY");
+        // Read here: the engine refuses this call from a field initializer.
+        UserId = SystemInfo.deviceUniqueIdentifier;
         App42API.SetLoggedInUser(UserId);
         RegisterForPush();
     }
