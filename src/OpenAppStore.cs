@@ -6,7 +6,7 @@ public class OpenAppStore{
 	public string getAppStoreUrl(){
 		string androidStoreUrl ="http://www.google.com";
 		#if UNITY_ANDROID
-		androidStoreUrl = "market://details?q=pname:com.AlleRix.MonsterFortress/";
+		androidStoreUrl = "market://details?id=com.AlleRix.MonsterFortress";
 		#endif
 		return androidStoreUrl;
 	}
