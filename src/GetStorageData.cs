@@ -338,8 +338,9 @@ public class GetStorageData {
 		Query notEqualToAcctId = QueryBuilder.Build (acctIdKey, BasicInfo.Instance.acctId, Operator.NOT_EQUALS);
 		Query rawQuery = QueryBuilder.CompoundOperator (isOnlineQuery, Operator.AND, fromRankScoreQuery);
 		Query rawQuery2 = QueryBuilder.CompoundOperator (rawQuery, Operator.AND, toRankScoreQuery);
+		Query rawQuery3 = QueryBuilder.CompoundOperator (rawQuery2, Operator.AND, notEqualToAcctId);
 		StorageService storageService = sp.BuildStorageService ();
-		storageService.FindDocsWithQueryPagingOrderBy(DB_NAME, collectionName, rawQuery2, 50, 0, pvpFlagKey, OrderByType.ASCENDING, app42CallBack);
+		storageService.FindDocsWithQueryPagingOrderBy(DB_NAME, collectionName, rawQuery3, 50, 0, pvpFlagKey, OrderByType.ASCENDING, app42CallBack);
 	}
 	public void getPlayerOwnedItems(App42CallBack callback, string acctId){
 		StorageService storageService = sp.BuildStorageService ();
