@@ -805,7 +805,10 @@ public class PvpPanel : MonoBehaviour, App42CallBack,BasicButton.OnTouchListener
 			
 			
 			UnityEngine.Debug.Log("appErrorCode: " + appErrorCode + "  " + ex.Message);
-			
+			// The searching page says why, without its spinner; opening the panel again asks again.
+			caller.showPlayerDetailPage(false);
+			caller.searchPlayerText.text = appErrorCode == 0 ? LocalizationText.GetText("no internet") : ex.Message + " " + appErrorCode;
+			caller.loadingSpinner.SetActive (false);
 		}
 	}
 #endregion

@@ -126,6 +126,18 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
+	public void AnOpponentWhoseDefenseDoesNotLoadIsReportedAndTheSpinnerStops()
+	{
+		App42Server.InsertDocument(DB, "BasicInfo", "{\"acctId\":\"eve\",\"userName\":\"Eve\",\"isOnline\":false,\"rankingScore\":210,\"level\":5}");
+		Island();
+		OpenPvp();
+		Assert.EndsWith(" 2601", Shown("pvp searching text"));
+		Assert.Null(IslandScene.FindAny("pvp spinner"));
+		Assert.Null(IslandScene.FindAny("pvp detail"));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void SearchNextCostsGoldAndShowsTheOtherPlayerButTooLittleGoldIsRefused()
 	{
 		Player("bob", "Bob", 210);
