@@ -64,7 +64,7 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 		textFriends.text = LocalizationText.GetText("Friends");
 
 		// The spinner shows only on the very first open, before either list exists; OnSuccess
-		// stops it.
+		// or OnException stops it.
 		if ((nameAndRanksGlobals == null) && (nameAndRanksFriends == null)) {
 			Handheld.StartActivityIndicator();
 		}
@@ -242,6 +242,7 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 		
 		public void OnException(Exception ex) {
 
+			Handheld.StopActivityIndicator();
 			App42Exception appEx = (App42Exception)ex;
 			int app42ErrorCode = appEx.GetAppErrorCode();
 			

@@ -1,9 +1,10 @@
-// Stand-in for UnityEngine.Handheld: the device's activity indicator and vibration, which do nothing here.
+// Stand-in for UnityEngine.Handheld: the device's activity indicator, kept as shown or not (Host.ActivityIndicator).
 namespace UnityEngine
 {
 	public static class Handheld
 	{
-		public static void StartActivityIndicator() { }
-		public static void StopActivityIndicator() { }
+		internal static bool indicator;
+		public static void StartActivityIndicator() { indicator = true; }
+		public static void StopActivityIndicator() { indicator = false; }
 	}
 }

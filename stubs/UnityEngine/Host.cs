@@ -41,6 +41,7 @@ namespace UnityEngine
 			urlsOpened.Clear();
 			logLines.Clear();
 			typedText = null;
+			Handheld.indicator = false;
 			Screen.width = 960;
 			Screen.height = 640;
 			Application.loadedLevelName = levelNames[0];
@@ -225,6 +226,9 @@ namespace UnityEngine
 			foreach (GUI.Drawn d in GUI.LastFrame) if (d.image != null) r.Add(d.image);
 			return r;
 		}
+
+		/// <summary>Whether the device's activity indicator (spinner) is shown.</summary>
+		public static bool ActivityIndicator { get { return Handheld.indicator; } }
 
 		/// <summary>The texts of the GUIText components that are shown now.</summary>
 		public static List<string> ShownTexts()

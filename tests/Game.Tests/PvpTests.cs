@@ -320,6 +320,21 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
+	public void AFirstRankingLoadWithNoConnectionSaysSoAndStopsTheSpinner()
+	{
+		IslandGM gm = Island();
+		App42Server.offline = true;
+		Tap("ranking-button");
+		Host.Step();
+		Assert.Contains("No internet connection.", Host.GuiTexts);
+		Assert.False(Host.ActivityIndicator);
+		World.TapGui("OK");
+		Assert.Null(World.Find<RankingPanel>());
+		Assert.False(gm.hasDialog);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void ARivalTakesAWonFightPointShowsItsNameAndATapOpensPvpOnThem()
 	{
 		Player("rival", "Rival", 220);
