@@ -213,7 +213,7 @@ public class ShopGoldPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicDi
 		}
 		else if (LocalizationText.GetLanguage() == "CH" || LocalizationText.GetLanguage() == "CHS")
 		{
-			text = LocalizationText.GetText("buy gold1") + this.gemPrice + LocalizationText.GetText("buy gold3") + this.goldWantToBuy + LocalizationText.GetText("buy gold1");
+			text = LocalizationText.GetText("buy gold1") + this.gemPrice + LocalizationText.GetText("buy gold3") + this.goldWantToBuy + LocalizationText.GetText("buy gold2");
 		}
 		else 
 		{
