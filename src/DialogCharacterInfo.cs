@@ -184,12 +184,14 @@ public class DialogCharacterInfo : MonoBehaviour, BasicButton.OnTouchListener, B
 	}
 	
 	/// <summary>
-	/// Info mode. It does not move uiMovable or re-enable "ui info", which
-	/// setCharacterLevelUpDialog hides.
+	/// Info mode. It moves uiMovable back and shows "ui info" again, which
+	/// setCharacterLevelUpDialog moves and hides.
 	/// </summary>
 	public void setCharacterInfoDialog(int charType, int currentLv, Texture2D headIcon){
 		isInfo = true;
 		uiLevelUp.SetActive(false);
+		setMovablePostion(movablePositionInInfoDialog);
+		transform.Find("ui info").gameObject.SetActive(true);
 		btnTick.gameObject.SetActive(true);
 		btnLvUp.gameObject.SetActive(false);
 		btnLvUpAmtPlus.gameObject.SetActive(false);
