@@ -457,7 +457,10 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 				caller.textNoRecord.SetActive (true);
 				caller.loadingIndicator.SetActive (false);
 				caller.textNoRecord.guiText.text = LocalizationText.GetText("No Record");
-			} else {
+			} else {//other errors: the message in place of the records
+				caller.loadingIndicator.SetActive (false);
+				caller.textNoRecord.SetActive (true);
+				caller.textNoRecord.guiText.text = ex.Message + " " + appErrorCode;
 			}
 		}
 		
