@@ -298,8 +298,8 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 
 	float trimScollPosition (float scrollValue) {
 		scrollValue = Mathf.Min (0, scrollValue);
-		// The range is -24 * rowHeight to 0, whatever the record count.
-		scrollValue = Mathf.Max (-50 * rowHeight * 0.5f + rowHeight, scrollValue);
+		// The floor puts the last record's row at the table's bottom; records that fit don't scroll.
+		scrollValue = Mathf.Max (Mathf.Min (0, tableRect.height - (attackRecords == null ? 0 : attackRecords.Count) * rowHeight), scrollValue);
 		return scrollValue;
 	}
 	
