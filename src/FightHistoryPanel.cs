@@ -14,10 +14,10 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 	const int MAX_RECORD_NUM = 15;
 
 	/// <summary>
-	/// Static so that server callbacks arriving after the panel is disabled or destroyed can skip
-	/// their work.
+	/// Each panel's own, so that server callbacks arriving after their panel is disabled or destroyed
+	/// can skip their work, even while a reopened panel is active.
 	/// </summary>
-	static bool isActive = false;
+	bool isActive = false;
 
 	public GameObject revengeOrReplayPanel;
 	public GUIStyle textStyleItemTitle;
@@ -341,7 +341,7 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 		
 		public void OnSuccess(object response) {
 
-			if (!FightHistoryPanel.isActive) {
+			if (!caller.isActive) {
 				return;
 			}
 
@@ -440,7 +440,7 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 		
 		public void OnException(System.Exception ex) {
 
-			if (!FightHistoryPanel.isActive) {
+			if (!caller.isActive) {
 				return;
 			}
 
