@@ -701,8 +701,8 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 		scrollValue = Mathf.Min(0, scrollValue);
 		// Clamps the scroll between 0 and minus (rows - 1) grid lengths, with rows counted by
 		// integer division. For example, 12 characters give 12 / 5 - 1 = 1, so the lowest value is
-		// -gridLength.
-		scrollValue = Mathf.Max((infoCharacters.Length / gridNumPerRow - 1) * gridLength * -1, scrollValue);
+		// -gridLength; fewer than five characters don't scroll.
+		scrollValue = Mathf.Max(Mathf.Max(0, infoCharacters.Length / gridNumPerRow - 1) * gridLength * -1, scrollValue);
 		return scrollValue;
 	}
 }
