@@ -135,15 +135,12 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 			break;
 		case 121:
 			startLuckyDraw(eggs[0]);
-			clickDialogOutside.enabled = false;
 			break;
 		case 122:
 			startLuckyDraw(eggs[1]);
-			clickDialogOutside.enabled = false;
 			break;
 		case 123:
 			startLuckyDraw(eggs[2]);
-			clickDialogOutside.enabled = false;
 			break;
 
 		case 441:
@@ -235,6 +232,8 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 		panel.SetActive(false);
 		title.SetActive(false);
 		closeBtn.SetActive(false);
+		// Only the hatching page ignores taps outside; a refused egg leaves the choose-egg page as it was.
+		clickDialogOutside.enabled = false;
 
 		GameObject hatchingPanel = transform.Find("hatching egg panel").gameObject;
 		hatchingPanel.SetActive(true);
