@@ -135,15 +135,12 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 			break;
 		case 121:
 			startLuckyDraw(eggs[0]);
-			clickDialogOutside.enabled = false;
 			break;
 		case 122:
 			startLuckyDraw(eggs[1]);
-			clickDialogOutside.enabled = false;
 			break;
 		case 123:
 			startLuckyDraw(eggs[2]);
-			clickDialogOutside.enabled = false;
 			break;
 
 		case 441:
@@ -235,6 +232,8 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 		panel.SetActive(false);
 		title.SetActive(false);
 		closeBtn.SetActive(false);
+		// Only the hatching page ignores taps outside; a refused egg leaves the choose-egg page as it was.
+		clickDialogOutside.enabled = false;
 
 		GameObject hatchingPanel = transform.Find("hatching egg panel").gameObject;
 		hatchingPanel.SetActive(true);
@@ -701,8 +700,8 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 		scrollValue = Mathf.Min(0, scrollValue);
 		// Clamps the scroll between 0 and minus (rows - 1) grid lengths, with rows counted by
 		// integer division. For example, 12 characters give 12 / 5 - 1 = 1, so the lowest value is
-		// -gridLength.
-		scrollValue = Mathf.Max((infoCharacters.Length / gridNumPerRow - 1) * gridLength * -1, scrollValue);
+		// -gridLength; fewer than five characters don't scroll.
+		scrollValue = Mathf.Max(Mathf.Max(0, infoCharacters.Length / gridNumPerRow - 1) * gridLength * -1, scrollValue);
 		return scrollValue;
 	}
 }

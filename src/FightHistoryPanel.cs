@@ -14,10 +14,10 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 	const int MAX_RECORD_NUM = 15;
 
 	/// <summary>
-	/// Static so that server callbacks arriving after the panel is disabled or destroyed can skip
-	/// their work.
+	/// Each panel's own, so that server callbacks arriving after their panel is disabled or destroyed
+	/// can skip their work, even while a reopened panel is active.
 	/// </summary>
-	static bool isActive = false;
+	bool isActive = false;
 
 	public GameObject revengeOrReplayPanel;
 	public GUIStyle textStyleItemTitle;
@@ -298,8 +298,8 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 
 	float trimScollPosition (float scrollValue) {
 		scrollValue = Mathf.Min (0, scrollValue);
-		// The range is -24 * rowHeight to 0, whatever the record count.
-		scrollValue = Mathf.Max (-50 * rowHeight * 0.5f + rowHeight, scrollValue);
+		// The floor puts the last record's row at the table's bottom; records that fit don't scroll.
+		scrollValue = Mathf.Max (Mathf.Min (0, tableRect.height - (attackRecords == null ? 0 : attackRecords.Count) * rowHeight), scrollValue);
 		return scrollValue;
 	}
 	
@@ -341,7 +341,7 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 		
 		public void OnSuccess(object response) {
 
-			if (!FightHistoryPanel.isActive) {
+			if (!caller.isActive) {
 				return;
 			}
 
@@ -440,7 +440,7 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 		
 		public void OnException(System.Exception ex) {
 
-			if (!FightHistoryPanel.isActive) {
+			if (!caller.isActive) {
 				return;
 			}
 
@@ -457,7 +457,10 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 				caller.textNoRecord.SetActive (true);
 				caller.loadingIndicator.SetActive (false);
 				caller.textNoRecord.guiText.text = LocalizationText.GetText("No Record");
-			} else {
+			} else {//other errors: the message in place of the records
+				caller.loadingIndicator.SetActive (false);
+				caller.textNoRecord.SetActive (true);
+				caller.textNoRecord.guiText.text = ex.Message + " " + appErrorCode;
 			}
 		}
 		

@@ -126,6 +126,18 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
+	public void AnOpponentWhoseDefenseDoesNotLoadIsReportedAndTheSpinnerStops()
+	{
+		App42Server.InsertDocument(DB, "BasicInfo", "{\"acctId\":\"eve\",\"userName\":\"Eve\",\"isOnline\":false,\"rankingScore\":210,\"level\":5}");
+		Island();
+		OpenPvp();
+		Assert.EndsWith(" 2601", Shown("pvp searching text"));
+		Assert.Null(IslandScene.FindAny("pvp spinner"));
+		Assert.Null(IslandScene.FindAny("pvp detail"));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void SearchNextCostsGoldAndShowsTheOtherPlayerButTooLittleGoldIsRefused()
 	{
 		Player("bob", "Bob", 210);
@@ -302,6 +314,21 @@ public class PvpTests : GameTest
 		Assert.InRange(last.y, top.y, top.y + 7.01f * rowHeight);
 
 		Tap("ranking btn x");
+		Assert.Null(World.Find<RankingPanel>());
+		Assert.False(gm.hasDialog);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void AFirstRankingLoadWithNoConnectionSaysSoAndStopsTheSpinner()
+	{
+		IslandGM gm = Island();
+		App42Server.offline = true;
+		Tap("ranking-button");
+		Host.Step();
+		Assert.Contains("No internet connection.", Host.GuiTexts);
+		Assert.False(Host.ActivityIndicator);
+		World.TapGui("OK");
 		Assert.Null(World.Find<RankingPanel>());
 		Assert.False(gm.hasDialog);
 		AssertNoErrors();
