@@ -77,11 +77,12 @@ public class FightPointOptionDialog : MonoBehaviour, BasicButton.OnTouchListener
 
 	/// <summary>
 	/// Closing counts down from 7 and destroys the dialog when count reaches 1, so it shows six
-	/// frames and skips the smallest scale.
+	/// frames and skips the smallest scale. An opening still running stops.
 	/// </summary>
 	private void closeWithAnimation () 
 	{
 		closing = true;
+		animate = false;
 		
 		maxCount = 7;
 		count = maxCount;

@@ -168,6 +168,11 @@ public class IslandMapTests : GameTest
 		World.TapOutside();
 		Host.Frames(7);
 		Assert.Null(World.Find<FightPointOptionDialog>());
+		// a tap outside while the dialog still opens
+		World.Tap(island.fightPoints[1]);
+		World.TapOutside();
+		Host.Frames(7);
+		Assert.Null(World.Find<FightPointOptionDialog>());
 
 		World.Tap(island.fightPoints[3]);
 		Host.Frames(8);
