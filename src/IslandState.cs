@@ -87,12 +87,10 @@ public class IslandState : MonoBehaviour, BasicButton.OnTouchListener
 				
 				if(!s.isAI)
 				{
-					fightPoints[fptLv].userName = s.realManData.name;
+					(fptLv == fightPoints.Length ? fightPointBoss : fightPoints[fptLv]).userName = s.realManData.name;
 				}
 				
-				// The boss is treated as index count-1, which only equals fightPoints.Length when
-				// the count check above holds.
-				if(fptLv != (count - 1))//normal fight point
+				if(fptLv != fightPoints.Length)//normal fight point
 				{
 					fightPoints[fptLv].setState(checkFightPointState(s.winNumber, s.isAI));
 					fightPoints[fptLv].winNumber = s.winNumber;

@@ -74,6 +74,20 @@ public class IslandMapTests : GameTest
 	}
 
 	[Fact]
+	public void AnIslandWithFewerPointsThanTheMapCountsTakesItsLastAsTheBoss()
+	{
+		StoreAccount(7, 55, 9, 1, AllWonOnIsland1);
+		Open();
+		IslandState prefab = Resources.Load<GameObject>(BgType.getIslandResourceFileName(1)).GetComponent<IslandState>();
+		prefab.fightPoints = prefab.fightPoints.Take(3).ToArray();
+		IslandScene.Reopen();
+		IslandState island = IslandScene.Island();
+		Assert.Equal(new[] { DONE, DONE, DONE }, States(island));
+		Assert.Equal(DONE, island.fightPointBoss.state);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void ThePageButtonsSwitchTheIslandAndTheDotsAndThePageIsKept()
 	{
 		IslandScene.SkipTutorials();

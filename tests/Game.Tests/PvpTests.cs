@@ -375,6 +375,21 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
+	public void ABossPointARivalHeldInAnOlderSaveOpensPvpOnThem()
+	{
+		Player("rival", "Rival", 220);
+		Island();
+		foreach (int id in new[] { 1000, 1001, 1002, 1003 }) GeneralInfo.Instance.fightPointStates.Add(new FightPointState(id, 1, true, null));
+		GeneralInfo.Instance.fightPointStates.Add(new FightPointState(1004, 0, false, new FightPointState.RealMan("rival", "Rival", 0, "/", 0, 0)));
+		IslandScene.Reopen();
+		FightPointBoss boss = IslandScene.Island().fightPointBoss;
+		Assert.Equal(FightPoint.STATE_CONTINUOUS_FIGHT, boss.state);
+		World.Tap(boss);
+		Assert.Equal("Rival", Shown("pvp name"));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void AFightFromThePvpButtonStoresNoFightPointAfterARivalsPanelClosed()
 	{
 		Player("bob", "Bob", 290);
