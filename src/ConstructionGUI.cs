@@ -889,14 +889,14 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                         tutorialHandle();
                     }
                     else
-                        return;
+                        { GUI.EndGroup(); return; }
                 }
                 clickButtonOk();
             }
             if (GUI.Button(new Rect(0F, (btnSize + spacing) * 1, btnSize, btnSize), String.Empty, btnCross))
             {
                 if (isTutorialMode)
-                    return;
+                    { GUI.EndGroup(); return; }
                 clickButtonCancel();
             }
             if (!justClickedDeleteButton)
@@ -910,7 +910,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                         if (GUI.Button(new Rect(0F, (btnSize + spacing) * 2, btnSize, btnSize), String.Empty, btnDelete))
                         {
                             if (isTutorialMode)
-                                return;
+                                { GUI.EndGroup(); return; }
                             clickButtonDelete();
                         }
                     }
@@ -921,7 +921,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                     if (GUI.Button(new Rect(0F, (btnSize + spacing) * 3, btnSize, btnSize), String.Empty, translocateToUse))
                     {
                         if (isTutorialMode)
-                            return;
+                            { GUI.EndGroup(); return; }
                         clickButtonTranslate();
                     }
                 }
@@ -939,7 +939,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                                 tutorialHandle();
                             }
                             else
-                                return;
+                                { GUI.EndGroup(); return; }
                         }
                         clickButtonRotate();
                     }
@@ -956,7 +956,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                     tutorialHandle();
                 }
                 else
-                    return;
+                    { GUI.EndGroup(); return; }
             }
             quit();
         }
@@ -1035,7 +1035,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                                 tutorialHandle();
                             }
                             else
-                                return;
+                                { GUI.EndGroup(); return; }
                         }
 
                         {
@@ -1138,7 +1138,7 @@ refreshSelectedCharacterMassAtTop();
                         if (GUI.Button(new Rect(0, 0, rightButtonSize, rightButtonSize), String.Empty, btnInfo))
                         {
                             if (isTutorialMode)
-                                return;
+                                { GUI.EndGroup(); GUI.EndGroup(); GUI.EndGroup(); return; } // closes the description's three groups
                             callInfoOrLvUpDialog(true, selectedItemType); // pop up info dialog
                         }
                         // upgrade or buy
@@ -1154,7 +1154,7 @@ refreshSelectedCharacterMassAtTop();
                                 if (GUI.Button(new Rect(rightButtonSize + rightButtonSpace, 0, rightButtonSize, rightButtonSize), String.Empty, rtBtnToUse))
                                 {
                                     if (isTutorialMode)
-                                        return;
+                                        { GUI.EndGroup(); GUI.EndGroup(); GUI.EndGroup(); return; } // closes the description's three groups
                                     if (itemLocked) // pop up buy dialog
                                     {
                                         int buyPrice = CharacterBuy.getInstance().getBuyPrice(selectedItemType);

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.GUI (the immediate-mode GUI): what OnGUI draws is recorded (text, image, style name,
 // rect) for the host to read, and a button or toolbar answers true when the host's click or tap is released
 // inside it. GUI.changed starts false in each OnGUI call and turns true when a control takes the input.
+// A group still open when an OnGUI returns is an error, as Unity logs it.
 // When input comes, the scripts' OnGUI run front (lowest GUI.depth) first, and the first control hit takes it.
 using System;
 using System.Collections.Generic;
@@ -78,6 +79,7 @@ namespace UnityEngine
 			offset = Vector2.zero;
 			changed = false;
 			Engine.Call(mb, "OnGUI");
+			if (groups.Count > 0) Engine.Fail(new InvalidOperationException("GUI Error: You are pushing more GUIClips than you are popping. Make sure they are balanced."));
 		}
 
 		static Vector2? ReleasePoint()

@@ -35,6 +35,15 @@ public class TutorialTests : GameTest
 		else Host.Tap(at);
 	}
 
+	static void TapControls(params string[] names)
+	{
+		foreach (string name in names)
+		{
+			Host.Step();
+			Assert.True(Host.TapGuiControl(name), name + " is not drawn");
+		}
+	}
+
 	static int Flag(string key) { return PlayerPrefs.GetInt(key, 0); }
 
 	[Fact]
@@ -54,8 +63,12 @@ public class TutorialTests : GameTest
 		Assert.Equal("btn plus", TapTarget());
 		Host.Run(0.5f);
 		Assert.Equal("ConstructionGUI", Application.loadedLevelName);
-		// the editor's own tutorial: pick the red wizard, place and tick four, turn the last, tick, back
-		for (int step = 0; step < 12; step++) TapEditorFinger(step == 9);
+		// the editor's own tutorial: pick the red wizard, place and tick four, turn the last, tick, back;
+		// back, another piece and info do nothing before their step
+		TapControls("btnBack", "GUI/111 locked");
+		TapEditorFinger();
+		TapControls("btnInfo");
+		for (int step = 1; step < 12; step++) TapEditorFinger(step == 9);
 		Assert.Equal(4, OwnedItem.Instance.constructionsOwned[0].items.Count(i => i.id == CharacterType.ATK4));
 		Host.Run(0.5f);
 		Assert.Equal("IslandScene", Application.loadedLevelName);
