@@ -418,7 +418,8 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
         if (Input.touches.Length == 1) // pan as scroll bar
         {
             Touch touch = Input.touches[0];
-            if (this.rectRightPanel.Contains(touch.position))
+            // Touch y counts from the bottom and the panel rect from the top.
+            if (this.rectRightPanel.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
             {
                 // During the tutorial any touch in the list panel stops the whole Update for that
                 // frame, including fling and build handling.

@@ -73,6 +73,21 @@ public class ConstructionEditorTests : GameTest
 	}
 
 	[Fact]
+	public void ADragOverThePieceListScrollsItAndOneAboveItDoesNot()
+	{
+		OpenEditor(1, 1000);
+		Host.Step();
+		float top = Host.GuiControlRect("GUI/104").Value.y;
+		Host.Drag(Screen(7, 6.3f), Screen(7, 6.9f), 4);
+		Host.Step();
+		Assert.Equal(top, Host.GuiControlRect("GUI/104").Value.y);
+		Host.Drag(Screen(7, -6.8f), Screen(7, -6.2f), 4);
+		Host.Step();
+		Assert.True(Host.GuiControlRect("GUI/104").Value.y < top);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void APieceOverTheCarsMassIsRefusedAndTheCoreNeitherRotatesNorGoes()
 	{
 		OpenEditor(1, 1000);
