@@ -69,7 +69,7 @@ public class TopBarClick : MonoBehaviour {
 				touchedInRect = false;
 			}
 		}
-		else if (Input.GetMouseButton(0) && rect.Contains(Camera.main.ScreenToWorldPoint(Input.mousePosition)))
+		else if (Input.GetMouseButtonUp(0) && rect.Contains(Camera.main.ScreenToWorldPoint(Input.mousePosition)))
 		{
 			this.performEvent();
 			Input.ResetInputAxes();

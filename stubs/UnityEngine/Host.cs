@@ -115,8 +115,9 @@ namespace UnityEngine
 			Step();
 		}
 
-		/// <summary>A mouse click at a screen point: a frame with the button pressed, a frame with it released.</summary>
-		public static void Click(Vector2 screen)
+		/// <summary>A mouse click at a screen point: a frame with the button pressed, framesHeld frames with it
+		/// held, a frame with it released.</summary>
+		public static void Click(Vector2 screen, int framesHeld = 0)
 		{
 			Input.Frame down = new Input.Frame();
 			down.mousePosition = screen;
@@ -124,6 +125,14 @@ namespace UnityEngine
 			down.mouseHeld = true;
 			Input.queued.Enqueue(down);
 			Step();
+			for (int i = 0; i < framesHeld; i++)
+			{
+				Input.Frame held = new Input.Frame();
+				held.mousePosition = screen;
+				held.mouseHeld = true;
+				Input.queued.Enqueue(held);
+				Step();
+			}
 			Input.Frame up = new Input.Frame();
 			up.mousePosition = screen;
 			up.mouseUp = true;

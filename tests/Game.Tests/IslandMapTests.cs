@@ -203,6 +203,12 @@ public class IslandMapTests : GameTest
 		TapEnergyBar();
 		World.TapGui("No");
 		Assert.Null(World.Find<EnergyRefillCountBox>());
+		// the mouse held on the bar asks once, with one click sound
+		Func<int> clicks = () => UnityEngine.Object.FindObjectsOfType<AudioSource>().Count(a => a.name == "Click Audio(Clone)");
+		int before = clicks();
+		Host.Click(Camera.main.WorldToScreenPoint(GameObject.Find("UI Top").transform.Find("energy_bar").Find("bar").position), 5);
+		Assert.Equal(before + 1, clicks());
+		World.TapGui("No");
 		TapEnergyBar();
 		Host.Step();
 		Assert.Contains("Do you want to refill your energy for 3 Gems?", Host.GuiTexts);
