@@ -119,7 +119,7 @@ public class ConstructionBuilder : MonoBehaviour
         GameObject obj = null;
         if (CharacterData.isCore(characterType))
         {
-            obj = putCore(901, location, rotationZ);
+            obj = putCore(901, carContainer.transform.InverseTransformPoint(location), rotationZ);
         }
         else
         {
