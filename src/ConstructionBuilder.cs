@@ -145,7 +145,7 @@ public class ConstructionBuilder : MonoBehaviour
         {
             if (CharacterData.isHero(characterType))
             {
-                for (int i = 0; i < mCharacterDatas.Count; i++)
+                for (int i = mCharacterDatas.Count - 1; i >= 0; i--)
                 {
                     if (CharacterData.isHero(mCharacterDatas[i].characterType))
                     {
