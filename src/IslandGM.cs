@@ -454,9 +454,11 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 			{
 				break;
 			}
-			// Only one ask dialog is kept at a time.
+			// Only one ask dialog and one counting box are kept at a time.
 			if(energyAskDialog != null)
 					Destroy(energyAskDialog);
+			if(energyRefillCountingBox != null)
+					Destroy(energyRefillCountingBox);
 			GameObject askDialogPrefab = Resources.Load("GUI/BasicDialog") as GameObject;
 			energyAskDialog = Instantiate(askDialogPrefab) as GameObject;
 			BasicDialog askDialogScript = energyAskDialog.GetComponent<BasicDialog>();
