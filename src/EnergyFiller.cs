@@ -89,11 +89,14 @@ public class EnergyFiller : MonoBehaviour {
 			Debug.Log(app42Exception.Message);
 			
 			// Error code 0 is treated as no connection and retried at once with the same callback,
-			// with no limit.
+			// with no limit. Any other error starts the ticker with no offline credit.
 			if (appErrorCode == 0) {//no internet
 				GetStorageData getStorageData = new GetStorageData ();
 				getStorageData.setKeys ();
 				getStorageData.getMoneysEmpty (Singleton<BasicInfo>.Instance.acctId, this);
+			} else {
+				caller.StopAllCoroutines ();
+				caller.StartCoroutine (caller.fillEnergyPerUnitTime ());
 			}
 		}
 	}
