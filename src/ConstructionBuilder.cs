@@ -119,7 +119,7 @@ public class ConstructionBuilder : MonoBehaviour
         GameObject obj = null;
         if (CharacterData.isCore(characterType))
         {
-            obj = putCore(901, location, rotationZ);
+            obj = putCore(901, carContainer.transform.InverseTransformPoint(location), rotationZ);
         }
         else
         {
@@ -145,7 +145,7 @@ public class ConstructionBuilder : MonoBehaviour
         {
             if (CharacterData.isHero(characterType))
             {
-                for (int i = 0; i < mCharacterDatas.Count; i++)
+                for (int i = mCharacterDatas.Count - 1; i >= 0; i--)
                 {
                     if (CharacterData.isHero(mCharacterDatas[i].characterType))
                     {

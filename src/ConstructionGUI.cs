@@ -418,7 +418,8 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
         if (Input.touches.Length == 1) // pan as scroll bar
         {
             Touch touch = Input.touches[0];
-            if (this.rectRightPanel.Contains(touch.position))
+            // Touch y counts from the bottom and the panel rect from the top.
+            if (this.rectRightPanel.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
             {
                 // During the tutorial any touch in the list panel stops the whole Update for that
                 // frame, including fling and build handling.
@@ -889,14 +890,14 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                         tutorialHandle();
                     }
                     else
-                        return;
+                        { GUI.EndGroup(); return; }
                 }
                 clickButtonOk();
             }
             if (GUI.Button(new Rect(0F, (btnSize + spacing) * 1, btnSize, btnSize), String.Empty, btnCross))
             {
                 if (isTutorialMode)
-                    return;
+                    { GUI.EndGroup(); return; }
                 clickButtonCancel();
             }
             if (!justClickedDeleteButton)
@@ -910,7 +911,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                         if (GUI.Button(new Rect(0F, (btnSize + spacing) * 2, btnSize, btnSize), String.Empty, btnDelete))
                         {
                             if (isTutorialMode)
-                                return;
+                                { GUI.EndGroup(); return; }
                             clickButtonDelete();
                         }
                     }
@@ -921,7 +922,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                     if (GUI.Button(new Rect(0F, (btnSize + spacing) * 3, btnSize, btnSize), String.Empty, translocateToUse))
                     {
                         if (isTutorialMode)
-                            return;
+                            { GUI.EndGroup(); return; }
                         clickButtonTranslate();
                     }
                 }
@@ -939,7 +940,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                                 tutorialHandle();
                             }
                             else
-                                return;
+                                { GUI.EndGroup(); return; }
                         }
                         clickButtonRotate();
                     }
@@ -956,7 +957,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                     tutorialHandle();
                 }
                 else
-                    return;
+                    { GUI.EndGroup(); return; }
             }
             quit();
         }
@@ -1035,7 +1036,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                                 tutorialHandle();
                             }
                             else
-                                return;
+                                { GUI.EndGroup(); return; }
                         }
 
                         {
@@ -1138,7 +1139,7 @@ refreshSelectedCharacterMassAtTop();
                         if (GUI.Button(new Rect(0, 0, rightButtonSize, rightButtonSize), String.Empty, btnInfo))
                         {
                             if (isTutorialMode)
-                                return;
+                                { GUI.EndGroup(); GUI.EndGroup(); GUI.EndGroup(); return; } // closes the description's three groups
                             callInfoOrLvUpDialog(true, selectedItemType); // pop up info dialog
                         }
                         // upgrade or buy
@@ -1154,7 +1155,7 @@ refreshSelectedCharacterMassAtTop();
                                 if (GUI.Button(new Rect(rightButtonSize + rightButtonSpace, 0, rightButtonSize, rightButtonSize), String.Empty, rtBtnToUse))
                                 {
                                     if (isTutorialMode)
-                                        return;
+                                        { GUI.EndGroup(); GUI.EndGroup(); GUI.EndGroup(); return; } // closes the description's three groups
                                     if (itemLocked) // pop up buy dialog
                                     {
                                         int buyPrice = CharacterBuy.getInstance().getBuyPrice(selectedItemType);

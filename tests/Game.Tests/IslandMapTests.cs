@@ -74,6 +74,20 @@ public class IslandMapTests : GameTest
 	}
 
 	[Fact]
+	public void AnIslandWithFewerPointsThanTheMapCountsTakesItsLastAsTheBoss()
+	{
+		StoreAccount(7, 55, 9, 1, AllWonOnIsland1);
+		Open();
+		IslandState prefab = Resources.Load<GameObject>(BgType.getIslandResourceFileName(1)).GetComponent<IslandState>();
+		prefab.fightPoints = prefab.fightPoints.Take(3).ToArray();
+		IslandScene.Reopen();
+		IslandState island = IslandScene.Island();
+		Assert.Equal(new[] { DONE, DONE, DONE }, States(island));
+		Assert.Equal(DONE, island.fightPointBoss.state);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void ThePageButtonsSwitchTheIslandAndTheDotsAndThePageIsKept()
 	{
 		IslandScene.SkipTutorials();
@@ -168,6 +182,11 @@ public class IslandMapTests : GameTest
 		World.TapOutside();
 		Host.Frames(7);
 		Assert.Null(World.Find<FightPointOptionDialog>());
+		// a tap outside while the dialog still opens
+		World.Tap(island.fightPoints[1]);
+		World.TapOutside();
+		Host.Frames(7);
+		Assert.Null(World.Find<FightPointOptionDialog>());
 
 		World.Tap(island.fightPoints[3]);
 		Host.Frames(8);
@@ -184,6 +203,12 @@ public class IslandMapTests : GameTest
 		TapEnergyBar();
 		World.TapGui("No");
 		Assert.Null(World.Find<EnergyRefillCountBox>());
+		// the mouse held on the bar asks once, with one click sound
+		Func<int> clicks = () => UnityEngine.Object.FindObjectsOfType<AudioSource>().Count(a => a.name == "Click Audio(Clone)");
+		int before = clicks();
+		Host.Click(Camera.main.WorldToScreenPoint(GameObject.Find("UI Top").transform.Find("energy_bar").Find("bar").position), 5);
+		Assert.Equal(before + 1, clicks());
+		World.TapGui("No");
 		TapEnergyBar();
 		Host.Step();
 		Assert.Contains("Do you want to refill your energy for 3 Gems?", Host.GuiTexts);
