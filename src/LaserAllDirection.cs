@@ -134,6 +134,7 @@ public class LaserAllDirection : MonoBehaviour {
 
 			// bullet if in the wall, won't hurt it
 			currentTouchingObject = hitObject;
+			currentTag = objectTag;
 		}
 	}
 

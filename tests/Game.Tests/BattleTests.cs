@@ -336,6 +336,28 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void AnAllDirectionLaserHurtsTheFighterInItsBeamAndNotTheWallBehind()
+	{
+		BattlePrefabs.Register();
+		World.Camera();
+		Object.Instantiate(Resources.Load(BgType.getResourceFileName(1)));
+		GameObject laser = World.Object(null, "laser", -5, -3);
+		laser.AddComponent<LineRenderer>().SetVertexCount(2);
+		laser.AddComponent<LaserAllDirection>().quaternionZ = 0;
+		GameObject brick = (GameObject)Object.Instantiate(Resources.Load(CharacterType.getResourceFileName(CharacterType.BRICK1)), new Vector3(0, -3, 0), Quaternion.identity);
+		brick.tag = "p2";
+		CharacterBasic target = brick.GetComponent<CharacterBasic>();
+		int hp = target.hp;
+		Host.Run(0.6f);
+		Assert.Equal(hp - 2, target.hp);
+		// Knocked up out of the beam, the brick falls back into it; meanwhile the beam ends on the right wall.
+		brick.transform.position = new Vector3(0, 3, 0);
+		Host.Run(2);
+		Assert.True(target.hp < hp - 2);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void TheTestScenesFight()
 	{
 		BattlePrefabs.Register();
