@@ -4,7 +4,7 @@ public class SpriteInOrder : MonoBehaviour {
 
 	/// <summary>
 	/// Static, so it is shared by every instance. Each new one takes the next sprite, wrapping at
-	/// its own sprites.Length.
+	/// its own sprites.Length, also when a longer array left the index past its end.
 	/// </summary>
 	private static int index = 0;
 
@@ -15,7 +15,7 @@ public class SpriteInOrder : MonoBehaviour {
 	
 	void Start ()
 	{
-		GetComponent<SpriteRenderer>().sprite = sprites[index];
+		GetComponent<SpriteRenderer>().sprite = sprites[index % sprites.Length];
 		
 		index ++;
 		if (index >= sprites.Length) {

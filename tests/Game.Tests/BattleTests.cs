@@ -358,6 +358,21 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void EachSpriteInOrderShowsTheNextOfItsOwnSprites()
+	{
+		Sprite[] abc = { World.Sprite("a"), World.Sprite("b"), World.Sprite("c") }, de = { World.Sprite("d"), World.Sprite("e") };
+		SpriteRenderer[] shown = new SpriteRenderer[4];
+		for (int i = 0; i < 4; i++)
+		{
+			shown[i] = new GameObject("decor").AddComponent<SpriteRenderer>();
+			shown[i].gameObject.AddComponent<SpriteInOrder>().sprites = i == 2 ? de : abc;
+			Host.Step();
+		}
+		Assert.Equal(new[] { abc[0], abc[1], de[0], abc[0] }, shown.Select(r => r.sprite));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void TheTestScenesFight()
 	{
 		BattlePrefabs.Register();
