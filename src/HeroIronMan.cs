@@ -14,6 +14,7 @@ public class HeroIronMan : Hero {
 	protected Weapon weapon;
 
 	private bool stopSpell1=false;
+	private int spell1Loop=0;
 	
 	#region implementation of the Hero: №
     /// <summary>
@@ -83,7 +84,8 @@ public class HeroIronMan : Hero {
 	
 	/// <summary>
 	/// Waits one frame. Clears any leftover stop flag so the new loop is not ended at once, then
-	/// starts firing and schedules the stop after SPELL1_DURATION (2 s by default).
+	/// starts firing and schedules the stop after SPELL1_DURATION (2 s by default). The loop of an
+	/// earlier cast, which may not have seen its stop yet, ends at its next step.
 	/// </summary>
 	private IEnumerator raiseHandAndAttack()
     {
@@ -92,7 +94,7 @@ public class HeroIronMan : Hero {
         {
             this.stopSpell1 = false;
         }
-        this.StartCoroutine(this.attackRepeatly());
+        this.StartCoroutine(this.attackRepeatly(++this.spell1Loop));
 
         this.Invoke("stopAllSpell", this.SPELL1_DURATION);
     }
@@ -101,8 +103,9 @@ public class HeroIronMan : Hero {
     /// Fires once per attackTimeInterval. The loop ends quietly if the state leaves Attack or the
     /// weapon is missing. On a stop request it resets the flag, so each flag ends one loop.
     /// </summary>
-    private IEnumerator attackRepeatly()
+    private IEnumerator attackRepeatly(int loop)
     {
+        if (loop != this.spell1Loop) yield break;
         if (!this.stopSpell1)
         {
             if (this.state == Hero.State.Attack && this.weapon!=null)
@@ -118,7 +121,7 @@ public class HeroIronMan : Hero {
                 
                 
                 yield return new WaitForSeconds(this.attackTimeInterval);
-                this.StartCoroutine(this.attackRepeatly());
+                this.StartCoroutine(this.attackRepeatly(loop));
             }
 
         }else{

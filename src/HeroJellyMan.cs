@@ -19,6 +19,7 @@ public class HeroJellyMan : Hero {
 	private List<CharacterBasic> teammateCharBasics;
 	
 	private bool stopSpell1=false;
+	private int spell1Loop=0;
 	#region implementation of the Hero: №
     /// <summary>
     /// Needs a child named "weapon" that carries a Weapon component.
@@ -139,11 +140,13 @@ public class HeroJellyMan : Hero {
         if(this.anim!=null){
             this.anim.SetTrigger("attack1");
         }
-        this.StartCoroutine(this.attackRepeatly());
+        // A loop of an earlier burst, which may not have seen its stop yet, ends at its next step.
+        this.StartCoroutine(this.attackRepeatly(++this.spell1Loop));
     }//emitBullet Method.
     
-    private IEnumerator attackRepeatly()
+    private IEnumerator attackRepeatly(int loop)
     {
+        if (loop != this.spell1Loop) yield break;
         if (!this.stopSpell1)
         {
             if (this.state == Hero.State.Attack && this.weapon!=null)
@@ -152,7 +155,7 @@ public class HeroJellyMan : Hero {
                 this.weapon.CastAttack(this.dmg);
                 
                 yield return new WaitForSeconds(1.5f);
-                this.StartCoroutine(this.attackRepeatly());
+                this.StartCoroutine(this.attackRepeatly(loop));
             }
 
         }else{

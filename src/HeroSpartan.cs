@@ -25,6 +25,7 @@ public class HeroSpartan : Hero {
 	private float currentAngle;
 	
 	private bool spelling1=false;
+	private int spell1Loop=0;
 	private bool spelling2=false;
 	private int aiSpellCast = 1;
 	
@@ -123,17 +124,17 @@ public class HeroSpartan : Hero {
         if(this.anim!=null){
             this.anim.SetTrigger("attack1");
         }
-        this.StartCoroutine(this.attackRepeatly());
+        this.StartCoroutine(this.attackRepeatly(++this.spell1Loop));
 
     }
 
     /// <summary>
     /// Waits before each arrow, so the first arrow lands after 0.2 s by default. The volley ends at
-    /// the first step where spelling1 is false or the state is not Attack.
+    /// the first step where spelling1 is false, the state is not Attack or a later cast has begun.
     /// </summary>
-    private IEnumerator attackRepeatly()
+    private IEnumerator attackRepeatly(int loop)
     {
-        if(this.spelling1){
+        if(this.spelling1 && loop==this.spell1Loop){
             if(this.state==State.Attack){
                 yield return new WaitForSeconds(this.emitTimeInterval);
                 GameObject arrowInstance=(GameObject)GameObject.Instantiate(this.arrowBullet);
@@ -149,20 +150,21 @@ public class HeroSpartan : Hero {
                 bullet.tag="bullet";
 
                 this.currentAngle+=this.angleDiff;
-                // When either test is met, the step is reversed and applied once more, moving the
-                // angle back inside.
-                if(this.currentAngle>=this.fromAngle||this.currentAngle<=this.toAngle){
+                // When either bound is reached, the step is reversed and applied once more, moving
+                // the angle back inside. The bounds are the larger and the smaller of the two angles.
+                if(this.currentAngle>=Mathf.Max(this.fromAngle,this.toAngle)||this.currentAngle<=Mathf.Min(this.fromAngle,this.toAngle)){
                     this.angleDiff=-this.angleDiff;
                     this.currentAngle+=angleDiff;
                 }
 
-                this.StartCoroutine(this.attackRepeatly());
+                this.StartCoroutine(this.attackRepeatly(loop));
             }
         }
     }
 
     /// <summary>
-    /// The running loop ends at its next check, and spell 1 can be cast again at once.
+    /// The running loop ends at its next check, and spell 1 can be cast again at once: a new cast
+    /// starts its own loop.
     /// </summary>
     private void stopSpell1(){
     	this.spelling1=false;

@@ -4,7 +4,8 @@ using UnityEngine;
 /// The battle scene ("BattleScene") as the engine's scene would hold it: the camera under "CameraControl", the
 /// pass-data objects, "_HitNotification", "_CarHandler", the two car containers, "_Battle GM" (start, end,
 /// ability casts with their effect prefabs) and "GUI" with its hidden win/loss popup; and BattlePrefabs, the
-/// prefabs the battle loads. Containers stand at x -3.5 and 3.5; cars are 6 wide, pieces 1x1.
+/// prefabs the battle loads. Containers stand at x -3.5 and 3.5; cars are 6 wide, pieces 1x1; "CloudMaxHeight",
+/// where arrows fall from, is at y 5.
 /// </summary>
 public static class BattleScene
 {
@@ -20,6 +21,7 @@ public static class BattleScene
 		GameObject control = World.Object(null, "CameraControl", 0, 0);
 		World.Camera().transform.parent = control.transform;
 		control.AddComponent<CameraZoomPinch>();
+		World.Object(null, "CloudMaxHeight", 0, 5);
 		World.PassDataObjects();
 		new GameObject("_HitNotification").AddComponent<CharacterHurtNotification>();
 		GameObject handler = new GameObject("_CarHandler");
@@ -102,7 +104,7 @@ public static class BattleScene
 /// <summary>
 /// The prefabs the battle loads, for BgType, CarType and CharacterType's paths: backgrounds with their walls,
 /// cars with wheels and "front check", the core (floating: kinematic until it dies), bricks, shooters with their
-/// "weapon" and bullet, the heroes 501 and 502 with their spell prefabs, and the stun effects.
+/// "weapon" and bullet, the heroes 501, 502 and 503 with their spell prefabs, and the stun effects.
 /// </summary>
 public static class BattlePrefabs
 {
@@ -123,6 +125,7 @@ public static class BattlePrefabs
 		Weapon<IronManWeapon>(iron, new Vector2(5, 0)).emitTimeInterval = 0.05f;
 		iron.GetComponent<HeroIronMan>().ironManShield = Spell<IronManShield>("iron man shield");
 		iron.GetComponent<HeroIronMan>().ironManShield.AddComponent<Animator>();
+		Unit<HeroSpartan>(CharacterType.HERO3).GetComponent<HeroSpartan>().arrowBullet = Shot<Bullet>(null, "arrow", new Vector2(0, -5));
 		Register(Host.Prefab(CharacterBasic.STUN_PREFAB_DIZZY), CharacterBasic.STUN_PREFAB_DIR + CharacterBasic.STUN_PREFAB_DIZZY);
 		Register(Host.Prefab(CharacterBasic.STUN_PREFAB_FREEZE), CharacterBasic.STUN_PREFAB_DIR + CharacterBasic.STUN_PREFAB_FREEZE);
 	}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using com.shephertz.app42.paas.sdk.csharp;
 using com.shephertz.app42.paas.sdk.csharp.storage;
@@ -237,6 +238,50 @@ public class BattleTests : GameTest
 		World.Find<BattleSceneStart>().hero1.setStateStun(CharacterBasic.STUN_PREFAB_FREEZE, 3f);
 		World.TapGui("Hero spell 1");
 		Assert.Single(gui.heroAttacks);
+		AssertNoErrors();
+	}
+
+	/// <summary>Steps for the given seconds (frames of the given length) and gives the angle of each new shot of that
+	/// name, as first seen.</summary>
+	static List<float> Fired(string shot, float seconds, float frame = Host.FrameTime)
+	{
+		HashSet<Bullet> old = new HashSet<Bullet>(Object.FindObjectsOfType<Bullet>());
+		Dictionary<Bullet, float> seen = new Dictionary<Bullet, float>();
+		for (float end = Time.time + seconds; Time.time < end; Host.Step(frame))
+			foreach (Bullet b in Object.FindObjectsOfType<Bullet>())
+				if (b.name == shot && !old.Contains(b) && !seen.ContainsKey(b)) seen[b] = b.transform.eulerAngles.z;
+		return seen.Values.ToList();
+	}
+
+	[Theory]
+	[InlineData(CharacterType.HERO1, "iron_man bullet(Clone)", 2f)]
+	[InlineData(CharacterType.HERO2, "jelly_man bullet(Clone)", 1f)]
+	public void AHeroSpellCastAgainAsSoonAsItIsReadyStopsAfterItsSecondBurst(int hero, string shot, float burst)
+	{
+		NewPlayer();
+		AtFightPoint(1000);
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(hero, 1, 3), Piece(CarType.CAR1, 0, 0));
+		World.TapGui("Hero spell 1");
+		Assert.NotEmpty(Fired(shot, burst));
+		World.TapGui("Hero spell 1");
+		Host.Run(burst + 2);
+		Assert.Empty(Fired(shot, 4));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheSpartansArrowsSweepAndAVolleyCastAgainAtOnceFiresAlone()
+	{
+		NewPlayer();
+		AtFightPoint(1000);
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.HERO3, 1, 3), Piece(CarType.CAR1, 0, 0));
+		// On a device at 36 frames a second each 0.2 s wait between arrows runs 8 frames (0.22 s): the volley's
+		// stop comes while it waits for its next arrow.
+		World.TapGui("Hero spell 1");
+		List<float> first = Fired("arrow(Clone)", 6, 0.0275f);
+		Assert.Equal(new[] { 30f, 40, 50, 60, 70, 80 }, first.Select(Mathf.Round).Distinct().OrderBy(a => a));
+		World.TapGui("Hero spell 1");
+		Assert.InRange(Fired("arrow(Clone)", 6, 0.0275f).Count, first.Count - 1, first.Count + 1);
 		AssertNoErrors();
 	}
 
