@@ -14,6 +14,7 @@ public class HeroVampire : Hero {
     public float angleDiff=-10;
     
     private bool isSpelling1=false;
+    private int spell1Loop=0;
 	private Animator healAnim;
 	private CircleCollider2D healCollider;
 	private SpriteRenderer healSpriteRenderer;
@@ -99,13 +100,14 @@ public class HeroVampire : Hero {
         }
         
         
-        this.StartCoroutine(this.attackRepeatly());
+        // A loop of an earlier cast, which may not have seen its stop yet, ends at its next step.
+        this.StartCoroutine(this.attackRepeatly(++this.spell1Loop));
         this.Invoke("stopSpell1",this.SPELL1_DURATION);
     }
 
-    private IEnumerator attackRepeatly()
+    private IEnumerator attackRepeatly(int loop)
     {
-        if(this.isSpelling1){
+        if(this.isSpelling1 && loop==this.spell1Loop){
             if(this.state==State.Attack){
                 yield return new WaitForSeconds(this.emitTimeInterval);
                 GameObject batInstance=(GameObject)GameObject.Instantiate(this.batBullet);
@@ -141,7 +143,7 @@ public class HeroVampire : Hero {
                     this.currentAngle+=angleDiff;
                 }
 
-                this.StartCoroutine(this.attackRepeatly());
+                this.StartCoroutine(this.attackRepeatly(loop));
             }
         }
     }

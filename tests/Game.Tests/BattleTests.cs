@@ -269,19 +269,21 @@ public class BattleTests : GameTest
 		AssertNoErrors();
 	}
 
-	[Fact]
-	public void TheSpartansArrowsSweepAndAVolleyCastAgainAtOnceFiresAlone()
+	[Theory]
+	[InlineData(CharacterType.HERO3, "arrow(Clone)", 6f, new[] { 30f, 40, 50, 60, 70, 80 })]
+	[InlineData(CharacterType.HERO4, "bat(Clone)", 8f, new[] { 5f, 15, 25, 35, 315, 325, 335, 345, 355 })]
+	public void AVolleySweepsItsAnglesAndOneCastAgainAtOnceFiresAlone(int hero, string shot, float volley, float[] angles)
 	{
 		NewPlayer();
 		AtFightPoint(1000);
-		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.HERO3, 1, 3), Piece(CarType.CAR1, 0, 0));
-		// On a device at 36 frames a second each 0.2 s wait between arrows runs 8 frames (0.22 s): the volley's
-		// stop comes while it waits for its next arrow.
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(hero, 1, 3), Piece(CarType.CAR1, 0, 0));
+		// On a device at 36 frames a second each 0.2 s wait between shots runs 8 frames (0.22 s): the volley's
+		// stop comes while it waits for its next shot.
 		World.TapGui("Hero spell 1");
-		List<float> first = Fired("arrow(Clone)", 6, 0.0275f);
-		Assert.Equal(new[] { 30f, 40, 50, 60, 70, 80 }, first.Select(Mathf.Round).Distinct().OrderBy(a => a));
+		List<float> first = Fired(shot, volley, 0.0275f);
+		Assert.Equal(angles, first.Select(Mathf.Round).Distinct().OrderBy(a => a));
 		World.TapGui("Hero spell 1");
-		Assert.InRange(Fired("arrow(Clone)", 6, 0.0275f).Count, first.Count - 1, first.Count + 1);
+		Assert.InRange(Fired(shot, volley, 0.0275f).Count, first.Count - 1, first.Count + 1);
 		AssertNoErrors();
 	}
 
