@@ -7,6 +7,7 @@ public class CarCrashHandler : MonoBehaviour {
 	private Transform carContainer1;
 	private Transform carContainer2;
 	private bool crashing = false;
+	private bool bumping = false;
 
 	void Update () {
 		if(frontCheckCar1.position.x >= frontCheckCar2.position.x){
@@ -67,9 +68,12 @@ public class CarCrashHandler : MonoBehaviour {
 
 			crashing = false;
 
-			//let it bump up little
-			StartCoroutine(kinematicUpForce(carContainer1.gameObject, 8, -10, carContainer1.position.y, 0));
-			StartCoroutine(kinematicUpForce(carContainer2.gameObject, 8, -10, carContainer2.position.y, 0));
+			//let it bump up little; a crash while the cars are still up starts no second bump from that height
+			if(bumping == false){
+				bumping = true;
+				StartCoroutine(kinematicUpForce(carContainer1.gameObject, 8, -10, carContainer1.position.y, 0));
+				StartCoroutine(kinematicUpForce(carContainer2.gameObject, 8, -10, carContainer2.position.y, 0));
+			}
 		}
 	}
 
@@ -82,6 +86,7 @@ public class CarCrashHandler : MonoBehaviour {
 		if(pos.y < originalPosY){
 			pos.y = originalPosY;
 			carContainer.transform.position = pos;
+			bumping = false;
 			tCount = 0;
 			yield break;
 		}

@@ -211,6 +211,24 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void CarsThatCrashAgainWhileStillBumpedUpLandOnTheGround()
+	{
+		NewPlayer();
+		BasicInfo.Instance.level = 10;
+		// Six turbo bricks a side: the cars meet again before a crash's bump has landed.
+		CharacterSimpleData[] fast = new[] { 2.5f, 1.3f, 0.1f, -1.1f, -2.3f }.Select(x => Piece(CharacterType.BRICK5, x, 3))
+			.Concat(new[] { Piece(CharacterType.BRICK5, 2.5f, 4), Piece(CharacterType.CORE1, 0, 6), Piece(CarType.CAR1, 0, 0) }).ToArray();
+		foreach (CharacterSimpleData piece in fast) piece.level = 10;
+		PassData().cData2a = Datas(fast, false, -1);
+		PassData().fightPointState = new FightPointState(1099, 0, true, null);
+		Open(new int[0], fast);
+		BattleScene.RunToTheEnd();
+		Host.Run(2);
+		Assert.Equal(new[] { -3.5f, -3.5f }, new[] { BattleScene.Container(1).position.y, BattleScene.Container(2).position.y });
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void ThePlayersCastsAreRecordedAndAbilitiesCostGems()
 	{
 		NewPlayer();
