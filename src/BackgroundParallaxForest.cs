@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Forest layers shift with the camera pan, and the side trees spread apart and drop as the view
-/// zooms in.
+/// Forest layers shift with the camera pan, and the side trees and shrooms spread apart as the view
+/// zooms in (each shroom as the tree on its side); the side trees also drop.
 /// </summary>
 public class BackgroundParallaxForest : MonoBehaviour {
 	
@@ -59,6 +59,8 @@ public class BackgroundParallaxForest : MonoBehaviour {
 		setParallaxAtX(leftTree, orginalPosLeftTree, camScale, parallaxAtY, 5);
 		setParallaxAtX(rightTree, orginalPosRightTree, camScale, parallaxAtY, 3);
 		setParallaxAtX(midTree, orginalPosMidTree, camScale, parallaxAtY, 5);
+		setParallaxAtX(leftShroom, orginalPosLeftShroom, camScale, parallaxAtY, 5);
+		setParallaxAtX(rightShroom, orginalPosRightShroom, camScale, parallaxAtY, 3);
 		
 		//y
 		setParallaxAtY(leftTree, orginalPosLeftTree, camScale, parallaxAtY);

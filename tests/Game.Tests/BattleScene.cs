@@ -102,8 +102,8 @@ public static class BattleScene
 }
 
 /// <summary>
-/// The prefabs the battle loads, for BgType, CarType and CharacterType's paths: backgrounds with their walls,
-/// cars with wheels and "front check", the core (floating: kinematic until it dies), bricks, shooters with their
+/// The prefabs the battle loads, for BgType, CarType and CharacterType's paths: backgrounds with their walls (the
+/// forest's with its parallax trees and shrooms), cars with wheels and "front check", the core (floating: kinematic until it dies), bricks, shooters with their
 /// "weapon" and bullet, the heroes 501 to 504 with their spell prefabs, and the stun effects.
 /// </summary>
 public static class BattlePrefabs
@@ -111,6 +111,14 @@ public static class BattlePrefabs
 	public static void Register()
 	{
 		for (int bg = 1; bg <= Const.ISLAND_NUM; bg++) Background(BgType.getResourceFileName(bg));
+		GameObject forest = (GameObject)Resources.Load(BgType.getResourceFileName(1));
+		BackgroundParallaxForest parallax = forest.AddComponent<BackgroundParallaxForest>();
+		parallax.parallaxReductionFactor = 0.1f;
+		parallax.leftTree = World.Object(forest, "left tree", -5, 0).transform;
+		parallax.rightTree = World.Object(forest, "right tree", 5, 0).transform;
+		parallax.midTree = World.Object(forest, "mid tree", 0, 0).transform;
+		parallax.leftShroom = World.Object(forest, "left shroom", -6, -3).transform;
+		parallax.rightShroom = World.Object(forest, "right shroom", 6, -3).transform;
 		for (int car = CarType.CAR1; car <= CarType.CAR4; car++) Car(CarType.getResourceFileName(car));
 		Unit<CharacterBasic>(CharacterType.CORE1).GetComponent<Rigidbody2D>().isKinematic = true;
 		Unit<CharacterBasic>(CharacterType.BRICK1);

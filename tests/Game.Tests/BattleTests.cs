@@ -136,6 +136,17 @@ public class BattleTests : GameTest
 		Host.Run(1);
 		Assert.True(mine.position.x > -3.5f && theirs.position.x < 3.5f);
 		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("bullet"));
+
+		// Two fingers spread apart zoom the view in: the forest's side layers, shrooms too, spread apart.
+		BackgroundParallaxForest forest = World.Find<BackgroundParallaxForest>();
+		float[] before = { forest.leftTree.position.x, forest.leftShroom.position.x, forest.rightTree.position.x, forest.rightShroom.position.x };
+		Touch left = Host.Finger(TouchPhase.Moved, new Vector2(300, 320)), right = Host.Finger(TouchPhase.Moved, new Vector2(660, 320));
+		left.deltaPosition = new Vector2(-100, 0);
+		right.deltaPosition = new Vector2(100, 0);
+		Host.Touch(left, right);
+		Host.Frames(2);
+		Assert.True(forest.leftTree.position.x < before[0] && forest.leftShroom.position.x < before[1]);
+		Assert.True(forest.rightTree.position.x > before[2] && forest.rightShroom.position.x > before[3]);
 		AssertNoErrors();
 	}
 
@@ -452,7 +463,7 @@ public class BattleTests : GameTest
 		Assert.Equal(new object[] { "p2", -1f }, new object[] { tester2.tag, tester2.transform.localScale.x });
 		Assert.True(tester2.hp < 5);
 
-		Host.RegisterScene("MakeScene", () => new GameObject("GM").AddComponent<MakeScene>().teamBoxP1 = new GameObject("team"));
+		Host.RegisterScene("MakeScene", () => { World.Camera(); new GameObject("GM").AddComponent<MakeScene>().teamBoxP1 = new GameObject("team"); });
 		Application.LoadLevel("MakeScene");
 		Host.Frames(2);
 		Transform team = GameObject.Find("team").transform;
