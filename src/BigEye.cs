@@ -32,12 +32,13 @@ public class BigEye : CharacterShoot {
 	}//end startAttack
 	
 	/// <summary>
-	/// Any switch to Stand removes the laser. That includes stun and death, because both call
-	/// setStateStand.
+	/// Any switch to Stand removes the laser, and a cast still waiting for its delay is dropped.
+	/// That includes stun and death, because both call setStateStand.
 	/// </summary>
 	public override void stateChanged() {
 		if (state == State.Stand) {
 			BigEyeWeapon weaponInstance = weapon as BigEyeWeapon;
+			weaponInstance.StopAllCoroutines();
 			if (weaponInstance.laserInstance != null) {
 				Destroy(weaponInstance.laserInstance.gameObject);
 			}
