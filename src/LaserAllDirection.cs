@@ -37,7 +37,7 @@ public class LaserAllDirection : MonoBehaviour {
 	}
 
 	void Update () {
-		// Far point 100000 units out at quaternionZ, with x mirrored for the right side. At that
+		// Far point 50000 units out at quaternionZ, with x mirrored for the right side. At that
 		// length, its normalized value works as the ray direction.
 		Vector2 hitPos = getRotatedLinePosition (transform.position, Quaternion.Euler(0,0,quaternionZ), 50000.0f);
 		if (!leftPlayerSide) { 
@@ -109,7 +109,7 @@ public class LaserAllDirection : MonoBehaviour {
 		Vector2 target = (angle * (from3)).normalized;
 		target.Scale(new Vector2 (100000, 100000));
 
-		Vector2.ClampMagnitude (target, distance);
+		target = Vector2.ClampMagnitude (target, distance);
 		target = target + from;
 
 		return target;

@@ -33,13 +33,13 @@ public class LaserTesting : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Rotates the unit x axis and places the point 100000 units from `from`; at 45° from the
-	/// origin that is about (70711, 70711).
+	/// Rotates the unit x axis and places the point distance units from `from`; 1000 at 45° from the
+	/// origin gives about (707, 707).
 	/// </summary>
 	private Vector2 getRotatedLinePosition(Vector2 from, Quaternion angle, float distance) {
 		Vector3 from3 = new Vector3 (1f, 0f, 0f);
 		Vector2 target = (angle * (from3)).normalized;
-		target.Scale(new Vector2 (100000, 100000));
+		target.Scale(new Vector2 (distance, distance));
 		target = target + from;
 		Debug.Log("ddddd : " + target);
 
