@@ -82,6 +82,10 @@ public class SparkLaserNet : GoldenWallBrick {
 	private List<Vector2> makeElectricLinePoints(Vector2 startPos, Vector2 endPos)
 	{
 		float dis = (endPos - startPos).magnitude;
+		// A point to itself (a lone spark man closing its loop) has no steps: only the end point.
+		if (dis == 0) {
+			return new List<Vector2> { endPos };
+		}
 
 		float minSeg = 0.244f/dis;
 		float maxSeg = 0.9f/dis;
