@@ -245,14 +245,17 @@ public class BattleSceneEnd : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 			App42Exception app42Ex = (App42Exception) ex;
 			int appErrorCode = app42Ex.GetAppErrorCode();
 			
-			// On code 0 this callback is reused for the retry. Any other error is dropped without
-			// a log.
+			// On code 0 this callback is reused for the retry. Any other error is only logged.
 			if(appErrorCode == 0)
 			{
 				//unsuccessful -> try again
 				GetStorageData data = new GetStorageData();
 				data.setKeys();
 				data.updateAttackRecordInBattleHistory(docId, json, this);
+			}
+			else
+			{
+				SendLog.getInstance().error("BattleSceneEnd -> SetMyAttackRecordToRevengedCallBack exception(appErrorCode != 0) : " + ex.Message);
 			}
 		}
 	}
