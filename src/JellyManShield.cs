@@ -9,6 +9,7 @@ public class JellyManShield : MonoBehaviour {
 	public CharacterBasic linkedChar;
 
 	private float healAmtUnitTime;
+	private float healFraction;
 	private float healUnitTime = 0.5f;
 
 	void Start () {
@@ -28,8 +29,10 @@ public class JellyManShield : MonoBehaviour {
 
 	private IEnumerator healPerUnitTime() {
 		yield return new WaitForSeconds (healUnitTime);
-		// Truncation to int drops the fraction on every tick.
-		linkedChar.hp = (int) Mathf.Min(linkedChar.hp + healAmtUnitTime, linkedChar.fullHp);
+		// hp is an int: the fraction left over is carried to the next tick.
+		healFraction += healAmtUnitTime;
+		linkedChar.hp = (int) Mathf.Min(linkedChar.hp + (int) healFraction, linkedChar.fullHp);
+		healFraction -= (int) healFraction;
 		
 		// Restarts itself each tick; the chain ends only when Destroy stops the object.
 		StartCoroutine(healPerUnitTime());
