@@ -27,9 +27,9 @@ public class MissilePigBigMissileWeapon : Weapon {
 			Bullet instanceScript = bulletIns[i].GetComponent<Bullet>();
 			instanceScript.dmg = dmg;
 			instanceScript.setPlayerSide(leftSide);
-			// The angle is i*emitAngleDiff - 3*emitAngleDiff/2. With the default 10 this gives
-			// -15, -5 and 5 degrees.
-			instanceScript.setQuaternionZ(i * emitAngleDiff - bulletIns.Length * emitAngleDiff/2);
+			// The angle is i*emitAngleDiff - 2*emitAngleDiff/2, centred on the middle bullet. With the
+			// default 10 this gives -10, 0 and 10 degrees.
+			instanceScript.setQuaternionZ(i * emitAngleDiff - (bulletIns.Length - 1) * emitAngleDiff/2);
 
 
 			instanceScript.tag = "bullet";
