@@ -102,9 +102,10 @@ public static class BattleScene
 }
 
 /// <summary>
-/// The prefabs the battle loads, for BgType, CarType and CharacterType's paths: backgrounds with their walls (the
-/// forest's with its parallax trees and shrooms), cars with wheels and "front check", the core (floating: kinematic until it dies), bricks, shooters with their
-/// "weapon" and bullet, the heroes 501 to 504 with their spell prefabs, and the stun effects.
+/// The prefabs the battle loads, for BgType, CarType and CharacterType's paths: backgrounds with their walls,
+/// cars with wheels and "front check", the core (floating: kinematic until it dies), bricks, shooters with their
+/// "weapon" and bullet, the heroes 501 to 504 with their spell prefabs, and the stun effects; the forest's
+/// parallax trees and shrooms.
 /// </summary>
 public static class BattlePrefabs
 {
