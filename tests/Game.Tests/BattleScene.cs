@@ -104,7 +104,7 @@ public static class BattleScene
 /// <summary>
 /// The prefabs the battle loads, for BgType, CarType and CharacterType's paths: backgrounds with their walls,
 /// cars with wheels and "front check", the core (floating: kinematic until it dies), bricks, shooters with their
-/// "weapon" and bullet, the heroes 501 to 504 with their spell prefabs, and the stun effects; the forest's
+/// "weapon" and bullet, the heroes 501 to 503 with their spell prefabs, and the stun effects; the forest's
 /// parallax trees and shrooms.
 /// </summary>
 public static class BattlePrefabs
@@ -135,11 +135,6 @@ public static class BattlePrefabs
 		iron.GetComponent<HeroIronMan>().ironManShield = Spell<IronManShield>("iron man shield");
 		iron.GetComponent<HeroIronMan>().ironManShield.AddComponent<Animator>();
 		Unit<HeroSpartan>(CharacterType.HERO3).GetComponent<HeroSpartan>().arrowBullet = Shot<Bullet>(null, "arrow", new Vector2(0, -5));
-		HeroVampire vampire = Unit<HeroVampire>(CharacterType.HERO4).GetComponent<HeroVampire>();
-		vampire.batBullet = Shot<BatBullet>(null, "bat", new Vector2(5, 0));
-		vampire.healCircle = World.Box(vampire.gameObject, "heal circle", 0, 0, 4, 4);
-		vampire.healCircle.AddComponent<Animator>();
-		vampire.healCircle.AddComponent<CircleCollider2D>().isTrigger = true;
 		Register(Host.Prefab(CharacterBasic.STUN_PREFAB_DIZZY), CharacterBasic.STUN_PREFAB_DIR + CharacterBasic.STUN_PREFAB_DIZZY);
 		Register(Host.Prefab(CharacterBasic.STUN_PREFAB_FREEZE), CharacterBasic.STUN_PREFAB_DIR + CharacterBasic.STUN_PREFAB_FREEZE);
 	}

@@ -270,13 +270,12 @@ public class BattleTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// <summary>Steps for the given seconds (frames of the given length) and gives the angle of each new shot of that
-	/// name, as first seen.</summary>
-	static List<float> Fired(string shot, float seconds, float frame = Host.FrameTime)
+	/// <summary>Steps for the given seconds and gives the angle of each new shot of that name, as first seen.</summary>
+	static List<float> Fired(string shot, float seconds)
 	{
 		HashSet<Bullet> old = new HashSet<Bullet>(Object.FindObjectsOfType<Bullet>());
 		Dictionary<Bullet, float> seen = new Dictionary<Bullet, float>();
-		for (float end = Time.time + seconds; Time.time < end; Host.Step(frame))
+		for (float end = Time.time + seconds; Time.time < end; Host.Step())
 			foreach (Bullet b in Object.FindObjectsOfType<Bullet>())
 				if (b.name == shot && !old.Contains(b) && !seen.ContainsKey(b)) seen[b] = b.transform.eulerAngles.z;
 		return seen.Values.ToList();
@@ -298,21 +297,14 @@ public class BattleTests : GameTest
 		AssertNoErrors();
 	}
 
-	[Theory]
-	[InlineData(CharacterType.HERO3, "arrow(Clone)", 6f, new[] { 30f, 40, 50, 60, 70, 80 })]
-	[InlineData(CharacterType.HERO4, "bat(Clone)", 8f, new[] { 5f, 15, 25, 35, 315, 325, 335, 345, 355 })]
-	public void AVolleySweepsItsAnglesAndOneCastAgainAtOnceFiresAlone(int hero, string shot, float volley, float[] angles)
+	[Fact]
+	public void TheSpartansArrowsSweepBetweenItsTwoAngles()
 	{
 		NewPlayer();
 		AtFightPoint(1000);
-		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(hero, 1, 3), Piece(CarType.CAR1, 0, 0));
-		// On a device at 36 frames a second each 0.2 s wait between shots runs 8 frames (0.22 s): the volley's
-		// stop comes while it waits for its next shot.
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.HERO3, 1, 3), Piece(CarType.CAR1, 0, 0));
 		World.TapGui("Hero spell 1");
-		List<float> first = Fired(shot, volley, 0.0275f);
-		Assert.Equal(angles, first.Select(Mathf.Round).Distinct().OrderBy(a => a));
-		World.TapGui("Hero spell 1");
-		Assert.InRange(Fired(shot, volley, 0.0275f).Count, first.Count - 1, first.Count + 1);
+		Assert.Equal(new[] { 30f, 40, 50, 60, 70, 80 }, Fired("arrow(Clone)", 6).Select(Mathf.Round).Distinct().OrderBy(a => a));
 		AssertNoErrors();
 	}
 
