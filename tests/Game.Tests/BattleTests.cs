@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using com.shephertz.app42.paas.sdk.csharp;
 using com.shephertz.app42.paas.sdk.csharp.storage;
@@ -135,6 +136,17 @@ public class BattleTests : GameTest
 		Host.Run(1);
 		Assert.True(mine.position.x > -3.5f && theirs.position.x < 3.5f);
 		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("bullet"));
+
+		// Two fingers spread apart zoom the view in: the forest's side layers, shrooms too, spread apart.
+		BackgroundParallaxForest forest = World.Find<BackgroundParallaxForest>();
+		float[] before = { forest.leftTree.position.x, forest.leftShroom.position.x, forest.rightTree.position.x, forest.rightShroom.position.x };
+		Touch left = Host.Finger(TouchPhase.Moved, new Vector2(300, 320)), right = Host.Finger(TouchPhase.Moved, new Vector2(660, 320));
+		left.deltaPosition = new Vector2(-100, 0);
+		right.deltaPosition = new Vector2(100, 0);
+		Host.Touch(left, right);
+		Host.Frames(2);
+		Assert.True(forest.leftTree.position.x < before[0] && forest.leftShroom.position.x < before[1]);
+		Assert.True(forest.rightTree.position.x > before[2] && forest.rightShroom.position.x > before[3]);
 		AssertNoErrors();
 	}
 
@@ -210,6 +222,24 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void CarsThatCrashAgainWhileStillBumpedUpLandOnTheGround()
+	{
+		NewPlayer();
+		BasicInfo.Instance.level = 10;
+		// Six turbo bricks a side: the cars meet again before a crash's bump has landed.
+		CharacterSimpleData[] fast = new[] { 2.5f, 1.3f, 0.1f, -1.1f, -2.3f }.Select(x => Piece(CharacterType.BRICK5, x, 3))
+			.Concat(new[] { Piece(CharacterType.BRICK5, 2.5f, 4), Piece(CharacterType.CORE1, 0, 6), Piece(CarType.CAR1, 0, 0) }).ToArray();
+		foreach (CharacterSimpleData piece in fast) piece.level = 10;
+		PassData().cData2a = Datas(fast, false, -1);
+		PassData().fightPointState = new FightPointState(1099, 0, true, null);
+		Open(new int[0], fast);
+		BattleScene.RunToTheEnd();
+		Host.Run(2);
+		Assert.Equal(new[] { -3.5f, -3.5f }, new[] { BattleScene.Container(1).position.y, BattleScene.Container(2).position.y });
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void ThePlayersCastsAreRecordedAndAbilitiesCostGems()
 	{
 		NewPlayer();
@@ -237,6 +267,44 @@ public class BattleTests : GameTest
 		World.Find<BattleSceneStart>().hero1.setStateStun(CharacterBasic.STUN_PREFAB_FREEZE, 3f);
 		World.TapGui("Hero spell 1");
 		Assert.Single(gui.heroAttacks);
+		AssertNoErrors();
+	}
+
+	/// <summary>Steps for the given seconds and gives the angle of each new shot of that name, as first seen.</summary>
+	static List<float> Fired(string shot, float seconds)
+	{
+		HashSet<Bullet> old = new HashSet<Bullet>(Object.FindObjectsOfType<Bullet>());
+		Dictionary<Bullet, float> seen = new Dictionary<Bullet, float>();
+		for (float end = Time.time + seconds; Time.time < end; Host.Step())
+			foreach (Bullet b in Object.FindObjectsOfType<Bullet>())
+				if (b.name == shot && !old.Contains(b) && !seen.ContainsKey(b)) seen[b] = b.transform.eulerAngles.z;
+		return seen.Values.ToList();
+	}
+
+	[Theory]
+	[InlineData(CharacterType.HERO1, "iron_man bullet(Clone)", 2f)]
+	[InlineData(CharacterType.HERO2, "jelly_man bullet(Clone)", 1f)]
+	public void AHeroSpellCastAgainAsSoonAsItIsReadyStopsAfterItsSecondBurst(int hero, string shot, float burst)
+	{
+		NewPlayer();
+		AtFightPoint(1000);
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(hero, 1, 3), Piece(CarType.CAR1, 0, 0));
+		World.TapGui("Hero spell 1");
+		Assert.NotEmpty(Fired(shot, burst));
+		World.TapGui("Hero spell 1");
+		Host.Run(burst + 2);
+		Assert.Empty(Fired(shot, 4));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheSpartansArrowsSweepBetweenItsTwoAngles()
+	{
+		NewPlayer();
+		AtFightPoint(1000);
+		Open(new int[0], Piece(CharacterType.CORE1, 0, 6), Piece(CharacterType.HERO3, 1, 3), Piece(CarType.CAR1, 0, 0));
+		World.TapGui("Hero spell 1");
+		Assert.Equal(new[] { 30f, 40, 50, 60, 70, 80 }, Fired("arrow(Clone)", 6).Select(Mathf.Round).Distinct().OrderBy(a => a));
 		AssertNoErrors();
 	}
 
@@ -341,6 +409,43 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void AnAllDirectionLaserHurtsTheFighterInItsBeamAndNotTheWallBehind()
+	{
+		BattlePrefabs.Register();
+		World.Camera();
+		Object.Instantiate(Resources.Load(BgType.getResourceFileName(1)));
+		GameObject laser = World.Object(null, "laser", -5, -3);
+		laser.AddComponent<LineRenderer>().SetVertexCount(2);
+		laser.AddComponent<LaserAllDirection>().quaternionZ = 0;
+		GameObject brick = (GameObject)Object.Instantiate(Resources.Load(CharacterType.getResourceFileName(CharacterType.BRICK1)), new Vector3(0, -3, 0), Quaternion.identity);
+		brick.tag = "p2";
+		CharacterBasic target = brick.GetComponent<CharacterBasic>();
+		int hp = target.hp;
+		Host.Run(0.6f);
+		Assert.Equal(hp - 2, target.hp);
+		// Knocked up out of the beam, the brick falls back into it; meanwhile the beam ends on the right wall.
+		brick.transform.position = new Vector3(0, 3, 0);
+		Host.Run(2);
+		Assert.True(target.hp < hp - 2);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void EachSpriteInOrderShowsTheNextOfItsOwnSprites()
+	{
+		Sprite[] abc = { World.Sprite("a"), World.Sprite("b"), World.Sprite("c") }, de = { World.Sprite("d"), World.Sprite("e") };
+		SpriteRenderer[] shown = new SpriteRenderer[4];
+		for (int i = 0; i < 4; i++)
+		{
+			shown[i] = new GameObject("decor").AddComponent<SpriteRenderer>();
+			shown[i].gameObject.AddComponent<SpriteInOrder>().sprites = i == 2 ? de : abc;
+			Host.Step();
+		}
+		Assert.Equal(new[] { abc[0], abc[1], de[0], abc[0] }, shown.Select(r => r.sprite));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void TheTestScenesFight()
 	{
 		BattlePrefabs.Register();
@@ -355,7 +460,7 @@ public class BattleTests : GameTest
 		Assert.Equal(new object[] { "p2", -1f }, new object[] { tester2.tag, tester2.transform.localScale.x });
 		Assert.True(tester2.hp < 5);
 
-		Host.RegisterScene("MakeScene", () => new GameObject("GM").AddComponent<MakeScene>().teamBoxP1 = new GameObject("team"));
+		Host.RegisterScene("MakeScene", () => { World.Camera(); new GameObject("GM").AddComponent<MakeScene>().teamBoxP1 = new GameObject("team"); });
 		Application.LoadLevel("MakeScene");
 		Host.Frames(2);
 		Transform team = GameObject.Find("team").transform;
