@@ -21,7 +21,7 @@ public class ConstructionEditorTests : GameTest
 		Host.Frames(3);
 	}
 
-	static void TapControl(string name)
+	internal static void TapControl(string name)
 	{
 		Host.Step();
 		Assert.True(Host.TapGuiControl(name), name + " is not drawn");

@@ -35,15 +35,6 @@ public class TutorialTests : GameTest
 		else Host.Tap(at);
 	}
 
-	static void TapControls(params string[] names)
-	{
-		foreach (string name in names)
-		{
-			Host.Step();
-			Assert.True(Host.TapGuiControl(name), name + " is not drawn");
-		}
-	}
-
 	static int Flag(string key) { return PlayerPrefs.GetInt(key, 0); }
 
 	[Fact]
@@ -65,9 +56,10 @@ public class TutorialTests : GameTest
 		Assert.Equal("ConstructionGUI", Application.loadedLevelName);
 		// the editor's own tutorial: pick the red wizard, place and tick four, turn the last, tick, back;
 		// back, another piece and info do nothing before their step
-		TapControls("btnBack", "GUI/111 locked");
+		ConstructionEditorTests.TapControl("btnBack");
+		ConstructionEditorTests.TapControl("GUI/111 locked");
 		TapEditorFinger();
-		TapControls("btnInfo");
+		ConstructionEditorTests.TapControl("btnInfo");
 		for (int step = 1; step < 12; step++) TapEditorFinger(step == 9);
 		Assert.Equal(4, OwnedItem.Instance.constructionsOwned[0].items.Count(i => i.id == CharacterType.ATK4));
 		Host.Run(0.5f);
