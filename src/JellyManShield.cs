@@ -31,7 +31,7 @@ public class JellyManShield : MonoBehaviour {
 		yield return new WaitForSeconds (healUnitTime);
 		// hp is an int: the fraction left over is carried to the next tick.
 		healFraction += healAmtUnitTime;
-		linkedChar.hp = (int) Mathf.Min(linkedChar.hp + (int) healFraction, linkedChar.fullHp);
+		linkedChar.hp = Mathf.Min(linkedChar.hp + (int) healFraction, linkedChar.fullHp);
 		healFraction -= (int) healFraction;
 		
 		// Restarts itself each tick; the chain ends only when Destroy stops the object.

@@ -63,7 +63,7 @@ public class LaserAllDirection : MonoBehaviour {
 
 						// not to block the character
 						// or laser not go for the background
-						lineR.SetPosition(1, (Vector3) hitPos);
+						lineR.SetPosition(1, hitPos);
 						// The loop goes on, so a blocker further along still sets the target.
 						currentTouchingObject = null;
 
@@ -82,7 +82,7 @@ public class LaserAllDirection : MonoBehaviour {
 						}
 
 						// let last hit position of laser to hit exactly the object
-						lineR.SetPosition(1, (Vector3) hits[i].point);
+						lineR.SetPosition(1, hits[i].point);
 						hurtCollider(hit);
 
 						// Stops at the first blocker, so nothing behind it is touched.
@@ -91,11 +91,11 @@ public class LaserAllDirection : MonoBehaviour {
 				} else {
 					currentTouchingObject = null;
 
-					lineR.SetPosition(1, (Vector3) hitPos);
+					lineR.SetPosition(1, hitPos);
 				}
 			}
 		} else {
-			lineR.SetPosition(1, (Vector3) hitPos);
+			lineR.SetPosition(1, hitPos);
 
 			currentTouchingObject = null;
 		}
