@@ -9,7 +9,7 @@ public class IronManWeapon : Weapon {
 	public float toAngle = -45f;
 	
 	private Transform rootTransform;
-	private float angleRange;
+	private float angleStep;
 
 	void Awake() {
 		rootTransform = transform.root;
@@ -18,7 +18,7 @@ public class IronManWeapon : Weapon {
 	public override void CastAttack(int dmg) {
 		// Step between shots. For example, 45 to -45 over 8 shots gives -11.25, so angles run 45,
 		// 33.75 … -33.75, and -45 itself is never fired.
-		angleRange = (toAngle - fromAngle) / totalBullets;
+		angleStep = (toAngle - fromAngle) / totalBullets;
 		StartCoroutine (shoot (dmg));
 	}
 	
@@ -37,7 +37,7 @@ public class IronManWeapon : Weapon {
 			Bullet instanceScript = bulletInstance.GetComponent<Bullet>();
 			instanceScript.dmg = dmg;
 
-			float bulletAngle = i * angleRange + fromAngle;
+			float bulletAngle = i * angleStep + fromAngle;
 			float quaternionZ = leftSide ? bulletAngle : -bulletAngle;
 
 			instanceScript.setQuaternionZ(quaternionZ);
