@@ -252,9 +252,9 @@ public class Bullet : MonoBehaviour {
 
 		rigidbody2D.velocity = Quaternion.Euler(0f, 0f, quaternionZ) * moveVelocity;
 
-		Vector2 velocityX = rigidbody2D.velocity;
-		velocityX.x = - velocityX.x;
-		rigidbody2D.velocity = velocityX;
+		Vector2 velocityCopy = rigidbody2D.velocity;
+		velocityCopy.x = - velocityCopy.x;
+		rigidbody2D.velocity = velocityCopy;
 	}
 
 	/// <summary>
