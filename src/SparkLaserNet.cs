@@ -31,14 +31,14 @@ public class SparkLaserNet : GoldenWallBrick {
 		edgeCollider = GetComponent<EdgeCollider2D>();
 	}
 
-	private int flagRedrawElectricLine;
+	private int frameCounter;
 	void Update()
 	{
-		flagRedrawElectricLine++;
+		frameCounter++;
 
 		// The jagged line is regenerated every third frame, so the sparks flicker without being
 		// rebuilt every frame.
-		if ( (points != null) && flagRedrawElectricLine%3 == 0 && points.Count > 0 ) {
+		if ( (points != null) && frameCounter%3 == 0 && points.Count > 0 ) {
 			//draw points
 			List<Vector2> electricVertices = new List<Vector2>();
 			// The first point is added once. Each segment then adds only its interior and end
