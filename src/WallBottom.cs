@@ -12,7 +12,7 @@ public class WallBottom : MonoBehaviour
 
 		if (tempTag == "p1" || tempTag == "p2") {
 			CharacterBasic c = coll.transform.GetComponent<CharacterBasic>();
-			StartCoroutine(c.destroyGameObject(0.2f));
+			StartCoroutine(c.destroyGameObject(CharacterBasic.ANIM_DYING_TIME));
 		}
 	}
 }
