@@ -67,12 +67,12 @@ public class CharacterType {
 	public const int CORE1 = 901;
 	
 	/// <summary>
-	/// Takes any character id despite the parameter name. It returns the prefix plus the prefab
+	/// Takes any character id. It returns the prefix plus the prefab
 	/// name, or null for ids not listed here. Car ids (4xx) are not listed, so they also return
 	/// null.
 	/// </summary>
-	public static string getResourceFileName(int carType) {
-		switch(carType) {
+	public static string getResourceFileName(int characterType) {
+		switch(characterType) {
 		case ATK1:
 			return PREFIX_CHARACTER + "big_eye";
 		case ATK2:
