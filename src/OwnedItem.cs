@@ -37,19 +37,19 @@ public class OwnedItem : Singleton<OwnedItem>, com.shephertz.app42.paas.sdk.csha
 	/// in the other. Its id of 0 is also defend slot 1.
 	/// </summary>
 	public void setDefaultItems() {
-		CharacterSimpleData heroAI = new CharacterSimpleData(104, 1, false, new Vector2(0.7f, 11), 0f);
-		CharacterSimpleData monsterH = new CharacterSimpleData(301, 1, false, new Vector2(0, 0), 0f);
-		CharacterSimpleData carAI = new CharacterSimpleData(CarType.CAR1, 1, true, new Vector2(0, 0), 0f);
+		CharacterSimpleData attacker = new CharacterSimpleData(CharacterType.ATK4, 1, false, new Vector2(0.7f, 11), 0f);
+		CharacterSimpleData brick = new CharacterSimpleData(CharacterType.BRICK1, 1, false, new Vector2(0, 0), 0f);
+		CharacterSimpleData ownedCar = new CharacterSimpleData(CarType.CAR1, 1, true, new Vector2(0, 0), 0f);
 		
 		itemsOwned = new List<CharacterSimpleData>();
-		itemsOwned.Add(heroAI);
-		itemsOwned.Add(monsterH);
-		itemsOwned.Add(carAI);
+		itemsOwned.Add(attacker);
+		itemsOwned.Add(brick);
+		itemsOwned.Add(ownedCar);
 
-		CharacterSimpleData hero = new CharacterSimpleData(901, 1, false, new Vector2(0, 1), 0f);	
+		CharacterSimpleData core = new CharacterSimpleData(CharacterType.CORE1, 1, false, new Vector2(0, 1), 0f);	
 		CharacterSimpleData car = new CharacterSimpleData(CarType.CAR1, 1, true, new Vector2(0, 0), 0f);
 
-		Construction construction = new Construction("Default", new CharacterSimpleData[]{heroAI, hero, car});
+		Construction construction = new Construction("Default", new CharacterSimpleData[]{attacker, core, car});
         construction.id = 0;
 		
 		constructionsOwned = new List<Construction>();
@@ -241,11 +241,11 @@ public class OwnedItem : Singleton<OwnedItem>, com.shephertz.app42.paas.sdk.csha
 	
 	public Construction addOwnedContructionsAtIndex(int index)
 	{
-        CharacterSimpleData mon = new CharacterSimpleData(CarType.CAR1, 1, true, new Vector2(0, 0), 0f);
-        CharacterSimpleData hero = new CharacterSimpleData(901, 1, false, new Vector2(0, 6), 0f);
+        CharacterSimpleData car = new CharacterSimpleData(CarType.CAR1, 1, true, new Vector2(0, 0), 0f);
+        CharacterSimpleData core = new CharacterSimpleData(CharacterType.CORE1, 1, false, new Vector2(0, 6), 0f);
 		
         // The name follows the index, e.g. index 2 gives "Fortress2".
-        Construction construction = new Construction ("Fortress" + index, new CharacterSimpleData[]{mon, hero});
+        Construction construction = new Construction ("Fortress" + index, new CharacterSimpleData[]{car, core});
 		bool repeat = true;
 		
 		// Draws ids from 0 up to Int32.MaxValue - 1 until none match constructionsOwned. Ids in
