@@ -34,14 +34,14 @@ public class SendLog
 	
 	public void error(string msg)
 	{
-		LogService sp = this.sp.BuildLogService();
-		sp.Error (msg, "Error", new CallBack ());
+		LogService logService = this.sp.BuildLogService();
+		logService.Error (msg, "Error", new CallBack ());
 	}
 	
 	public void debug(string msg)
 	{
-		LogService sp = this.sp.BuildLogService();
-		sp.Debug (msg, "Debug", new CallBack ());
+		LogService logService = this.sp.BuildLogService();
+		logService.Debug (msg, "Debug", new CallBack ());
 	}
 	
 	public class CallBack : App42CallBack
