@@ -3,7 +3,7 @@ using System;
 using com.shephertz.app42.paas.sdk.csharp;
 using com.shephertz.app42.paas.sdk.csharp.pushNotification;
 public class PushNotification : MonoBehaviour {
-    private AndroidJavaObject testobj;
+    private AndroidJavaObject app42PushService;
     AndroidJavaObject playerActivityContext = null;
     string CallBackMethod = "Success";
     public const string UnityRegistrationMethod = "StoreDeviceId";
@@ -38,9 +38,9 @@ public class PushNotification : MonoBehaviour {
             {
                 if (jc != null)
                 {
-                    testobj = jc.CallStatic<AndroidJavaObject>("instance", playerActivityContext);
-                    testobj.Call("setProjectNo", args);
-                    testobj.Call("registerForNotification", argsRegistration);
+                    app42PushService = jc.CallStatic<AndroidJavaObject>("instance", playerActivityContext);
+                    app42PushService.Call("setProjectNo", args);
+                    app42PushService.Call("registerForNotification", argsRegistration);
                 }
             }
         }
