@@ -34,13 +34,13 @@ public class SendLog
 	
 	public void error(string msg)
 	{
-		LogService logService = this.sp.BuildLogService();
+		LogService logService = sp.BuildLogService();
 		logService.Error (msg, "Error", new CallBack ());
 	}
 	
 	public void debug(string msg)
 	{
-		LogService logService = this.sp.BuildLogService();
+		LogService logService = sp.BuildLogService();
 		logService.Debug (msg, "Debug", new CallBack ());
 	}
 	
