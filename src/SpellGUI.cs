@@ -16,16 +16,16 @@ public class SpellGUI
 	{
 		switch (heroCharType)
 		{
-		case 501:
+		case CharacterType.HERO1:
 			// Any spellNum other than 1, including 0 or 3, selects the second spell.
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero1_WhiteBall" : "hero1_shield");
-		case 502:
+		case CharacterType.HERO2:
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero2_muscle" : "hero2_jellyShield");
-		case 503:
+		case CharacterType.HERO3:
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero3_riseSpear" : "hero3_yell");
-		case 504:
+		case CharacterType.HERO4:
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero4_bats" : "hero4_heal");
-		case 505:
+		case CharacterType.HERO5:
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero5_UFO" : "hero5_shield");
 		default:
 			return null;
@@ -40,15 +40,15 @@ public class SpellGUI
 	{
 		switch (heroCharType)
 		{
-		case 501:
+		case CharacterType.HERO1:
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero1_WhiteBall_pressed" : "hero1_shield_pressed");
-		case 502:
+		case CharacterType.HERO2:
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero2_muscle_pressed" : "hero2_jellyShield_pressed");
-		case 503:
+		case CharacterType.HERO3:
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero3_riseSpear_pressed" : "hero3_yell_pressed");
-		case 504:
+		case CharacterType.HERO4:
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero4_bats_pressed" : "hero4_heal_pressed");
-		case 505:
+		case CharacterType.HERO5:
 			return this.SPELL_PIC_PREFIX + (spellNum == 1 ? "hero5_UFO_pressed" : "hero5_shield_pressed");
 		default:
 			return null;
