@@ -93,7 +93,7 @@ public class BattleSceneEnd : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 	{
 		switch(buttonId)
 		{
-		case 3332:
+		case WinLossPopup.BUTTON_TICK:
 			// The button is disabled first, so a second tap cannot end the game twice.
 			button.GetComponent<BasicButton>().enabled = false;
 			onGameEnd();

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class WinLossPopup : MonoBehaviour
 {
-	private const int BUTTON_TICK = 3332;
+	public const int BUTTON_TICK = 3332;
 
 	private const int EXP_WIN = 20;
 	private const int EXP_LOSS = 5;
