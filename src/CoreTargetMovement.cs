@@ -43,9 +43,9 @@ public class CoreTargetMovement : MonoBehaviour {
 		playerSide = bb.playerSide;
 		
 		// Needs "Car Container p1/p2" objects, each with a "core(Clone)" child.
-		string carTag = playerSide ? "Car Container p2" : "Car Container p1";
+		string carContainerName = playerSide ? "Car Container p2" : "Car Container p1";
 		
-		coreObj = GameObject.Find (carTag).transform.Find ("core(Clone)").gameObject;
+		coreObj = GameObject.Find (carContainerName).transform.Find ("core(Clone)").gameObject;
 
 		// The heading already points at the core, so the mirroring from setPlayerSide is undone.
 		if (!playerSide) {

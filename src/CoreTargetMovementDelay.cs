@@ -16,9 +16,9 @@ public class CoreTargetMovementDelay : MonoBehaviour {
 		playerSide = bb.playerSide;
 
 		// Side is read only once here, so a later setPlayerSide does not change the target.
-		string carTag = playerSide ? "Car Container p2" : "Car Container p1";
+		string carContainerName = playerSide ? "Car Container p2" : "Car Container p1";
 		
-		coreObj = GameObject.Find (carTag).transform.Find ("core(Clone)").gameObject;
+		coreObj = GameObject.Find (carContainerName).transform.Find ("core(Clone)").gameObject;
 
 
 		StartCoroutine (setCatTarget ());
