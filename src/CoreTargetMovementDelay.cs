@@ -7,7 +7,7 @@ public class CoreTargetMovementDelay : MonoBehaviour {
 	private bool playerSide;
 	private Bullet bb;
 	private bool canTarget;
-	private Vector2 originalVelocityX;
+	private Vector2 driftVelocity;
 	public float targetDelay = 1f;
 
 	void Start () {
@@ -21,14 +21,14 @@ public class CoreTargetMovementDelay : MonoBehaviour {
 		coreObj = GameObject.Find (carContainerName).transform.Find ("core(Clone)").gameObject;
 
 
-		StartCoroutine (setCatTarget ());
+		StartCoroutine (setCanTarget ());
 
 		// Drift velocity before homing starts: one third of the spawn x-speed, sign negated for
 		// right-side shots, with the spawn y-speed kept.
-		originalVelocityX = rigidbody2D.velocity;
-		originalVelocityX.x = originalVelocityX.x / 3f;
+		driftVelocity = rigidbody2D.velocity;
+		driftVelocity.x = driftVelocity.x / 3f;
 		if (!playerSide) { 
-			originalVelocityX.x *= -1;
+			driftVelocity.x *= -1;
 		}
 	}
 
@@ -51,11 +51,11 @@ public class CoreTargetMovementDelay : MonoBehaviour {
 		} else {
 			// Re-applied every physics step until targetDelay passes, overriding bounces and
 			// pushes. After that it steers like CoreTargetMovement.
-			rigidbody2D.velocity = originalVelocityX;
+			rigidbody2D.velocity = driftVelocity;
 		}
 	}
 
-	private IEnumerator setCatTarget() {
+	private IEnumerator setCanTarget() {
 		yield return new WaitForSeconds (targetDelay);
 		canTarget = true;
 	}
