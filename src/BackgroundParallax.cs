@@ -49,20 +49,20 @@ public class BackgroundParallax : MonoBehaviour {
 		
 		// Pan offset: camera x 2 with parallaxScale 0.5 gives -1.
 		float parallaxAtX = -cam.position.x;
-		float parallaxAtY = parallaxAtX * parallaxScale;
+		float parallaxValue = parallaxAtX * parallaxScale;
 		
 		// Zoom ratio of original to current size: zooming from 5 to 4 gives 1.25, and above 1
 		// means zoomed in.
 		float camScale = 1/(selectedCam.orthographicSize/originalCamSize);
 
 		//x
-		setParallaxAtX(leftRock, orginalPosLeftRock, camScale, parallaxAtY, 1);
-		setParallaxAtX(rightRock, orginalPosRightRock, camScale, parallaxAtY, 1);
-		setParallaxAtX(skullHill, orginalPosSkullHill, camScale, parallaxAtY, 2);
+		setParallaxAtX(leftRock, orginalPosLeftRock, camScale, parallaxValue, 1);
+		setParallaxAtX(rightRock, orginalPosRightRock, camScale, parallaxValue, 1);
+		setParallaxAtX(skullHill, orginalPosSkullHill, camScale, parallaxValue, 2);
 
 		//y
-		setParallaxAtY(skullHill, orginalPosSkullHill, camScale, parallaxAtY);
-		setParallaxAtY(bgBehind, orginalPosBgBehind, camScale, parallaxAtY);
+		setParallaxAtY(skullHill, orginalPosSkullHill, camScale, parallaxValue);
+		setParallaxAtY(bgBehind, orginalPosBgBehind, camScale, parallaxValue);
 	}
 
 	private void setParallaxAtX(Transform tt, Vector3 orginalPos, float camScale, float parallaxValue, int i)

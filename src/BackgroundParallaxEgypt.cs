@@ -56,19 +56,19 @@ public class BackgroundParallaxEgypt : MonoBehaviour {
 	void Update ()
 	{
 		float parallaxAtX = -cam.position.x;
-		float parallaxAtY = parallaxAtX * parallaxScale;
+		float parallaxValue = parallaxAtX * parallaxScale;
 		
 		// Zoom ratio of original to current size: from 5 to 4 gives 1.25.
 		float camScale = 1/(selectedCam.orthographicSize/originalCamSize);
 		
 		//x
-		setParallaxAtX(leftTorch, orginalPosLeftTorch, camScale, parallaxAtY, 2.2f);
-		setParallaxAtX(sphinx, orginalPosSphinx, camScale, parallaxAtY, 1.9f);
-		setParallaxAtX(rightTorch, orginalPosRightTorch, camScale, parallaxAtY, 1.6f);
+		setParallaxAtX(leftTorch, orginalPosLeftTorch, camScale, parallaxValue, 2.2f);
+		setParallaxAtX(sphinx, orginalPosSphinx, camScale, parallaxValue, 1.9f);
+		setParallaxAtX(rightTorch, orginalPosRightTorch, camScale, parallaxValue, 1.6f);
 		// The pyramids get a negated zoom term, so zooming shifts them opposite to the torches and
 		// sphinx.
-		setParallaxAtX(leftPyramid, orginalPosLeftPyramid, -camScale, parallaxAtY, 0.5f);
-		setParallaxAtX(rightPyramid, orginalPosRightPyramid, -camScale, parallaxAtY, 1.3f);
+		setParallaxAtX(leftPyramid, orginalPosLeftPyramid, -camScale, parallaxValue, 0.5f);
+		setParallaxAtX(rightPyramid, orginalPosRightPyramid, -camScale, parallaxValue, 1.3f);
 		
 		//y
 		setParallaxAtY(backSand, orginalPosBackSand, camScale * 2, false);

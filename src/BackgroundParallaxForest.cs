@@ -50,21 +50,21 @@ public class BackgroundParallaxForest : MonoBehaviour {
 	void Update ()
 	{
 		float parallaxAtX = -cam.position.x;
-		float parallaxAtY = parallaxAtX * parallaxScale;
+		float parallaxValue = parallaxAtX * parallaxScale;
 		
 		// Zoom ratio of original to current size: from 5 to 4 gives 1.25.
 		float camScale = 1/(selectedCam.orthographicSize/originalCamSize);
 		
 		//x
-		setParallaxAtX(leftTree, orginalPosLeftTree, camScale, parallaxAtY, 5);
-		setParallaxAtX(rightTree, orginalPosRightTree, camScale, parallaxAtY, 3);
-		setParallaxAtX(midTree, orginalPosMidTree, camScale, parallaxAtY, 5);
-		setParallaxAtX(leftShroom, orginalPosLeftShroom, camScale, parallaxAtY, 5);
-		setParallaxAtX(rightShroom, orginalPosRightShroom, camScale, parallaxAtY, 3);
+		setParallaxAtX(leftTree, orginalPosLeftTree, camScale, parallaxValue, 5);
+		setParallaxAtX(rightTree, orginalPosRightTree, camScale, parallaxValue, 3);
+		setParallaxAtX(midTree, orginalPosMidTree, camScale, parallaxValue, 5);
+		setParallaxAtX(leftShroom, orginalPosLeftShroom, camScale, parallaxValue, 5);
+		setParallaxAtX(rightShroom, orginalPosRightShroom, camScale, parallaxValue, 3);
 		
 		//y
-		setParallaxAtY(leftTree, orginalPosLeftTree, camScale, parallaxAtY);
-		setParallaxAtY(rightTree, orginalPosRightTree, camScale, parallaxAtY); 
+		setParallaxAtY(leftTree, orginalPosLeftTree, camScale, parallaxValue);
+		setParallaxAtY(rightTree, orginalPosRightTree, camScale, parallaxValue); 
 	}
 	
 	/// <summary>

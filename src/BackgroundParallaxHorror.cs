@@ -48,15 +48,15 @@ public class BackgroundParallaxHorror : MonoBehaviour {
 	void Update ()
 	{
 		float parallaxAtX = -cam.position.x;
-		float parallaxAtY = parallaxAtX * parallaxScale;
+		float parallaxValue = parallaxAtX * parallaxScale;
 		
 		// Zoom ratio of original to current size: from 5 to 4 gives 1.25.
 		float camScale = 1/(selectedCam.orthographicSize/originalCamSize);
 		
 		//x
-		setParallaxAtX(leftFore1, orginalPosLeftFore1, camScale, parallaxAtY, 2.0f);
-		setParallaxAtX(rightFore1, orginalPosRightFore1, camScale, parallaxAtY, 2.0f);
-		setParallaxAtX(midFore2, orginalPosMidFore2, camScale, parallaxAtY, 1.0f);
+		setParallaxAtX(leftFore1, orginalPosLeftFore1, camScale, parallaxValue, 2.0f);
+		setParallaxAtX(rightFore1, orginalPosRightFore1, camScale, parallaxValue, 2.0f);
+		setParallaxAtX(midFore2, orginalPosMidFore2, camScale, parallaxValue, 1.0f);
 
 		//y
 		setParallaxAtY(back, orginalPosBack, -camScale);

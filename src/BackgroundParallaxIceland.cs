@@ -47,17 +47,17 @@ public class BackgroundParallaxIceland : MonoBehaviour {
 	void Update ()
 	{
 		float parallaxAtX = -cam.position.x;
-		float parallaxAtY = parallaxAtX * parallaxScale;
+		float parallaxValue = parallaxAtX * parallaxScale;
 		
 		// Zoom ratio of original to current size: from 5 to 4 gives 1.25.
 		float camScale = 1/(selectedCam.orthographicSize/originalCamSize);
 
 		//x
-		setParallaxAtX(leftFore1, orginalPosLeftFore1, camScale, parallaxAtY, 3);
+		setParallaxAtX(leftFore1, orginalPosLeftFore1, camScale, parallaxValue, 3);
 		// The fore1 pair moves at three times the fore2 weight, so it reads as nearer.
-		setParallaxAtX(rightFore1, orginalPosRightFore1, camScale, parallaxAtY, 3);
-		setParallaxAtX(leftFore2, orginalPosLeftFore2, camScale, parallaxAtY, 1);
-		setParallaxAtX(rightFore2, orginalPosRightFore2, camScale, parallaxAtY, 1);
+		setParallaxAtX(rightFore1, orginalPosRightFore1, camScale, parallaxValue, 3);
+		setParallaxAtX(leftFore2, orginalPosLeftFore2, camScale, parallaxValue, 1);
+		setParallaxAtX(rightFore2, orginalPosRightFore2, camScale, parallaxValue, 1);
 
 		//y
 		setParallaxAtY(leftFore1, orginalPosLeftFore1, camScale, 3);
