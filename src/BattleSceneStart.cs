@@ -222,7 +222,6 @@ public class BattleSceneStart: MonoBehaviour {
 	private GameObject setBackgroundObject(){
 		string sceneBgResourcePath = BgType.getResourceFileName(bgId);
 		GameObject obj = Resources.Load(sceneBgResourcePath) as GameObject;
-		GameObject newObj = Instantiate(obj, Vector2.zero, Quaternion.identity) as GameObject;
-		return newObj;
+		return Instantiate(obj, Vector2.zero, Quaternion.identity) as GameObject;
 	}
 }

@@ -39,9 +39,7 @@ public class CharacterControl : MonoBehaviour
 	/// </summary>
 	public bool isPointOverlap (Vector2 worldSpacePosition) 
 	{
-		Collider2D parentCollider = this.parentTransform.collider2D;
-		
-		return parentCollider.OverlapPoint(worldSpacePosition);
+		return this.parentTransform.collider2D.OverlapPoint(worldSpacePosition);
 	}
 	
 	public void show(bool show)
