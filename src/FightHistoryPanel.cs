@@ -278,20 +278,20 @@ public class FightHistoryPanel : MonoBehaviour, BasicButton.OnTouchListener {
 			
 			scrollPosY = tempScrollPosY;
 			
-			float movingScrollDelta2 = 0;
+			float newMovingScrollDelta = 0;
 			// The speed then shrinks by 4% of screen height each frame.
-			float f = Screen.height * 0.04f;
+			float slowDownValue = Screen.height * 0.04f;
 			if (movingScrollDelta > 0) {
-				movingScrollDelta2 = movingScrollDelta - f;
+				newMovingScrollDelta = movingScrollDelta - slowDownValue;
 			} else {
-				movingScrollDelta2 = movingScrollDelta - -f;
+				newMovingScrollDelta = movingScrollDelta - -slowDownValue;
 			}
 			
 			// Stops once that subtraction would change the speed's sign.
-			if ((movingScrollDelta2 >= 0 && movingScrollDelta <= 0) || (movingScrollDelta2 <= 0 && movingScrollDelta >= 0)) {
+			if ((newMovingScrollDelta >= 0 && movingScrollDelta <= 0) || (newMovingScrollDelta <= 0 && movingScrollDelta >= 0)) {
 				movingScrollDelta = 0;
 			} else {
-				movingScrollDelta = movingScrollDelta2;
+				movingScrollDelta = newMovingScrollDelta;
 			}
 		}
 	}
