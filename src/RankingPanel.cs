@@ -365,10 +365,10 @@ public class RankingPanel : MonoBehaviour, BasicButton.OnTouchListener {
 		float badgeSizeRatio = 0.8f;
 		// The badge is drawn 80% of the row height tall and 0.7872 of that wide, centred
 		// vertically in the row.
-		float badgeWidth = rowHeight * badgeSizeRatio, badgeHeight = badgeWidth * 0.7872f;
-		float badgePosY = startPos.y + (rowHeight - badgeWidth) * 0.5f;
+		float badgeHeight = rowHeight * badgeSizeRatio, badgeWidth = badgeHeight * 0.7872f;
+		float badgePosY = startPos.y + (rowHeight - badgeHeight) * 0.5f;
 		GUI.DrawTexture(new Rect(startPos.x + tableRect.width * 0.92f, badgePosY,
-		                         badgeHeight, badgeWidth), badgeIcon);
+		                         badgeWidth, badgeHeight), badgeIcon);
 
 		string ptString = points.ToString();
 		GUI.Label(new Rect(startPos.x + tableRect.width, startPos.y, 
