@@ -88,7 +88,7 @@ public class ShopGoldPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicDi
 		_prices = new int[] {25, 50, 250, 500, 1000};
 		_saved = new int[] { 0, 8, 20, 30, 40};
 		
-		updateGemAmountsGUI();
+		updateGoldAmountsGUI();
 		updatePricesGUI();
 		updateSavedGUI();
 		
@@ -130,7 +130,7 @@ public class ShopGoldPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicDi
 	}
 	
 	
-	void updateGemAmountsGUI()
+	void updateGoldAmountsGUI()
 	{
 		// These loops run over the text arrays' lengths. Any text array longer than the five
 		// offers would index past the data arrays.
