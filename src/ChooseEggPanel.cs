@@ -92,13 +92,13 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 		textDescriptions[2].text = LocalizationText.GetText("egg gold des");
 
 		CharacterBuy characterBuy = CharacterBuy.getInstance();
-		textPrices[0].text = characterBuy.getEggPrice(0).ToString();
-		textPrices[1].text = characterBuy.getEggPrice(1).ToString();
-		textPrices[2].text = characterBuy.getEggPrice(2).ToString();
+		textPrices[0].text = characterBuy.getEggPrice(Egg.EGG_TYPE_NORMAL).ToString();
+		textPrices[1].text = characterBuy.getEggPrice(Egg.EGG_TYPE_SIVLER).ToString();
+		textPrices[2].text = characterBuy.getEggPrice(Egg.EGG_TYPE_GOLD).ToString();
 
-		eggs[0].eggType = 0;
-		eggs[1].eggType = 1;
-		eggs[2].eggType = 2;
+		eggs[0].eggType = Egg.EGG_TYPE_NORMAL;
+		eggs[1].eggType = Egg.EGG_TYPE_SIVLER;
+		eggs[2].eggType = Egg.EGG_TYPE_GOLD;
 	}
 
 	void Update () {
@@ -189,7 +189,7 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 		// The normal egg costs gold and the other tiers cost gems. The balance is reduced locally
 		// first and the save runs asynchronously. A failed save is reported by the callback, not
 		// undone.
-		if(egg.eggType == 0)
+		if(egg.eggType == Egg.EGG_TYPE_NORMAL)
 		{
 			if(price <= ownedMoney.gold)
 			{
@@ -367,12 +367,12 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 	int[] getLuckDrawPool(int eggType)
 	{
 		int[] charSet = null;
-		if(eggType == 0)
+		if(eggType == Egg.EGG_TYPE_NORMAL)
 		{
 			// For egg type 0 this returns the field array itself, not a copy.
 			charSet = eggNormalCharacterSet;
 		}
-		else if(eggType == 1)
+		else if(eggType == Egg.EGG_TYPE_SIVLER)
 		{
 			// The silver pool holds the normal set once and the silver set twice, so each silver
 			// character is twice as likely as a normal one. With 11 normal and 19 silver left, the
@@ -382,7 +382,7 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 			eggSilverCharacterSet.CopyTo(charSet, eggNormalCharacterSet.Length);
 			eggSilverCharacterSet.CopyTo(charSet, eggNormalCharacterSet.Length + eggSilverCharacterSet.Length);
 		}
-		else if(eggType == 2)
+		else if(eggType == Egg.EGG_TYPE_GOLD)
 		{
 			// The gold pool holds the silver set once and the gold set twice. With 19 silver and 5
 			// gold left: 19 + 10 = 29 entries, 2/29 for each gold.
