@@ -250,7 +250,7 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 		ownedItem.addNewCharacter(crackedCharacterType, 1);
 		ownedItem.updateToDb(new UpdateOwnedItemCallBack(this));
 
-		GA.API.Design.NewEvent("Buy egg", (float)egg.eggType, (float)Singleton<BasicInfo>.Instance.level, (float)Singleton<GeneralInfo>.Instance.lastUnlockedBgType, (float)OwnedMoney.getInstance().gem);
+		GA.API.Design.NewEvent("Buy egg", egg.eggType, Singleton<BasicInfo>.Instance.level, Singleton<GeneralInfo>.Instance.lastUnlockedBgType, OwnedMoney.getInstance().gem);
 
 	}
 
@@ -507,7 +507,7 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 
 	void showInfoPage(int eggType)
 	{
-		GameObject panel = (GameObject)transform.Find("choose egg panel").gameObject;
+		GameObject panel = transform.Find("choose egg panel").gameObject;
 		panel.SetActive(false);
 		backButton.gameObject.SetActive(true);
 
@@ -566,7 +566,7 @@ public class ChooseEggPanel : MonoBehaviour, BasicButton.OnTouchListener, BasicD
 
 	void showChooseEggPage()
 	{
-		GameObject panel = (GameObject)transform.Find("choose egg panel").gameObject;
+		GameObject panel = transform.Find("choose egg panel").gameObject;
 		panel.SetActive(true);
 		backButton.gameObject.SetActive(false);
 

@@ -253,7 +253,7 @@ namespace Soomla.Store.Example1
 			
 			isBuying = true;
 			// Analytics event that carries the pack index as its value.
-			GA.API.Design.NewEvent("Try shop Gem", (float)packIndex, Singleton<BasicInfo>.Instance.level, Singleton<GeneralInfo>.Instance.lastUnlockedBgType, OwnedMoney.getInstance().gem);
+			GA.API.Design.NewEvent("Try shop Gem", packIndex, Singleton<BasicInfo>.Instance.level, Singleton<GeneralInfo>.Instance.lastUnlockedBgType, OwnedMoney.getInstance().gem);
 		}
 		
 		private void quitPanel() {
