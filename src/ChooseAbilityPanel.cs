@@ -12,12 +12,12 @@ public class ChooseAbilityPanel : MonoBehaviour,BasicButton.OnTouchListener
 	private const string PREF_SELECTED_SPELL2 = "pref selected spell2";
 	private const string PREF_SELECTED_SPELL3 = "pref selected spell3";
 
-	private const int ABILITY_WATER_TORRENT = 1;
-	private const int ABILITY_PEARL_SPRAY = 2;
-	private const int ABILITY_EXTENSION = 3;
-	private const int ABILITY_HEAL_DEFENCE = 4;
-	private const int ABILITY_SOUND_WAVE = 5;
-	private const int ABILITY_BRING_DOWN = 6;
+	private const int ABILITY_METEOR_SHOWER = 1;
+	private const int ABILITY_SNOW_BLOWING = 2;
+	private const int ABILITY_CUPID = 3;
+	private const int ABILITY_GOLD_FISH = 4;
+	private const int ABILITY_GOLDEN_WALL = 5;
+	private const int ABILITY_HEAL_CORE = 6;
 
 	private const int BUTTON_SELECTED_SPELL_1 = 121;
 	private const int BUTTON_SELECTED_SPELL_2 = 122;
@@ -78,14 +78,14 @@ public class ChooseAbilityPanel : MonoBehaviour,BasicButton.OnTouchListener
 		// PlayerPrefs returns 0 for a missing key and spell ids start at 1. So if any slot is
 		// unset, all three reset to the defaults.
 		if (selectedSpells [0] == 0 || selectedSpells [1] == 0 || selectedSpells [2] == 0) {
-			selectedSpells [0] = ABILITY_WATER_TORRENT;
-			selectedSpells [1] = ABILITY_PEARL_SPRAY;
-			selectedSpells [2] = ABILITY_EXTENSION;
+			selectedSpells [0] = ABILITY_METEOR_SHOWER;
+			selectedSpells [1] = ABILITY_SNOW_BLOWING;
+			selectedSpells [2] = ABILITY_CUPID;
 		}
 		refreshSelectedSpellIcons ();
 		refreshDisableButtonMask ();
 		
-		changeDescription (ABILITY_WATER_TORRENT);
+		changeDescription (ABILITY_METEOR_SHOWER);
 	}
 	
 	private void refreshSelectedSpellBgs ()
@@ -134,22 +134,22 @@ public class ChooseAbilityPanel : MonoBehaviour,BasicButton.OnTouchListener
 	/// </summary>
 	private void showDisableMask(int abilityType){
 		switch(abilityType){
-		case ABILITY_WATER_TORRENT:
+		case ABILITY_METEOR_SHOWER:
 			disableButtonMasks[0].SetActive(true);
 			break;
-		case ABILITY_PEARL_SPRAY:
+		case ABILITY_SNOW_BLOWING:
 			disableButtonMasks[1].SetActive(true);
 			break;
-		case ABILITY_EXTENSION:
+		case ABILITY_CUPID:
 			disableButtonMasks[2].SetActive(true);
 			break;
-		case ABILITY_HEAL_DEFENCE:
+		case ABILITY_GOLD_FISH:
 			disableButtonMasks[3].SetActive(true);
 			break;
-		case ABILITY_SOUND_WAVE:
+		case ABILITY_GOLDEN_WALL:
 			disableButtonMasks[4].SetActive(true);
 			break;
-		case ABILITY_BRING_DOWN:
+		case ABILITY_HEAL_CORE:
 			disableButtonMasks[5].SetActive(true);
 			break;
 		}
@@ -227,17 +227,17 @@ public class ChooseAbilityPanel : MonoBehaviour,BasicButton.OnTouchListener
 	private void changeDescription(int abilityType){
 		AbilityData abilityData = new AbilityData();
 		switch(abilityType){
-		case ABILITY_WATER_TORRENT: descriptionText.text = abilityData.getDescription(ABILITY_WATER_TORRENT);
+		case ABILITY_METEOR_SHOWER: descriptionText.text = abilityData.getDescription(ABILITY_METEOR_SHOWER);
 			break;
-		case ABILITY_PEARL_SPRAY: descriptionText.text = abilityData.getDescription(ABILITY_PEARL_SPRAY);
+		case ABILITY_SNOW_BLOWING: descriptionText.text = abilityData.getDescription(ABILITY_SNOW_BLOWING);
 			break;
-		case ABILITY_EXTENSION: descriptionText.text = abilityData.getDescription(ABILITY_EXTENSION);
+		case ABILITY_CUPID: descriptionText.text = abilityData.getDescription(ABILITY_CUPID);
 			break;
-		case ABILITY_HEAL_DEFENCE: descriptionText.text = abilityData.getDescription(ABILITY_HEAL_DEFENCE);
+		case ABILITY_GOLD_FISH: descriptionText.text = abilityData.getDescription(ABILITY_GOLD_FISH);
 			break;
-		case ABILITY_SOUND_WAVE: descriptionText.text = abilityData.getDescription(ABILITY_SOUND_WAVE);
+		case ABILITY_GOLDEN_WALL: descriptionText.text = abilityData.getDescription(ABILITY_GOLDEN_WALL);
 			break;
-		case ABILITY_BRING_DOWN: descriptionText.text = abilityData.getDescription(ABILITY_BRING_DOWN);
+		case ABILITY_HEAL_CORE: descriptionText.text = abilityData.getDescription(ABILITY_HEAL_CORE);
 			break;
 		}
 	}
@@ -248,8 +248,8 @@ public class ChooseAbilityPanel : MonoBehaviour,BasicButton.OnTouchListener
 	{
 		switch(buttonId){
 		case BUTTON_SPELL_1:
-			changeDescription(ABILITY_WATER_TORRENT);
-			int placeFound1 = isSpellSelected (ABILITY_WATER_TORRENT);
+			changeDescription(ABILITY_METEOR_SHOWER);
+			int placeFound1 = isSpellSelected (ABILITY_METEOR_SHOWER);
 			// A spell already in a slot is never added twice. Its slot only zooms, and the early
 			// return skips the sound below.
 			if (placeFound1 != -1) {
@@ -257,56 +257,56 @@ public class ChooseAbilityPanel : MonoBehaviour,BasicButton.OnTouchListener
 				return;
 			} else {
 				// Replaces the highlighted slot, which is the first one until a slot is touched.
-				selectedSpells [currentHighlightedSpellIndex] = ABILITY_WATER_TORRENT;
+				selectedSpells [currentHighlightedSpellIndex] = ABILITY_METEOR_SHOWER;
 				refreshSelectedSpellIcons ();
 				refreshDisableButtonMask();
 			}
 			break;
 		case BUTTON_SPELL_2:
 
-			changeDescription(ABILITY_PEARL_SPRAY);
-			int placeFound2 = isSpellSelected (ABILITY_PEARL_SPRAY);
+			changeDescription(ABILITY_SNOW_BLOWING);
+			int placeFound2 = isSpellSelected (ABILITY_SNOW_BLOWING);
 			if (placeFound2 != -1) {
 				zoomSelectedSpellBg (placeFound2);
 				return;
 			} else {
-				selectedSpells [currentHighlightedSpellIndex] = ABILITY_PEARL_SPRAY;
+				selectedSpells [currentHighlightedSpellIndex] = ABILITY_SNOW_BLOWING;
 				refreshSelectedSpellIcons ();
 				refreshDisableButtonMask();
 			}
 			break;
 		case BUTTON_SPELL_3:
-			changeDescription(ABILITY_EXTENSION);
-			int placeFound3 = isSpellSelected (ABILITY_EXTENSION);
+			changeDescription(ABILITY_CUPID);
+			int placeFound3 = isSpellSelected (ABILITY_CUPID);
 			if (placeFound3 != -1) {
 				zoomSelectedSpellBg (placeFound3);
 				return;
 			} else {
-				selectedSpells [currentHighlightedSpellIndex] = ABILITY_EXTENSION;
+				selectedSpells [currentHighlightedSpellIndex] = ABILITY_CUPID;
 				refreshSelectedSpellIcons ();
 				refreshDisableButtonMask();
 			}
 			break;
 		case BUTTON_SPELL_4:
-			changeDescription(ABILITY_HEAL_DEFENCE);
-			int placeFound4 = isSpellSelected (ABILITY_HEAL_DEFENCE);
+			changeDescription(ABILITY_GOLD_FISH);
+			int placeFound4 = isSpellSelected (ABILITY_GOLD_FISH);
 			if (placeFound4 != -1) {
 				zoomSelectedSpellBg (placeFound4);
 				return;
 			} else {
-				selectedSpells [currentHighlightedSpellIndex] = ABILITY_HEAL_DEFENCE;
+				selectedSpells [currentHighlightedSpellIndex] = ABILITY_GOLD_FISH;
 				refreshSelectedSpellIcons ();
 				refreshDisableButtonMask();
 			}
 			break;
 		case BUTTON_SPELL_5:
-			changeDescription(ABILITY_SOUND_WAVE);
-			int placeFound5 = isSpellSelected (ABILITY_SOUND_WAVE);
+			changeDescription(ABILITY_GOLDEN_WALL);
+			int placeFound5 = isSpellSelected (ABILITY_GOLDEN_WALL);
 			if (placeFound5 != -1) {
 				zoomSelectedSpellBg (placeFound5);
 				return;
 			} else {
-				selectedSpells [currentHighlightedSpellIndex] = ABILITY_SOUND_WAVE;
+				selectedSpells [currentHighlightedSpellIndex] = ABILITY_GOLDEN_WALL;
 				refreshSelectedSpellIcons ();
 				refreshDisableButtonMask();
 			}
