@@ -49,11 +49,11 @@ public class CharacterBuy
 	{
 		switch (eggType)
 		{
-		case 0:
+		case Egg.EGG_TYPE_NORMAL:
 			return 500;
-		case 1:
+		case Egg.EGG_TYPE_SIVLER:
 			return 8;
-		case 2:
+		case Egg.EGG_TYPE_GOLD:
 			return 18;
 		default:
 			return 0;
