@@ -55,7 +55,7 @@ public class EnergyFiller : MonoBehaviour {
 	public int estimateTimeToFillAllEnergy () {
 		// The +1 rounds an odd shortage up. For example, energy 15 gives (5 + 1) / 2 = 3 fills,
 		// which is 1800 s. Energy 20 gives 0.
-		int energyShortage = 20 - OwnedMoney.getInstance ().energy;
+		int energyShortage = OwnedMoney.MAX_ENERGY - OwnedMoney.getInstance ().energy;
 		energyShortage ++;
 		energyShortage /= FILL_AMT;
 		
@@ -144,8 +144,8 @@ public class EnergyFiller : MonoBehaviour {
 			caller.countTime = residualCountOfflineTime + caller.ownedMoney.lastEnergyCountTime;
 			
 			OwnedMoney ownedMoney = OwnedMoney.getInstance();
-			if (restoreEnergyAmt > 0 && ownedMoney.energy < 20) {
-				ownedMoney.energy = Mathf.Max(0, Mathf.Min(ownedMoney.energy + restoreEnergyAmt, 20));
+			if (restoreEnergyAmt > 0 && ownedMoney.energy < OwnedMoney.MAX_ENERGY) {
+				ownedMoney.energy = Mathf.Max(0, Mathf.Min(ownedMoney.energy + restoreEnergyAmt, OwnedMoney.MAX_ENERGY));
 				ownedMoney.updateToDb(new UpdateMoneyResultCallBack (0));
 
 				//if in island scene, update topBar
@@ -178,8 +178,8 @@ public class EnergyFiller : MonoBehaviour {
 		if (countTime >= FILL_PER_DURATION_SEC) {
 			countTime = this.ownedMoney.lastEnergyCountTime = 0;
 			OwnedMoney ownedMoney = OwnedMoney.getInstance();
-			if (ownedMoney.energy < 20) {
-				ownedMoney.energy = Mathf.Max(0, Mathf.Min(ownedMoney.energy + FILL_AMT, 20));
+			if (ownedMoney.energy < OwnedMoney.MAX_ENERGY) {
+				ownedMoney.energy = Mathf.Max(0, Mathf.Min(ownedMoney.energy + FILL_AMT, OwnedMoney.MAX_ENERGY));
 
 				ownedMoney.updateToDb(new UpdateMoneyResultCallBack (0));
 

@@ -240,8 +240,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		UITopBarController barController = (GameObject.Find("UI Top").GetComponent(typeof(UITopBarController))) as UITopBarController;
 		barController.setGold(ownedMoney.gold);
 		barController.setGem(ownedMoney.gem);
-		// The cap of 20 also appears in onBarClicked and in the refill; keep all three the same.
-		barController.setEnergy(ownedMoney.energy, 20);
+		barController.setEnergy(ownedMoney.energy, OwnedMoney.MAX_ENERGY);
 	}
 	
 	private void setLevelBar()
@@ -450,7 +449,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 			// This price must match the cost charged in onDialogButtonClicked.
 			int energyFillCost = 3;
 			// If energy is already full, nothing opens.
-			if(ownedMoney.energy >= 20)
+			if(ownedMoney.energy >= OwnedMoney.MAX_ENERGY)
 			{
 				break;
 			}
@@ -528,7 +527,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 				restoredGem = ownedMoney.gem;
 				restoredEnergy = ownedMoney.energy;
 				ownedMoney.gem -= cost;
-				ownedMoney.energy = 20;
+				ownedMoney.energy = OwnedMoney.MAX_ENERGY;
 				
 				// The loading toast and hasDialog block input until onResult runs, so they come
 				// before the save, whose answer may come at once.
