@@ -322,13 +322,13 @@ public class ChooseConstructionPage : MonoBehaviour, BasicButton.OnTouchListener
 			break;
 		case 2:	//plus
 			// max construction limit <-------------
-			if (Singleton<OwnedItem>.Instance.constructionsOwned.Count >= 15) {
+			if (Singleton<OwnedItem>.Instance.constructionsOwned.Count >= OwnedItem.MAX_CONSTRUCTION_NUMBER) {
 				GameObject obj = (GameObject) Resources.Load("GUI/BasicDialog");
 				GameObject gui = (GameObject) Instantiate(obj);
 				BasicDialog BasicDialog = gui.GetComponent<BasicDialog>();
 				BasicDialog.dialogId = DIALOG_ID_CLOSE_DIALOG;
 
-				BasicDialog.startSingleButtonDialogWithText(LocalizationText.GetText("building reach max1") + 15 + LocalizationText.GetText("building reach max2"), this);
+				BasicDialog.startSingleButtonDialogWithText(LocalizationText.GetText("building reach max1") + OwnedItem.MAX_CONSTRUCTION_NUMBER + LocalizationText.GetText("building reach max2"), this);
 			} else {
 				// The new slot is inserted at the selected index, or at 0 when nothing is
 				// selected. It is then read back from ownedConstructions at that index.

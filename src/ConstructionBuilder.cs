@@ -49,7 +49,7 @@ public class ConstructionBuilder : MonoBehaviour
 		// A car left over from an earlier build is still destroyed here, but it is absent from the
 		// new lists, so only Destroy runs.
 		GameObject ret = replaceCar(defaultCar);
-		putCore(901, new Vector2(0, coreDefaultY), 0);
+		putCore(CharacterType.CORE1, new Vector2(0, coreDefaultY), 0);
 		return ret;
     }
 
@@ -119,7 +119,7 @@ public class ConstructionBuilder : MonoBehaviour
         GameObject obj = null;
         if (CharacterData.isCore(characterType))
         {
-            obj = putCore(901, carContainer.transform.InverseTransformPoint(location), rotationZ);
+            obj = putCore(CharacterType.CORE1, carContainer.transform.InverseTransformPoint(location), rotationZ);
         }
         else
         {
@@ -172,7 +172,7 @@ public class ConstructionBuilder : MonoBehaviour
         GameObject obj = null;
         if (CharacterData.isCore(characterType))
         {
-            obj = putCore(901, locationLocal, rotationZ);
+            obj = putCore(CharacterType.CORE1, locationLocal, rotationZ);
                     }
         else
         {

@@ -50,11 +50,11 @@ public class ConstructionPageStart : MonoBehaviour, TopBarClick.TopBarListener
 		if (constructionGUI.hasDialog) {
 			return;
 		}
-		if (barType != 3) {
+		if (barType != TopBarClick.BAR_MASS) {
 			Singleton<LoadAudio>.Instance.load ();
 		}
 		switch (barType) {
-		case 0:
+		case TopBarClick.BAR_GEM:
 			GameObject gObj = Instantiate (buyGemPanel) as GameObject;
 			constructionGUI.hasDialog = true;
 			// Clears this frame's input so the opening click is not read again.
@@ -64,7 +64,7 @@ public class ConstructionPageStart : MonoBehaviour, TopBarClick.TopBarListener
 			shopGemPanel.setDialogFalseDelegate = setDialogToFalse;
 			gObj.transform.localScale = new Vector3 (1.5f, 1.5f, 1f);
 			break;
-		case 1:
+		case TopBarClick.BAR_GOLD:
 			GameObject gObjShop = Instantiate (buyGoldPanel) as GameObject;
 			constructionGUI.hasDialog = true;
 			Input.ResetInputAxes ();
@@ -72,7 +72,7 @@ public class ConstructionPageStart : MonoBehaviour, TopBarClick.TopBarListener
 			shopGoldPanel.setDialogFalseDelegate = setDialogToFalse;
 			shopGoldPanel.transform.localScale = new Vector3 (1.5f, 1.5f, 1f);
 			break;
-		case 2:
+		case TopBarClick.BAR_ENERGY:
 			// Type 2 only blocks further clicks and opens nothing here.
 			constructionGUI.hasDialog = true;
 			break;

@@ -122,7 +122,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		setTopBarValues();
 		setLevelBar();
 		
-		if(currentBgIndex >= 3)
+		if(currentBgIndex >= Const.ISLAND_NUM)
 		{
 			disableIsland();
 		}
@@ -267,7 +267,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		GameObject islandPrefab = Resources.Load(BgType.getIslandResourceFileName(bgType)) as GameObject;
 		currentIsland = Instantiate(islandPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 		
-		if(currentBgIndex >= 3)
+		if(currentBgIndex >= Const.ISLAND_NUM)
 		{
 			disableIsland();
 		}
@@ -429,7 +429,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		}
 		switch(barType)
 		{
-		case 0://gem
+		case TopBarClick.BAR_GEM:
 			GameObject dialog1 = Instantiate(buyGemPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
@@ -437,14 +437,14 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 			// The shop panels get this callback so that closing them unblocks the map.
 			shopGem.setDialogFalseDelegate = this.setDialogToFalse;
 			break;
-		case 1://gold
+		case TopBarClick.BAR_GOLD:
 			GameObject dialog2 = Instantiate(buyGoldPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
 			ShopGoldPanel shop = dialog2.GetComponent<ShopGoldPanel>();
 			shop.setDialogFalseDelegate = this.setDialogToFalse;
 			break;
-		case 2://energy
+		case TopBarClick.BAR_ENERGY:
 			OwnedMoney ownedMoney = OwnedMoney.getInstance();
 			// This price must match the cost charged in onDialogButtonClicked.
 			int energyFillCost = 3;
