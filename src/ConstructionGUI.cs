@@ -209,10 +209,10 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
         cBuilder.startWithCarContainer(carContainer);
 
         // get data passed from previous page
-        PassDataToConstructionGUI tmpPager = GameObject.Find("_Pass DataToConstruction").GetComponent<PassDataToConstructionGUI>();
-        if (tmpPager.passingConstruction != null)
+        PassDataToConstructionGUI passData = GameObject.Find("_Pass DataToConstruction").GetComponent<PassDataToConstructionGUI>();
+        if (passData.passingConstruction != null)
         {
-            setStartingCharacterData(tmpPager.passingConstruction);
+            setStartingCharacterData(passData.passingConstruction);
         }
     }
     #endregion unity methods
@@ -328,17 +328,17 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
     {
         int massOfChar = 0;
 
-        int characterMassAmount = 0;
+        int placedCount = 0;
         List<CharacterData> characters = cBuilder.mCharacterDatas;
         foreach (CharacterData tmpCdata in characters) // for each character
         {
             if (tmpCdata.characterType == charType)
-                characterMassAmount++;
+                placedCount++;
         }
 
         CharacterData blueprintCData = charDataDb.getCharacterData(charType, 0); // to get actual mass
         float oneCharMass = blueprintCData.mass;
-        massOfChar = (int)(oneCharMass + Algorithm.getCharExtraMass(oneCharMass, characterMassAmount));
+        massOfChar = (int)(oneCharMass + Algorithm.getCharExtraMass(oneCharMass, placedCount));
 
         return massOfChar;
     }
@@ -366,18 +366,18 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
 
         // refresh value
         int massOfChar = 0;
-        int characterMassAmount = 0;
+        int placedCount = 0;
         List<CharacterData> characters = cBuilder.mCharacterDatas;
         foreach (CharacterData tmpCdata in characters) // for each character
         {
             if (tmpCdata.characterType == selectedCharacterType)
-                characterMassAmount++;
+                placedCount++;
         }
         CharacterData blueprintCData = charDataDb.getCharacterData(selectedCharacterType, 0); // to get actual mass
         float oneCharMass = blueprintCData.mass;
-        massOfChar = (int)(oneCharMass + Algorithm.getCharExtraMass(oneCharMass, characterMassAmount));
+        massOfChar = (int)(oneCharMass + Algorithm.getCharExtraMass(oneCharMass, placedCount));
 
-        selectedCharUsedNumber = characterMassAmount;
+        selectedCharUsedNumber = placedCount;
         massOfSelectedCharNeeded = massOfChar;
     }
 
@@ -436,10 +436,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                     // Fling speed in pixels per second. It is kept only above 40% of the screen
                     // height per second. For example, on a 1000 px screen a fling needs more than
                     // 400 px/s.
-                    float precentOfMove = Input.touches[0].deltaPosition.y / Input.touches[0].deltaTime;
-
-
-                    movingScrollDelta = precentOfMove * 1f;
+                    movingScrollDelta = Input.touches[0].deltaPosition.y / Input.touches[0].deltaTime;
                     if (Mathf.Abs(movingScrollDelta) <= Screen.height * 0.4F)
                     {
                         movingScrollDelta = 0F;
@@ -507,8 +504,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                     // region, and that touch also advances the step.
                     if (isTutorialMode)
                     {
-                        bool canTouch = TutorialCanTouch(touch.position);
-                        if (!canTouch) return;
+                        if (!TutorialCanTouch(touch.position)) return;
                     }
 
                     {
@@ -590,8 +586,8 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
                                 Vector2 delPos = touch.deltaPosition;
                                 // Horizontal and vertical drag both turn the piece at 0.5° per
                                 // pixel. For example, 20 px right and 10 px up add 15°.
-                                float precentOfMove = delPos.y + delPos.x;
-                                float tmpZRotDeg = cData.rotationZ + precentOfMove * 0.5F;
+                                float dragDistance = delPos.y + delPos.x;
+                                float tmpZRotDeg = cData.rotationZ + dragDistance * 0.5F;
                                 cBuilder.setCharacterRotation(focusingCharObj, tmpZRotDeg);
 
                                 if (isTutorialMode)
@@ -651,7 +647,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
         }
         else // confirm current edition: position, rotation.
         {
-            cBuilder.setCharacterPosition(focusingCharObj, (Vector2)focusingCharObj.transform.position);
+            cBuilder.setCharacterPosition(focusingCharObj, focusingCharObj.transform.position);
             cBuilder.setCharacterRotation(focusingCharObj, focusingCharObj.transform.rotation.eulerAngles.z);
         }
 
@@ -749,7 +745,7 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
         hasDialog = true;
 
         // pass data
-        PassDataToConstructionGUI tmpGUI = GameObject.Find("_Pass DataToConstruction").GetComponent<PassDataToConstructionGUI>();
+        PassDataToConstructionGUI passData = GameObject.Find("_Pass DataToConstruction").GetComponent<PassDataToConstructionGUI>();
         List<CharacterData> characters = cBuilder.mCharacterDatas; 
         CharacterSimpleData[] charSimpleDatas = new CharacterSimpleData[characters.Count];
         for (int i = 0; i < characters.Count; i++)
@@ -760,11 +756,11 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
             charSimpleDatas[i] = new CharacterSimpleData(cData.characterType, Singleton<OwnedItem>.Instance.getLevelOfOwnedCharacter(cData.characterType), CharacterData.isCar(cData.characterType), cData.position, cData.rotationZ);
         }
         // Name and id must be read from passingConstruction before it is cleared below.
-        Singleton<OwnedItem>.Instance.constructionsOwned[tmpGUI.indexOfOwnedConstructions] = new Construction(tmpGUI.passingConstruction.constructionName, charSimpleDatas);
-        Singleton<OwnedItem>.Instance.constructionsOwned[tmpGUI.indexOfOwnedConstructions].id = tmpGUI.passingConstruction.id;
+        Singleton<OwnedItem>.Instance.constructionsOwned[passData.indexOfOwnedConstructions] = new Construction(passData.passingConstruction.constructionName, charSimpleDatas);
+        Singleton<OwnedItem>.Instance.constructionsOwned[passData.indexOfOwnedConstructions].id = passData.passingConstruction.id;
 
         // to avoid being passed next time
-        tmpGUI.passingConstruction = null;
+        passData.passingConstruction = null;
 
         constructionPageQuit.updateDbAndQuit();
     }
@@ -1003,8 +999,8 @@ public class ConstructionGUI : MonoBehaviour, DialogCharacterInfo.EventCallBack
         // out of the drawn size.
         itemSize = (panelWidth-mainContentLeftSpace*2) * 0.5F;
         float visibleRectWidth;
-        int charPlaying = (currentChar.Length % 2 == 0) ? currentChar.Length : currentChar.Length+1;
-        visibleRectWidth = itemSize * (charPlaying) * 0.5F;
+        int evenItemCount = (currentChar.Length % 2 == 0) ? currentChar.Length : currentChar.Length+1;
+        visibleRectWidth = itemSize * (evenItemCount) * 0.5F;
         float scrollLeftMargin = 0;
         float scrollPosTop = (currentTab == 0) ? scrollPosAttack : (currentTab == 1) ? scrollPosDefense : (currentTab == 2) ? scrollPosHero : scrollPosCar;
 
@@ -1221,8 +1217,8 @@ refreshSelectedCharacterMassAtTop();
 
     private void loadToast(string msg, float toastDuration)
     {
-        GameObject toastPrefab = (GameObject)Instantiate(Resources.Load("GUI/Basic Toast"));
-        BasicToast toastScript = toastPrefab.GetComponent<BasicToast>();
+        GameObject toastObj = (GameObject)Instantiate(Resources.Load("GUI/Basic Toast"));
+        BasicToast toastScript = toastObj.GetComponent<BasicToast>();
         toastScript.setMsg(msg).setSize(new Vector2(400, 250)).setDuration(toastDuration).commit();
         // Touch stays disabled for the same time the toast is shown.
         StartCoroutine(disableTouchWithinDuration(toastDuration));
@@ -1285,8 +1281,8 @@ refreshSelectedCharacterMassAtTop();
     {
         string path = "GUI/Info-and-level-popup";
             
-        GameObject infoPrefab = (GameObject)Instantiate(Resources.Load(path), Vector3.zero, Quaternion.identity);
-        DialogCharacterInfo infoPopup = infoPrefab.GetComponent<DialogCharacterInfo>();
+        GameObject infoDialogObj = (GameObject)Instantiate(Resources.Load(path), Vector3.zero, Quaternion.identity);
+        DialogCharacterInfo infoPopup = infoDialogObj.GetComponent<DialogCharacterInfo>();
         infoPopup.setCallBack(this);
         infoPopup.setDb(charDataDb, charDecriptionDb);
         if (isInfoDialog)
