@@ -64,7 +64,7 @@ public class AssignRealManToFightPoint :App42CallBack {
 				numberOfRealManOccupyingFightPoint += 1;
 		}
 
-		float realManFightPointRatio = (float)numberOfRealManOccupyingFightPoint / (float)numberOfOccupyFightPoint;
+		float realManFightPointRatio = (float)numberOfRealManOccupyingFightPoint / numberOfOccupyFightPoint;
 		// Example: 20 occupied points, 1 real player and randomRatio 0.15 give a ratio of 0.05,
 		// which is below it. Then num = (int)3.0 - 1 = 2, and Random.Range(1, 3) returns 1 or 2. The
 		// int Range excludes its upper bound, hence the + 1: at most 3 are assigned.
@@ -78,8 +78,7 @@ public class AssignRealManToFightPoint :App42CallBack {
 			if (chanceCheck) {
 				int num = (int)(randomRatio * numberOfOccupyFightPoint) - numberOfRealManOccupyingFightPoint;
 				if(num > 0){
-					int result = UnityEngine.Random.Range(1, Mathf.Min(MAX_REAL_MAN_CAN_ASSIGN,num) + 1);
-					return result;
+					return UnityEngine.Random.Range(1, Mathf.Min(MAX_REAL_MAN_CAN_ASSIGN,num) + 1);
 				}
 			}
 		}

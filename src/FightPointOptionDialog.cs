@@ -171,8 +171,8 @@ public class FightPointOptionDialog : MonoBehaviour, BasicButton.OnTouchListener
 			closeWithAnimation();
 		}
 		
-		IslandGM objLogic = GameObject.FindObjectOfType<IslandGM>();
-		objLogic.hasDialog = false;
+		IslandGM islandGM = GameObject.FindObjectOfType<IslandGM>();
+		islandGM.hasDialog = false;
 	}
 
 	/// <summary>
@@ -225,8 +225,8 @@ public class FightPointOptionDialog : MonoBehaviour, BasicButton.OnTouchListener
 			
 			battleSceneGetData.fightPointState = fightPointState;
 
-			IslandGM objLogic = GameObject.FindObjectOfType<IslandGM>();
-			objLogic.openChooseContructionPanel(true, false);
+			IslandGM islandGM = GameObject.FindObjectOfType<IslandGM>();
+			islandGM.openChooseContructionPanel(true, false);
 
 			break;
 		case 22:

@@ -187,7 +187,6 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		float margin = 0.3f;
 		
 		Vector3 v = Camera.main.ViewportToWorldPoint(Vector3.zero);
-		v = v;
 		v.x = Mathf.Abs(v.x);
 		v.y = Mathf.Abs(v.y);
 		
@@ -252,7 +251,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		UserLevelCalculate cal = new UserLevelCalculate();
 		int exp2LevelUp = cal.expToUpALv(basicInfo.level);
 		// Fraction of the current level completed. Example: 30 exp of 120 needed gives 0.25.
-		float barPercent = (float)basicInfo.exp / (float)exp2LevelUp;
+		float barPercent = (float)basicInfo.exp / exp2LevelUp;
 		userLevelBar.setBarPercent(barPercent);
 	}
 	
@@ -357,12 +356,12 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 			Input.ResetInputAxes();
 		break;
 		case BUTTON_ACHIEVEMENT:
-			GameObject dialog4 = Instantiate(achievementPanel) as GameObject;
+			GameObject achievementDialog = Instantiate(achievementPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
 		break;
 		case BUTTON_SETTING:
-			GameObject dialog6 = Instantiate(settingPanel) as GameObject;
+			GameObject settingDialog = Instantiate(settingPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
 		break;
@@ -430,18 +429,18 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		switch(barType)
 		{
 		case TopBarClick.BAR_GEM:
-			GameObject dialog1 = Instantiate(buyGemPanel) as GameObject;
+			GameObject gemDialog = Instantiate(buyGemPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
-			Soomla.Store.Example1.ShopGemPanel shopGem = dialog1.GetComponent<Soomla.Store.Example1.ShopGemPanel>();
+			Soomla.Store.Example1.ShopGemPanel shopGem = gemDialog.GetComponent<Soomla.Store.Example1.ShopGemPanel>();
 			// The shop panels get this callback so that closing them unblocks the map.
 			shopGem.setDialogFalseDelegate = this.setDialogToFalse;
 			break;
 		case TopBarClick.BAR_GOLD:
-			GameObject dialog2 = Instantiate(buyGoldPanel) as GameObject;
+			GameObject goldDialog = Instantiate(buyGoldPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
-			ShopGoldPanel shop = dialog2.GetComponent<ShopGoldPanel>();
+			ShopGoldPanel shop = goldDialog.GetComponent<ShopGoldPanel>();
 			shop.setDialogFalseDelegate = this.setDialogToFalse;
 			break;
 		case TopBarClick.BAR_ENERGY:
@@ -514,9 +513,9 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 			if(ownedMoney.gem < cost)
 			{
 				//do not have enough gem dialog
-				GameObject dialogPrefab1 = Resources.Load("GUI/BasicDialog") as GameObject;
-				GameObject basicDialogObject1 = Instantiate(dialogPrefab1) as GameObject;
-				BasicDialog dialogScript = basicDialogObject1.GetComponent<BasicDialog>();
+				GameObject dialogPrefab = Resources.Load("GUI/BasicDialog") as GameObject;
+				GameObject basicDialogObject = Instantiate(dialogPrefab) as GameObject;
+				BasicDialog dialogScript = basicDialogObject.GetComponent<BasicDialog>();
 				dialogScript.dialogId = DIALOG_ID_CLOSE_ENERGY_FILL_DIALOG;
 				dialogScript.startSingleButtonDialogWithText(LocalizationText.GetText("not enough gem"), this, null);
 			}

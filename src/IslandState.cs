@@ -188,11 +188,11 @@ public class IslandState : MonoBehaviour, BasicButton.OnTouchListener
 			}
 		}
 		
-		BasicButton b2 = fightPointBoss.gameObject.AddComponent(typeof(BasicButton)) as BasicButton;
+		BasicButton bossButton = fightPointBoss.gameObject.AddComponent(typeof(BasicButton)) as BasicButton;
 		// The boss id is fightPoints.Length, which is what onTouchUp tests for.
-		b2.id = fightPoints.Length;
-		b2.listener = this;
-		b2.manuallyResetInputAxes = true;
+		bossButton.id = fightPoints.Length;
+		bossButton.listener = this;
+		bossButton.manuallyResetInputAxes = true;
 	}
 	
 	/// <summary>
@@ -263,8 +263,7 @@ public class IslandState : MonoBehaviour, BasicButton.OnTouchListener
 			//make fightPointState to be pass
 			int fightPointId = bgType*1000 + buttonId;
 			FightPointState.RealMan realMan = null;
-			int winTimes = cp.winNumber;
-			FightPointState fightPointState = new FightPointState(fightPointId, winTimes, isAI, realMan);
+			FightPointState fightPointState = new FightPointState(fightPointId, cp.winNumber, isAI, realMan);
 			opDialog.fightPointState = fightPointState;
 			
 			opDialog.popUpWithAnimation(button.transform.position);
@@ -288,8 +287,8 @@ public class IslandState : MonoBehaviour, BasicButton.OnTouchListener
 			pvpAttack.fightPointState = fightPointState;
 			pvpAttack.fightPoint = cp;
 			
-			GameObject gmObj = GameObject.Find("_Pass Data To Battle Scene");
-			BattleSceneGetData btGetData = gmObj.GetComponent(typeof(BattleSceneGetData)) as BattleSceneGetData;
+			GameObject passDataObj = GameObject.Find("_Pass Data To Battle Scene");
+			BattleSceneGetData btGetData = passDataObj.GetComponent(typeof(BattleSceneGetData)) as BattleSceneGetData;
 			btGetData.isPvPFromFightPoint = true;
 			btGetData.fightPointState = fightPointState;
 		}
