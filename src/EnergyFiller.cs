@@ -59,8 +59,7 @@ public class EnergyFiller : MonoBehaviour {
 		energyShortage ++;
 		energyShortage /= FILL_AMT;
 		
-		int estimatedTime = FILL_PER_DURATION_SEC * energyShortage;
-		return estimatedTime;
+		return FILL_PER_DURATION_SEC * energyShortage;
 	}
 
 	class GetLastUpdateTimeCallBack : App42CallBack {
@@ -74,10 +73,10 @@ public class EnergyFiller : MonoBehaviour {
 		public void OnSuccess(object response) {
 			Storage storage = (Storage)response;
 			
-			IList<Storage.JSONDocument> jsonAtkRecord = storage.GetJsonDocList();
+			IList<Storage.JSONDocument> moneyDocs = storage.GetJsonDocList();
 			// Assumes the list holds at least one document. Only the first one's update time is
 			// used as the last save time.
-			string updatedTime = jsonAtkRecord[0].GetUpdatedAt();
+			string updatedTime = moneyDocs[0].GetUpdatedAt();
 			
 			caller.lastUpdateTime = Convert.ToDateTime (updatedTime);
 			caller.getAndCountEnergy();

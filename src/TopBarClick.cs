@@ -82,18 +82,16 @@ public class TopBarClick : MonoBehaviour {
 	/// </summary>
 	Rect calcaulateRect(Transform parentTransform) {
 		Transform iconChild = parentTransform.Find("bar_icon");
-		SpriteRenderer renderer = (SpriteRenderer)iconChild.GetComponent<SpriteRenderer>();
+		SpriteRenderer renderer = iconChild.GetComponent<SpriteRenderer>();
 		float x = iconChild.transform.position.x - renderer.bounds.size.x / 2;
 		float y = iconChild.transform.position.y - renderer.bounds.size.y / 2;
 		float y2 = iconChild.transform.position.y + renderer.bounds.size.y / 2;
 		
 		Transform plusIconChild = parentTransform.Find("plus-icon");
-		SpriteRenderer plusRenderer = (SpriteRenderer)plusIconChild.GetComponent<SpriteRenderer>();
+		SpriteRenderer plusRenderer = plusIconChild.GetComponent<SpriteRenderer>();
 		float x2 = plusIconChild.transform.position.x + plusRenderer.bounds.size.x / 2;
 		
-		Rect rect = new Rect(x, y, Mathf.Abs(x2 - x), Mathf.Abs(y2 - y));
-		
-		return rect;
+		return new Rect(x, y, Mathf.Abs(x2 - x), Mathf.Abs(y2 - y));
 	}
 	
 	void touchDownAnim()

@@ -26,12 +26,12 @@ public class TutorialSpeaker : MonoBehaviour {
 				// The speaker starts one sprite width left of the right edge and below the view.
 				// Its target y is start plus twice the sprite height: a height of 2 means a 4-unit
 				// rise.
-				Vector3 speakerFinalPosition = 
+				Vector3 speakerStartPosition = 
 						Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 1.0f, 1.0f));
-				speakerFinalPosition.x = speakerFinalPosition.x - speaker.sprite.bounds.size.x;
-				speakerFinalPosition.y = -speakerFinalPosition.y - speaker.sprite.bounds.extents.y;
-				speakerFinalY = speakerFinalPosition.y + speaker.sprite.bounds.size.y * 2.0f;
-				speaker.transform.position = speakerFinalPosition;
+				speakerStartPosition.x = speakerStartPosition.x - speaker.sprite.bounds.size.x;
+				speakerStartPosition.y = -speakerStartPosition.y - speaker.sprite.bounds.extents.y;
+				speakerFinalY = speakerStartPosition.y + speaker.sprite.bounds.size.y * 2.0f;
+				speaker.transform.position = speakerStartPosition;
 				
 				dialogFinalScale = dialogBubble.localScale;
 				// The bubble is hidden by zero scale until the speaker arrives.
