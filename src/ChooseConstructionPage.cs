@@ -417,9 +417,9 @@ public class ChooseConstructionPage : MonoBehaviour, BasicButton.OnTouchListener
 			changeToConstructionGUI();
 			break;
 		case 6:
-			GameObject dial = (GameObject)Resources.Load("GUI/BasicDialog");
-			GameObject gm = (GameObject)Instantiate(dial);
-			BasicDialog basicDialog = gm.GetComponent<BasicDialog>();
+			GameObject dialogPrefab = (GameObject)Resources.Load("GUI/BasicDialog");
+			GameObject dialogObj = (GameObject)Instantiate(dialogPrefab);
+			BasicDialog basicDialog = dialogObj.GetComponent<BasicDialog>();
 			basicDialog.dialogId = DIALOG_ID_DELETE_CAR;
 			basicDialog.startYesNoDialogWithText(LocalizationText.GetText("delete slot?"), this);
 			

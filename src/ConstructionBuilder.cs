@@ -247,8 +247,7 @@ public class ConstructionBuilder : MonoBehaviour
         obj.transform.localPosition = location;
 
         int index = mCharacterGameObjects.IndexOf(obj);
-        CharacterData tempData = mCharacterDatas[index];
-        tempData.position = obj.transform.localPosition;
+        mCharacterDatas[index].position = obj.transform.localPosition;
     }
 
     
@@ -257,8 +256,7 @@ public class ConstructionBuilder : MonoBehaviour
         obj.transform.rotation = Quaternion.Euler(0, 0, rotationZ);
 
         int index = mCharacterGameObjects.IndexOf(obj);
-        CharacterData tempData = mCharacterDatas[index];
-        tempData.rotationZ = rotationZ;
+        mCharacterDatas[index].rotationZ = rotationZ;
     }
 
     /// <summary>
@@ -309,8 +307,7 @@ public class ConstructionBuilder : MonoBehaviour
     public int getCharacterTypeFromGameObj(GameObject gameObj)
     {
         int index = mCharacterGameObjects.IndexOf(gameObj);
-        int type = mCharacterDatas[index].characterType;
-        return type;
+        return mCharacterDatas[index].characterType;
     }
 
 	private void printCharData(){

@@ -18,8 +18,7 @@ public class ConstructionHelper
 		JSONArray jsonArr = new JSONArray ();
 		// construction.items must be non-null. The items are saved under the key "construction".
 		foreach (CharacterSimpleData item in construction.items) {
-			JSONObject itemJson = item.toJSON ();
-			jsonArr.put (itemJson);
+			jsonArr.put (item.toJSON ());
 		}
 		json.put ("construction", jsonArr);
 		return json;

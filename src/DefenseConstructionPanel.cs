@@ -65,12 +65,12 @@ public class DefenseConstructionPanel : MonoBehaviour, ResultCallBack, BasicButt
 	
 	public void refreshDefenseConstruction(int defenseConsNumber){
 		ConstructionBuilder theBuilder	= defenseConsNumber == 1 ? constructionBuilder1 : constructionBuilder2;
-		int defenseConstructionIndex	= defenseConsNumber == 1 ? Singleton<OwnedItem>.Instance.defendConstruction1Id : Singleton<OwnedItem>.Instance.defendConstruction2Id;
+		int defenseConstructionId	= defenseConsNumber == 1 ? Singleton<OwnedItem>.Instance.defendConstruction1Id : Singleton<OwnedItem>.Instance.defendConstruction2Id;
 		
 		// Cleared before lookup, so a slot whose id finds no construction, such as -1, shows
 		// empty.
 		theBuilder.cleanAll();
-		Construction cons	= Singleton<OwnedItem>.Instance.findOwnedConstructionById(defenseConstructionIndex);
+		Construction cons	= Singleton<OwnedItem>.Instance.findOwnedConstructionById(defenseConstructionId);
 		
 		if(cons != null){
 			string consName	= cons.constructionName;
