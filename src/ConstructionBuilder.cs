@@ -49,7 +49,7 @@ public class ConstructionBuilder : MonoBehaviour
 		// A car left over from an earlier build is still destroyed here, but it is absent from the
 		// new lists, so only Destroy runs.
 		GameObject ret = replaceCar(defaultCar);
-		putCore(901, new Vector2(0, coreDefaultY), 0);
+		putCore(CharacterType.CORE1, new Vector2(0, coreDefaultY), 0);
 		return ret;
     }
 
@@ -119,7 +119,7 @@ public class ConstructionBuilder : MonoBehaviour
         GameObject obj = null;
         if (CharacterData.isCore(characterType))
         {
-            obj = putCore(901, carContainer.transform.InverseTransformPoint(location), rotationZ);
+            obj = putCore(CharacterType.CORE1, carContainer.transform.InverseTransformPoint(location), rotationZ);
         }
         else
         {
@@ -172,7 +172,7 @@ public class ConstructionBuilder : MonoBehaviour
         GameObject obj = null;
         if (CharacterData.isCore(characterType))
         {
-            obj = putCore(901, locationLocal, rotationZ);
+            obj = putCore(CharacterType.CORE1, locationLocal, rotationZ);
                     }
         else
         {
@@ -247,8 +247,7 @@ public class ConstructionBuilder : MonoBehaviour
         obj.transform.localPosition = location;
 
         int index = mCharacterGameObjects.IndexOf(obj);
-        CharacterData tempData = mCharacterDatas[index];
-        tempData.position = obj.transform.localPosition;
+        mCharacterDatas[index].position = obj.transform.localPosition;
     }
 
     
@@ -257,8 +256,7 @@ public class ConstructionBuilder : MonoBehaviour
         obj.transform.rotation = Quaternion.Euler(0, 0, rotationZ);
 
         int index = mCharacterGameObjects.IndexOf(obj);
-        CharacterData tempData = mCharacterDatas[index];
-        tempData.rotationZ = rotationZ;
+        mCharacterDatas[index].rotationZ = rotationZ;
     }
 
     /// <summary>
@@ -309,8 +307,7 @@ public class ConstructionBuilder : MonoBehaviour
     public int getCharacterTypeFromGameObj(GameObject gameObj)
     {
         int index = mCharacterGameObjects.IndexOf(gameObj);
-        int type = mCharacterDatas[index].characterType;
-        return type;
+        return mCharacterDatas[index].characterType;
     }
 
 	private void printCharData(){

@@ -122,7 +122,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		setTopBarValues();
 		setLevelBar();
 		
-		if(currentBgIndex >= 3)
+		if(currentBgIndex >= Const.ISLAND_NUM)
 		{
 			disableIsland();
 		}
@@ -187,7 +187,6 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		float margin = 0.3f;
 		
 		Vector3 v = Camera.main.ViewportToWorldPoint(Vector3.zero);
-		v = v;
 		v.x = Mathf.Abs(v.x);
 		v.y = Mathf.Abs(v.y);
 		
@@ -240,8 +239,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		UITopBarController barController = (GameObject.Find("UI Top").GetComponent(typeof(UITopBarController))) as UITopBarController;
 		barController.setGold(ownedMoney.gold);
 		barController.setGem(ownedMoney.gem);
-		// The cap of 20 also appears in onBarClicked and in the refill; keep all three the same.
-		barController.setEnergy(ownedMoney.energy, 20);
+		barController.setEnergy(ownedMoney.energy, OwnedMoney.MAX_ENERGY);
 	}
 	
 	private void setLevelBar()
@@ -253,7 +251,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		UserLevelCalculate cal = new UserLevelCalculate();
 		int exp2LevelUp = cal.expToUpALv(basicInfo.level);
 		// Fraction of the current level completed. Example: 30 exp of 120 needed gives 0.25.
-		float barPercent = (float)basicInfo.exp / (float)exp2LevelUp;
+		float barPercent = (float)basicInfo.exp / exp2LevelUp;
 		userLevelBar.setBarPercent(barPercent);
 	}
 	
@@ -268,7 +266,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		GameObject islandPrefab = Resources.Load(BgType.getIslandResourceFileName(bgType)) as GameObject;
 		currentIsland = Instantiate(islandPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 		
-		if(currentBgIndex >= 3)
+		if(currentBgIndex >= Const.ISLAND_NUM)
 		{
 			disableIsland();
 		}
@@ -358,12 +356,12 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 			Input.ResetInputAxes();
 		break;
 		case BUTTON_ACHIEVEMENT:
-			GameObject dialog4 = Instantiate(achievementPanel) as GameObject;
+			GameObject achievementDialog = Instantiate(achievementPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
 		break;
 		case BUTTON_SETTING:
-			GameObject dialog6 = Instantiate(settingPanel) as GameObject;
+			GameObject settingDialog = Instantiate(settingPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
 		break;
@@ -430,27 +428,27 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 		}
 		switch(barType)
 		{
-		case 0://gem
-			GameObject dialog1 = Instantiate(buyGemPanel) as GameObject;
+		case TopBarClick.BAR_GEM:
+			GameObject gemDialog = Instantiate(buyGemPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
-			Soomla.Store.Example1.ShopGemPanel shopGem = dialog1.GetComponent<Soomla.Store.Example1.ShopGemPanel>();
+			Soomla.Store.Example1.ShopGemPanel shopGem = gemDialog.GetComponent<Soomla.Store.Example1.ShopGemPanel>();
 			// The shop panels get this callback so that closing them unblocks the map.
 			shopGem.setDialogFalseDelegate = this.setDialogToFalse;
 			break;
-		case 1://gold
-			GameObject dialog2 = Instantiate(buyGoldPanel) as GameObject;
+		case TopBarClick.BAR_GOLD:
+			GameObject goldDialog = Instantiate(buyGoldPanel) as GameObject;
 			hasDialog = true;
 			Input.ResetInputAxes();
-			ShopGoldPanel shop = dialog2.GetComponent<ShopGoldPanel>();
+			ShopGoldPanel shop = goldDialog.GetComponent<ShopGoldPanel>();
 			shop.setDialogFalseDelegate = this.setDialogToFalse;
 			break;
-		case 2://energy
+		case TopBarClick.BAR_ENERGY:
 			OwnedMoney ownedMoney = OwnedMoney.getInstance();
 			// This price must match the cost charged in onDialogButtonClicked.
 			int energyFillCost = 3;
 			// If energy is already full, nothing opens.
-			if(ownedMoney.energy >= 20)
+			if(ownedMoney.energy >= OwnedMoney.MAX_ENERGY)
 			{
 				break;
 			}
@@ -515,9 +513,9 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 			if(ownedMoney.gem < cost)
 			{
 				//do not have enough gem dialog
-				GameObject dialogPrefab1 = Resources.Load("GUI/BasicDialog") as GameObject;
-				GameObject basicDialogObject1 = Instantiate(dialogPrefab1) as GameObject;
-				BasicDialog dialogScript = basicDialogObject1.GetComponent<BasicDialog>();
+				GameObject dialogPrefab = Resources.Load("GUI/BasicDialog") as GameObject;
+				GameObject basicDialogObject = Instantiate(dialogPrefab) as GameObject;
+				BasicDialog dialogScript = basicDialogObject.GetComponent<BasicDialog>();
 				dialogScript.dialogId = DIALOG_ID_CLOSE_ENERGY_FILL_DIALOG;
 				dialogScript.startSingleButtonDialogWithText(LocalizationText.GetText("not enough gem"), this, null);
 			}
@@ -528,7 +526,7 @@ public class IslandGM : MonoBehaviour, BasicButton.OnTouchListener, BasicDialog.
 				restoredGem = ownedMoney.gem;
 				restoredEnergy = ownedMoney.energy;
 				ownedMoney.gem -= cost;
-				ownedMoney.energy = 20;
+				ownedMoney.energy = OwnedMoney.MAX_ENERGY;
 				
 				// The loading toast and hasDialog block input until onResult runs, so they come
 				// before the save, whose answer may come at once.
